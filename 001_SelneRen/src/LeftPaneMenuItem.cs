@@ -62,34 +62,34 @@ namespace SelneRen
                 // tab control directly.
                 case 4:
                     SelneRen.Gardadex.Retail.Retail retail = new global::SelneRen.Gardadex.Retail.Retail(Globals.Token);
-                    Globals.AddTab(this.Heading, retail, newTab, switchToThis);
+                    Globals.AddTab(this.Heading, retail, switchToThis, !newTab);
                     break;
                 case 2:
                     SelneRen.Gardadex.Stats.StatsShell stats = new global::SelneRen.Gardadex.Stats.StatsShell();
-                    Globals.MainWindow.tabs.AddTab(this.Heading, stats, newTab, switchToThis);
+                    Globals.MainWindow.tabs.AddTab(this.Heading, stats, switchToThis, !newTab);
                     break;
                 case 3:
                     // Only the intranet and help browsers forward new-window requests to the main
                     // window.
                     SelneRen.Gardadex.Shell.GardadexBrowser rbInternet = new SelneRen.Gardadex.Shell.GardadexBrowser(Globals.Server + "intranet/index.php?token=" + Globals.Token);
                     rbInternet.NewBrowser += new global::SelneRen.Gardadex.Shell.GardadexBrowser.NewBrowserHandler(Globals.MainWindow.OpenNewBrowser);
-                    Globals.MainWindow.tabs.AddTab(this.Heading, rbInternet, newTab, switchToThis);
+                    Globals.MainWindow.tabs.AddTab(this.Heading, rbInternet, switchToThis, !newTab);
                     break;
                 case 7:
                     SelneRen.Gardadex.Shell.GardadexBrowser rb = new SelneRen.Gardadex.Shell.GardadexBrowser(Globals.Server + "gardadex_settings.php?token=" + Globals.Token);
-                    Globals.MainWindow.tabs.AddTab(this.Heading, rb, newTab, switchToThis);
+                    Globals.MainWindow.tabs.AddTab(this.Heading, rb, switchToThis, !newTab);
                     break;
                 case 8:
                     SelneRen.Gardadex.Shell.GardadexBrowser rbTimeClock = new SelneRen.Gardadex.Shell.GardadexBrowser(Globals.Server + "time_clock.php?token=" + Globals.Token);
-                    Globals.MainWindow.tabs.AddTab(this.Heading, rbTimeClock, newTab, switchToThis);
+                    Globals.MainWindow.tabs.AddTab(this.Heading, rbTimeClock, switchToThis, !newTab);
                     break;
                 case 51:
                     SelneRen.Gardadex.Shell.GardadexBrowser rbTraining = new SelneRen.Gardadex.Shell.GardadexBrowser(Globals.Server + "training/index.php?token=" + Globals.Token);
-                    Globals.MainWindow.tabs.AddTab(this.Heading, rbTraining, newTab, switchToThis);
+                    Globals.MainWindow.tabs.AddTab(this.Heading, rbTraining, switchToThis, !newTab);
                     break;
                 case 82:
                     SelneRen.Gardadex.Shell.GardadexBrowser rbTasklist = new SelneRen.Gardadex.Shell.GardadexBrowser(Globals.Server + "tasklist/index.php?token=" + Globals.Token);
-                    Globals.MainWindow.tabs.AddTab(this.Heading, rbTasklist, newTab, switchToThis);
+                    Globals.MainWindow.tabs.AddTab(this.Heading, rbTasklist, switchToThis, !newTab);
                     break;
                 // Help ignores the modifier keys and always opens a background tab showing the
                 // last menu recorded in Globals.HelpMe.
@@ -97,7 +97,7 @@ namespace SelneRen
                     url = Globals.Server + "help.php?menu=" + Globals.HelpMe;
                     SelneRen.Gardadex.Shell.GardadexBrowser helpBrowser = new SelneRen.Gardadex.Shell.GardadexBrowser(url); 
                     helpBrowser.NewBrowser += new SelneRen.Gardadex.Shell.GardadexBrowser.NewBrowserHandler(Globals.MainWindow.OpenNewBrowser);
-                    Globals.MainWindow.tabs.AddTab(this.Heading, helpBrowser, true, false);
+                    Globals.MainWindow.tabs.AddTab(this.Heading, helpBrowser, false, false);
                     // Returning here keeps HelpMe pointing at the page the user asked help for,
                     // not at help itself.
                     return;

@@ -43,7 +43,7 @@ namespace SelneRen.Gardadex.CDKey
 
         public CDKeyObject CDKeyObject;
         string default_key_name = null;
-        private string baseAddress = "https://licensing.example/app/";
+        private string baseAddress = ShellLib.Globals.GetSetting("licensing_server", 0, "https://licensing.example/app/");
 
 		public CDKeyDialog()
 		{

@@ -70,19 +70,30 @@ namespace SelneRen.Gardadex.CDKey
             if (CDKeys.RegistryKeyContainsSubKey(NewKeyName)) {
                 return false;
             }
-            bool curentKey = this.Equals(Globals.MainWindow.CurrentCDKey);
+            // The shell window is WPF; the steps that touch it run only where it exists.
+            bool curentKey = Globals.HasMainWindow && IsCurrentKey();
             if (RegistryUtilities.RenameSubKey(CDKeys.RegKey, KeyName, NewKeyName)) {
                 keyName = NewKeyName;
                 // Remove matches by cdkey through Equals, then the renamed object is added back.
                 CDKeys.Keys.Remove(this);
                 CDKeys.Keys.Add(this);
                 if (curentKey) {
-                    Globals.MainWindow.CurrentCDKey = this;  // refresh
+                    RefreshCurrentKey();  // refresh
                 }
                 return true;
             } else {
                 return false;
             }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private bool IsCurrentKey() {
+            return this.Equals(Globals.MainWindow.CurrentCDKey);
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void RefreshCurrentKey() {
+            Globals.MainWindow.CurrentCDKey = this;
         }
 
         public override String ToString() {

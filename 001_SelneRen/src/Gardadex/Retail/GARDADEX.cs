@@ -950,10 +950,3 @@ public class carrierReportsDesign : System.Windows.ResourceDictionary, System.Wi
     }
 }
 
-namespace SelneRen.IGardadex_Interface
-{
-    public interface INotifyOnClosed
-    {
-        void Closed();
-    }
-}

@@ -7,7 +7,6 @@ using SelneRen.Gardadex.UI;
 using System.Drawing.Printing;
 using SelneRen.Gardadex.Stats.CarrierScrub;
 using SelneRen.Gardadex.Retail;
-using ShellLib.Collections;
 
 
 namespace SelneRen.Gardadex.Retail

@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using Microsoft.Win32;
-using System.Data.SQLite;
 using System.IO;
 using System.Threading;
 using SelneRen.Gardadex.Shell;
@@ -15,7 +14,6 @@ using SelneRen.Gardadex.Retail;
 using SelneRen.Gardadex.Retail.CarrierIntegration;
 using ShellLib;
 using SelneRen.IGardadex_Interface;
-using SelneRen.IGardadex_Xml_Interface.Retail;
 using System.Collections.Generic;
 using System.Web;
 namespace SelneRen.Gardadex.Retail

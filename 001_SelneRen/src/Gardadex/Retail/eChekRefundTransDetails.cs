@@ -1,9 +1,7 @@
 using System.Windows.Forms;
-using System.Data.SQLite;
 using System.Xml.Serialization;
 using SelneRen.Gardadex.GeneralPurposeClasses;
 using ShellLib;
-using CollectionsSupport;
 
 namespace SelneRen.Gardadex.Retail
 {

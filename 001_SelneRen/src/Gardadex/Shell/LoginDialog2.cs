@@ -228,7 +228,7 @@ namespace SelneRen.Gardadex.Shell
                 //Gateway script call
                 WebClient client = new WebClient();
 
-                string requestSource = "https://machine1.vendor.example/gardadex/gateway/authenticate_test.php";
+                string requestSource = Globals.GetSetting("login_gateway", 0, "https://machine1.vendor.example/gardadex/gateway/authenticate_test.php");
 
                 // UploadValues sends the collection as a form-encoded POST. The reply is decoded
                 // as ASCII before parsing.

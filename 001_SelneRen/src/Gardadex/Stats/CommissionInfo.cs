@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.Web;
-using LumenWorks.Framework.IO.Csv;
 using ShellLib;
 
 namespace SelneRen.Gardadex.Stats

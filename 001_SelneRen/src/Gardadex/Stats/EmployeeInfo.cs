@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using SelneRen.Gardadex.DB;
 
 namespace SelneRen.Gardadex.Stats {
 	/// <summary> Stores certain attributes about an individual employee, includes hours worked, profits, tier

@@ -546,7 +546,7 @@ namespace SelneRen.Gardadex.Stats {
 			// for.
 			ExceptionRequest er = new ExceptionRequest(SaleItems);
 			er.Closed += new EventHandler(excReq_Closed);
-			Globals.MainWindow(this).AddSubWindow(er, this);
+			Globals.MainWindow.AddSubWindow(er, this);
 		}
 
 		/// <summary>
@@ -649,7 +649,7 @@ namespace SelneRen.Gardadex.Stats {
 			// This dialog is not tied to an exception, so its close handler sends no exception id.
 			AdjustmentsEntry ae = new AdjustmentsEntry(SaleItems);
 			ae.Closed += new EventHandler(adjEntry2_Closed);
-			Globals.MainWindow(this).AddSubWindow(ae, this);
+			Globals.MainWindow.AddSubWindow(ae, this);
 		}
 
 		/// <summary>
@@ -695,7 +695,7 @@ namespace SelneRen.Gardadex.Stats {
 						// with the adjustment.
 						AdjustmentsEntry ae = new AdjustmentsEntry(SaleItems, si, Convert.ToInt32(eri.ExceptionID));
 						ae.Closed += new EventHandler(adjEntry_Closed);
-						Globals.MainWindow(this).AddSubWindow(ae, this);
+						Globals.MainWindow.AddSubWindow(ae, this);
 					}
 				}
 				else if (eri.AcceptedRequest == ExceptionRequestInfo.Accepted.denied) {

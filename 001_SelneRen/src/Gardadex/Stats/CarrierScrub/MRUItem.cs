@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using ShellLib;
-using SelneRen.UI.DynamicAutocomplete.ComboBox;
 using SelneRen.Gardadex.UI.DataGrid;
 using SelneRen.UI;
 

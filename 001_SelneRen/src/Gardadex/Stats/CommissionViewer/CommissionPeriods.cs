@@ -154,7 +154,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
 
 			TierEditor w2 = new TierEditor(rowId, tiers);
 			w2.Closed += new System.EventHandler(this.TierEditor_Closed);
-			Globals.MainWindow(this).AddSubWindow(w2,this);
+			Globals.MainWindow.AddSubWindow(w2,this);
 		}
 
 		private void setRows(){

@@ -1151,7 +1151,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
         private void aquaButton1_Click(object sender, EventArgs e)
         {
             CommissionPeriods comPeriods = new CommissionPeriods();
-            Globals.MainWindow(this).AddSubWindow(comPeriods, this);
+            Globals.MainWindow.AddSubWindow(comPeriods, this);
           
         }
         /// <summary>
@@ -1441,7 +1441,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
             {
                 NonGuaranteedsToPay pay = new NonGuaranteedsToPay(NonGuaranteedCommissions);
                 pay.Closed += new EventHandler(nonGuaranteeds_Closed);
-                Globals.MainWindow(this).AddSubWindow(pay, this);
+                Globals.MainWindow.AddSubWindow(pay, this);
             }
             else
             {
@@ -1457,7 +1457,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
         {
             AdjustmentEntry add = new AdjustmentEntry(commissionPeriod.SelectedIndex);
             add.Closed += new EventHandler(adjEntry_Closed);
-            Globals.MainWindow(this).AddSubWindow(add, this);
+            Globals.MainWindow.AddSubWindow(add, this);
         }
 
         /// <summary>
@@ -1568,7 +1568,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
         private void keyButton_Click(object sender, EventArgs e)
         {
             CommissionViewerKey comKey = new CommissionViewerKey();
-            Globals.MainWindow(this).AddSubWindow(comKey, this);
+            Globals.MainWindow.AddSubWindow(comKey, this);
         }
 
         public class CommissionTier

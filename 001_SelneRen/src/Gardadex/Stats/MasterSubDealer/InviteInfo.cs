@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using ME_XMLTables;
 using SelneRen.Gardadex;
 using SelneRen.Gardadex.UI;
 

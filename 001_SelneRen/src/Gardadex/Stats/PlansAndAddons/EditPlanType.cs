@@ -7,10 +7,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using SelneRen.Rpt.DL;
-using SelneRen.Gardadex.Shared;
-using SelneRen.Utilities;
-using SelneRen.Lib.Dt;
 using SelneRen.Gardadex.UI;
 
 using UIThread = System.Threading.Thread;
@@ -23,8 +19,6 @@ using DictStr = System.Collections.Generic.Dictionary<string,int>;
 using IDS = System.Collections.Generic.ICollection<string>;
 using IDI = System.Collections.Generic.ICollection<int>;
 using HSS = System.Collections.Generic.ICollection<string>;
-using StrListEnum = SelneRen.Gardadex.UI.StringListEditor.StringListEnumerator;
-using IDictComToolInfo = System.Collections.Generic.IDictionary<string, SelneRen.Gardadex.UI.CommandToolInfo>;
 
 #endregion
 

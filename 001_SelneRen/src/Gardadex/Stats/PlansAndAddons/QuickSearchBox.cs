@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Collections;
 using System.Windows.Forms;
-using SelneRen.Gardadex.DB;
 
 namespace SelneRen.Gardadex.Stats.PlansAndAddons
 {

@@ -1,0 +1,7 @@
+namespace SelneRen.IGardadex_Interface
+{
+    public interface INotifyOnClosed
+    {
+        void Closed();
+    }
+}

@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Specialized;
+using System.Windows;
+using System.Windows.Interop;
+using System.Xml;
+using SelneRen.Gardadex.CDKey;
+using ShellLib;
+using Forms = System.Windows.Forms;
+
+namespace SelneRen.Gardadex.Shell
+{
+    /// <summary>
+    /// The shell window: the login panel while logged out; the left menu and the tabs once logged in.
+    /// </summary>
+    public partial class MainWindow : Window
+    {
+        public static readonly DependencyProperty CurrentCDKeyProperty =
+            DependencyProperty.Register("CurrentCDKey", typeof(CDKeyObject), typeof(MainWindow), new FrameworkPropertyMetadata(null));
+
+        private bool isLoggedIn = false;
+
+        public MainWindow()
+        {
+            InitializeComponent();
+            if (Globals.SmallIconFileName != null && System.IO.File.Exists(Globals.SmallIconFileName))
+            {
+                this.Icon = System.Windows.Media.Imaging.BitmapFrame.Create(new Uri(Globals.SmallIconFileName));
+            }
+            if (CDKeys.Keys.Count > 0)
+            {
+                CurrentCDKey = CDKeys.Keys[0];
+            }
+        }
+
+        /// <summary>
+        /// The CD key chosen on the login panel.
+        /// </summary>
+        public CDKeyObject CurrentCDKey
+        {
+            get { return (CDKeyObject)GetValue(CurrentCDKeyProperty); }
+            set { SetValue(CurrentCDKeyProperty, value); }
+        }
+
+        /// <summary>
+        /// True shows the menu and tabs and loads the user's menu; false closes every tab and
+        /// shows the login panel again.
+        /// </summary>
+        public bool IsLoggedIn
+        {
+            get { return isLoggedIn; }
+            set
+            {
+                isLoggedIn = value;
+                if (value)
+                {
+                    mainPanel.Visibility = Visibility.Visible;
+                    LoadMenu();
+                }
+                else
+                {
+                    tabs.NotifyAllTabsClosing();
+                    tabs.ClearTabs();
+                    mainPanel.Visibility = Visibility.Collapsed;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Asks the server for the user's menu and shows an item for each menu_item it names.
+        /// </summary>
+        private void LoadMenu()
+        {
+            try
+            {
+                XmlTextReader xmlReader = Globals.uploadDataGetXml(false, false, "get_menu.php", new NameValueCollection());
+                while (xmlReader.Read())
+                {
+                    if (xmlReader.Name == "menu_item" && xmlReader.IsStartElement())
+                    {
+                        System.Diagnostics.Trace.WriteLine(xmlReader.GetAttribute("name") + " " + xmlReader.GetAttribute("menu_id"));
+                    }
+                    else if (xmlReader.Name == "error" && xmlReader.IsStartElement())
+                    {
+                        MessageBox.Show(xmlReader.ReadString());
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Globals.HandleExpectedError(ex, "Menu", "Unable to load the menu\n" + ex.Message);
+            }
+        }
+
+        public void ShowSettings()
+        {
+            AddSubWindow(new Settings.Settings(), null, true);
+        }
+
+        public void AddSubWindow(Forms.Form sub, Forms.Control owner)
+        {
+            AddSubWindow(sub, owner, false);
+        }
+
+        /// <summary>
+        /// Shows a WinForms form owned by this window, centred over owner when given; modal waits
+        /// until it is closed.
+        /// </summary>
+        public void AddSubWindow(Forms.Form sub, Forms.Control owner, bool modal)
+        {
+            Forms.NativeWindow ownerWindow = new Forms.NativeWindow();
+            ownerWindow.AssignHandle(new WindowInteropHelper(this).Handle);
+            if (owner != null && owner.IsHandleCreated)
+            {
+                System.Drawing.Rectangle area = owner.RectangleToScreen(owner.ClientRectangle);
+                sub.StartPosition = Forms.FormStartPosition.Manual;
+                sub.Location = new System.Drawing.Point(area.Left + (area.Width - sub.Width) / 2, area.Top + (area.Height - sub.Height) / 2);
+            }
+            else
+            {
+                sub.StartPosition = Forms.FormStartPosition.CenterParent;
+            }
+            try
+            {
+                if (modal)
+                {
+                    sub.ShowDialog(ownerWindow);
+                }
+                else
+                {
+                    sub.Show(ownerWindow);
+                }
+            }
+            finally
+            {
+                if (modal)
+                {
+                    ownerWindow.ReleaseHandle();
+                }
+            }
+        }
+    }
+}
