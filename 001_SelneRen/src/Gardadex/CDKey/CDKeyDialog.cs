@@ -492,8 +492,6 @@ namespace SelneRen.Gardadex.CDKey
 
             string returnData = System.Text.Encoding.ASCII.GetString(returnedData);
 
-            MessageBox.Show(returnData);
-
             StringReader textReader = new StringReader(returnData);
 
             XmlTextReader xmlReader = new XmlTextReader(textReader);
