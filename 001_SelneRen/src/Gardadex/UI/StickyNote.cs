@@ -132,7 +132,7 @@ namespace SelneRen.Gardadex.UI
 				e.Graphics.DrawString(menu.Text, menu.Font, new SolidBrush(menu.TextColor), r);						  
 				// set the hot area
 				menu.TextArea = new Region(r);
-				left += space;
+				left += (int)Math.Ceiling(sizes[i].Width) + space;
 			}
 			// The height is the bottom of the link row plus a margin; assigning it resizes the
 			// control to its content.

@@ -63,7 +63,7 @@ namespace SelneRen.UI.DynamicAutocomplete
 			AutocompleteListBox.SelectedIndex = -1;
 			cachedSuggestions.Clear();
 			autocompleteLoadingText.Visibility = System.Windows.Visibility.Visible;
-			SelectedSuppliedValue = null;
+			selectedSuppliedValue = null;
 
 			NameValueCollection nvp = new NameValueCollection();
 			nvp.Add("search_text", DropdownTextbox.Text);
@@ -402,7 +402,6 @@ namespace SelneRen.UI.DynamicAutocomplete
 
 		private void DropdownListBoxKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
 		{
-			DropdownTextbox.Text = "Fired " + e.Key.ToString();
 			if (e.Key == System.Windows.Input.Key.Return || e.Key == System.Windows.Input.Key.Escape)
 			{
 				HideDropdownPopup();

@@ -375,6 +375,10 @@ namespace SelneRen.Gardadex.UI.DataGrid
                         {
                             columns.Add(dgc.ColumnName);
                             start = true;
+                            if (DragStopDataGridItem.Column == DragStartDataGridItem.Column)
+                            {
+                                break;
+                            }
                         }
                     }
                 }

@@ -569,8 +569,8 @@ namespace SelneRen.UI.DynamicAutocomplete.DatePicker
                     for (int currDayCount = 1; fillRow2 < this.PickerGrid.RowDefinitions.Count && currDayCount <= monthTotalDayCount2; fillRow2++)
                     {
                         // Because the setter rewinds the selection to a Sunday, a row is
-                        // highlighted when its first day number matches the selected start day.
-                        if (this.currSelection.StartDate.Day == proposedStartDate2.Day)
+                        // highlighted when its first date is the selected start date.
+                        if (this.currSelection.StartDate == proposedStartDate2)
                         {
                             IsSelection = true;
                         }
@@ -630,7 +630,7 @@ namespace SelneRen.UI.DynamicAutocomplete.DatePicker
                             PrevMonthDateSpan = proposedStartDate2;
 
                             //if this row defines the current date span of week
-                            if (this.currSelection.StartDate.Day == proposedStartDate2.Day)
+                            if (this.currSelection.StartDate == proposedStartDate2)
                             {
                                 IsSelection = true;
                             }
