@@ -45,6 +45,8 @@ namespace SelneRen.Gardadex.Shell
         {
             ErrorShow win = new ErrorShow();
             win.Text = showthis;
+            // CenterOwner in the XAML centres the window over the main window.
+            win.Owner = ShellLib.Globals.MainWindow;
             // ShowDialog blocks until the window is closed.
             win.Dispatcher.Invoke(DispatcherPriority.Normal, 
                 new ShellLib.Globals.NoArgumentReturnsNullableBoolDelegate(win.ShowDialog)); 

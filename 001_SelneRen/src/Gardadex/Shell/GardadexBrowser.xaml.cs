@@ -19,6 +19,12 @@ namespace SelneRen.Gardadex.Shell
 		public delegate void EContractOpenHandler(
 			string TempConId, bool focus, bool overwrite);
 		public event EContractOpenHandler EContractOpen;
+		public void TriggerEContractOpen(string TempConId, bool focus, bool overwrite)
+		{
+			if (EContractOpen != null) {
+				EContractOpen(TempConId, focus, overwrite);
+			}
+		}
 
 		public delegate void NewBrowserHandler(string Name, string URL, bool focus, bool overwrite);
 		public event NewBrowserHandler NewBrowser;
@@ -32,6 +38,12 @@ namespace SelneRen.Gardadex.Shell
 		public delegate void TransactionViewHandler(
 			string TransactionID, bool focus, bool overwrite);
 		public event TransactionViewHandler TransactionView;
+		public void TriggerTransactionView(string TransactionID, bool focus, bool overwrite)
+		{
+			if (TransactionView != null) {
+				TransactionView(TransactionID, focus, overwrite);
+			}
+		}
 
 		//A delegate that is called when a command is received
 		public delegate bool NewCommandHandler(string[] CommandParameters);
@@ -65,6 +77,15 @@ namespace SelneRen.Gardadex.Shell
 
 			// tells the browser how to resolve references to the C# script object.
 			browser.ObjectForScripting = new GardadexBrowserScriptObject(this);
+		}
+
+		/// <summary>
+		/// Creates the inner web browser now, so that its ActiveX instance (the SHDocVw browser)
+		/// exists for a subclass to hook before the control is shown.
+		/// </summary>
+		public void Initialize()
+		{
+			browser.CreateControl();
 		}
 
 		private void browser_DocumentTitleChanged(object sender, EventArgs e)
@@ -180,7 +201,7 @@ namespace SelneRen.Gardadex.Shell
 
 			if (CommandParameters.Length >= 2)
 			{
-				if (CommandParameters[0].ToLower() == "new_tab" || CommandParameters[0].ToLower() == "download")
+				if (CommandParameters[0].ToLower() == "new_tab" || (CommandParameters[0].ToLower() == "download" && CommandParameters.Length >= 3))
 				{
 					StringBuilder URL = new StringBuilder();
 					string name = "";
@@ -190,7 +211,7 @@ namespace SelneRen.Gardadex.Shell
 					{
 						URL.Append(CommandParameters[2]);
 						name = CommandParameters[1];
-						i = 2;
+						i = 3;
 					}
 					else
 					{

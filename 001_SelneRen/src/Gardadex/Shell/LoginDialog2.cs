@@ -269,8 +269,8 @@ namespace SelneRen.Gardadex.Shell
                     }
                     else if (xtr.Name == "upgrade" && xtr.IsStartElement())
                     { //prompt them to download the new version
-                        string newVersion = xtr.ReadString();
                         string rs = xtr.GetAttribute("required");
+                        string newVersion = xtr.ReadString();
                         // Any value other than exactly "false", including a missing attribute,
                         // makes the upgrade required.
                         bool required = rs == "false" ? false : true;

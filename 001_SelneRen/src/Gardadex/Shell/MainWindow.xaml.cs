@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Interop;
 using System.Xml;
 using SelneRen.Gardadex.CDKey;
+using SelneRen.Gardadex.Shell.Autoupdate;
 using ShellLib;
 using Forms = System.Windows.Forms;
 
@@ -53,6 +54,7 @@ namespace SelneRen.Gardadex.Shell
                 isLoggedIn = value;
                 if (value)
                 {
+                    loginDialog.Visibility = Visibility.Collapsed;
                     mainPanel.Visibility = Visibility.Visible;
                     LoadMenu();
                 }
@@ -61,6 +63,7 @@ namespace SelneRen.Gardadex.Shell
                     tabs.NotifyAllTabsClosing();
                     tabs.ClearTabs();
                     mainPanel.Visibility = Visibility.Collapsed;
+                    loginDialog.Visibility = Visibility.Visible;
                 }
             }
         }
@@ -88,6 +91,36 @@ namespace SelneRen.Gardadex.Shell
             catch (Exception ex)
             {
                 Globals.HandleExpectedError(ex, "Menu", "Unable to load the menu\n" + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Tells the user that version newVersion is out and, if wanted, downloads its installer from
+        /// the store server and starts it; the program then closes so that it can be replaced. A
+        /// required version can't be skipped: refusing it closes the program.
+        /// </summary>
+        public void PerformUpdate(string newVersion, bool required)
+        {
+            string message = "Version " + newVersion + " of " + Globals.BrandedProgramName + " is available.";
+            if (required)
+            {
+                message += "\nThis version is required: " + Globals.BrandedProgramName + " closes if you don't install it.";
+            }
+            if (MessageBox.Show(message + "\n\nDownload and install it now?", Globals.BrandedProgramName,
+                MessageBoxButton.YesNo, MessageBoxImage.Information) == MessageBoxResult.Yes)
+            {
+                DownloadDialog download = new DownloadDialog(Globals.Server + "autoupdate/setup.php?version=" + Uri.EscapeDataString(newVersion)
+                    + "&token=" + Globals.Token, false, null, Globals.BrandedProgramName + "Setup.exe");
+                AddSubWindow(download, null, true);
+                if (download.DialogResult == Forms.DialogResult.OK)
+                {
+                    Close();
+                    return;
+                }
+            }
+            if (required)
+            {
+                Close();
             }
         }
 
