@@ -138,7 +138,7 @@ namespace SelneRen.Gardadex.ESignatures
 			SimplePoint prevPoint = inputPoints[0]; 
 			PixelBucket currentBucket = new PixelBucket(prevPoint,bucketColors[bucketColors.Length-1]);
 
-			for(int i=0;i<inputPoints.Length;i++)
+			for(int i=1;i<inputPoints.Length;i++)
 			{
 				if (Math.Abs(inputPoints[i].X - prevPoint.X) <= 4 && Math.Abs(inputPoints[i].Y - prevPoint.Y) <= 4)
 				{

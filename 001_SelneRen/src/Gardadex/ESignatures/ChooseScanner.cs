@@ -68,6 +68,18 @@ namespace SelneRen.Gardadex.ESignatures
 		public Size ImageResolution { get { return imgResolution; } }
 
 		/// <summary>
+		/// The preferences steer the pixel type and resolution asked of the scanner in Aquire.
+		/// </summary>
+		public ChooseScanner(int PreferredXResolution, int PreferredYResolution, int PreferredPixelType)
+		{
+			this.PreferredXResolution = PreferredXResolution;
+			this.PreferredYResolution = PreferredYResolution;
+			this.PreferredPixelType = PreferredPixelType;
+
+			InitializeComponent();
+		}
+
+		/// <summary>
 		/// Opens the selected source, sets pixel type and resolution from the preferences, then
 		/// scans one image. It needs a selected list item, which refreshScannerList provides
 		/// whenever scanners are found.

@@ -12,6 +12,8 @@ namespace SelneRen.Gardadex.ESignatures
 	{
 		private SelneRen.Gardadex.UI.AquaButton ScanBtn;
 		private SelneRen.Gardadex.UI.AquaButton OKButton;
+		private SelneRen.Gardadex.UI.AquaButton BrowseButton;
+		private SelneRen.Gardadex.UI.AquaButton autocropBtn;
 
 		private int PreferredXResolution = 600;
 		private int PreferredYResolution = 600;
@@ -54,6 +56,8 @@ namespace SelneRen.Gardadex.ESignatures
 		{
 			this.ScanBtn = new SelneRen.Gardadex.UI.AquaButton();
 			this.OKButton = new SelneRen.Gardadex.UI.AquaButton();
+			this.BrowseButton = new SelneRen.Gardadex.UI.AquaButton();
+			this.autocropBtn = new SelneRen.Gardadex.UI.AquaButton();
 			this.imageCropUI = new ImageCropUI();
 			this.SuspendLayout();
 			// 
@@ -62,10 +66,31 @@ namespace SelneRen.Gardadex.ESignatures
 			this.ScanBtn.Arrow = SelneRen.Gardadex.UI.AquaButton.ArrowDirection.None;
 			this.ScanBtn.Location = new System.Drawing.Point(8, 8);
 			this.ScanBtn.Name = "ScanBtn";
-			this.ScanBtn.Size = new System.Drawing.Size(384, 30);
+			this.ScanBtn.Size = new System.Drawing.Size(188, 30);
 			this.ScanBtn.TabIndex = 2;
 			this.ScanBtn.Text = "Scan";
 			this.ScanBtn.Click += new System.EventHandler(this.ScanBtn_Click);
+			// 
+			// BrowseButton
+			// 
+			this.BrowseButton.Arrow = SelneRen.Gardadex.UI.AquaButton.ArrowDirection.None;
+			this.BrowseButton.Location = new System.Drawing.Point(200, 8);
+			this.BrowseButton.Name = "BrowseButton";
+			this.BrowseButton.Size = new System.Drawing.Size(96, 30);
+			this.BrowseButton.TabIndex = 3;
+			this.BrowseButton.Text = "Browse...";
+			this.BrowseButton.Click += new System.EventHandler(this.BrowseButton_Click);
+			// 
+			// autocropBtn
+			// 
+			this.autocropBtn.Arrow = SelneRen.Gardadex.UI.AquaButton.ArrowDirection.None;
+			this.autocropBtn.Enabled = false;
+			this.autocropBtn.Location = new System.Drawing.Point(300, 8);
+			this.autocropBtn.Name = "autocropBtn";
+			this.autocropBtn.Size = new System.Drawing.Size(96, 30);
+			this.autocropBtn.TabIndex = 6;
+			this.autocropBtn.Text = "Auto-crop";
+			this.autocropBtn.Click += new System.EventHandler(this.autocropBtn_Click);
 			// 
 			// OKButton
 			// 
@@ -96,6 +121,8 @@ namespace SelneRen.Gardadex.ESignatures
 			this.ClientSize = new System.Drawing.Size(498, 318);
 			this.Controls.Add(this.imageCropUI);
 			this.Controls.Add(this.ScanBtn);
+			this.Controls.Add(this.BrowseButton);
+			this.Controls.Add(this.autocropBtn);
 			this.Controls.Add(this.OKButton);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
 			this.Name = "DocumentScanner";
@@ -111,6 +138,9 @@ namespace SelneRen.Gardadex.ESignatures
 			if (d.ShowDialog() == DialogResult.OK)
 			{
 				Bitmap temp = (Bitmap)System.Drawing.Image.FromFile(d.FileName);
+				// As after a scan: the preferences and the file's own dpi go in before the image.
+				imageCropUI.SetPreferences(PreferredXResolution, PreferredYResolution, PreferredPixelType);
+				imageCropUI.ImageResolution = new Size((int)temp.HorizontalResolution, (int)temp.VerticalResolution);
 				imageCropUI.BaseImage = temp;
 			}
 		}
@@ -179,8 +209,9 @@ namespace SelneRen.Gardadex.ESignatures
 
 		private void imageCropUI_BaseImageChanged(object sender, System.EventArgs e)
 		{
-			// OK becomes available only once an image is present, and Enter then confirms it.
+			// OK and Auto-crop become available only once an image is present, and Enter then confirms it.
 			OKButton.Enabled = true;
+			autocropBtn.Enabled = true;
 			this.AcceptButton = OKButton;
 			OKButton.Focus();
 		}

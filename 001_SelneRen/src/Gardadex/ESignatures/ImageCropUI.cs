@@ -82,6 +82,15 @@ namespace SelneRen.Gardadex.ESignatures
 					(int)(scaledCropRectangle.Width / scale),
 					(int)(scaledCropRectangle.Height / scale));
 			}
+			set
+			{
+				float scale = this.ScaleFactor;
+				scaledCropRectangle = new Rectangle(
+					(int)(value.X * scale),
+					(int)(value.Y * scale),
+					(int)(value.Width * scale),
+					(int)(value.Height * scale));
+			}
 		}
 
 		public Rectangle ScaledCropRectangle
@@ -311,7 +320,7 @@ namespace SelneRen.Gardadex.ESignatures
 			}
 		}
 
-		Size DragRectSize;
+		Size DragRectSize = new Size(8, 8);
 		bool MouseDrag;
 		int DragRectIndex;
 		protected override void OnMouseUp(MouseEventArgs e)

@@ -203,9 +203,7 @@ namespace SelneRen.Gardadex.ESignatures
 				if(this.points.Count == 1)
 				{
 					SimplePoint point = (SimplePoint)points[0];
-					// The third and fourth Rectangle arguments are width and height, not right and
-					// bottom.
-					return new Rectangle( point.X, point.Y, point.X + 1, point.Y );
+					return new Rectangle( point.X, point.Y, 1, 1 );
 				}
 
 				this.BuildIndices();

@@ -125,7 +125,7 @@ namespace SelneRen.Gardadex.ESignatures
 				returnValueInt = returnValueInt * 10 + GetIntFromChar(currentChar);
 				// Stops at the end of the decoded data, which is half the string length, so a last
 				// number with no trailing whitespace still ends.
-				if (position == sigString.Length / ( 8 / 4 ))
+				if (position + 1 == sigString.Length / ( 8 / 4 ))
 					break;
 				position ++;
 			}
@@ -177,10 +177,10 @@ namespace SelneRen.Gardadex.ESignatures
 						for (int j = 1; j < currentStroke.Count; j++) 
 						{
 							Point thisPoint = (Point)currentStroke[j];
-							int x1 = (int)((prev.X + widthOffset) * factor);
-							int y1 = (int)((prev.Y + heightOffset) * factor);
-							int x2 = (int)((thisPoint.X + widthOffset) * factor);
-							int y2 = (int)((thisPoint.Y + heightOffset) * factor);
+							int x1 = SignatureArea.X + (int)((prev.X + widthOffset) * factor);
+							int y1 = SignatureArea.Y + (int)((prev.Y + heightOffset) * factor);
+							int x2 = SignatureArea.X + (int)((thisPoint.X + widthOffset) * factor);
+							int y2 = SignatureArea.Y + (int)((thisPoint.Y + heightOffset) * factor);
 							grfx.DrawLine(pen, x1, y1, x2, y2);
 							prev = thisPoint;
 						}
@@ -189,9 +189,19 @@ namespace SelneRen.Gardadex.ESignatures
 			}
 			catch(Exception ex)
 			{
-				Shell.ErrorShow.Show("Error Drawing Signature\r\n" + ex.Message + "\r\n" + ex.StackTrace);
+				if (ShellLib.Globals.HasMainWindow)
+					ShowError("Error Drawing Signature\r\n" + ex.Message + "\r\n" + ex.StackTrace);
 				ShellLib.Globals.HandleUnexpectedError(ex);
 			}
+		}
+
+		/// <summary>
+		/// The error window is WPF, so it is reached only where the shell window exists.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static void ShowError(string text)
+		{
+			Shell.ErrorShow.Show(text);
 		}
 
 		// Convenience method
@@ -304,7 +314,8 @@ namespace SelneRen.Gardadex.ESignatures
 			}
 			catch(Exception ex)
 			{
-				Shell.ErrorShow.Show("Error Processing Signature String\r\n" + ex.Message + "\r\n" 
+				if (ShellLib.Globals.HasMainWindow)
+					ShowError("Error Processing Signature String\r\n" + ex.Message + "\r\n" 
 					+ ex.StackTrace + "\r\n\r\n" + sigString);
 				ShellLib.Globals.HandleUnexpectedError(ex);
 			}
