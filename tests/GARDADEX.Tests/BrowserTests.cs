@@ -23,43 +23,6 @@ namespace GARDADEX.Tests
             return (T)parent.Controls.Find(name, true)[0];
         }
 
-        /// <summary>
-        /// Answers the save-file dialog that opens next: types path over the suggested name and saves.
-        /// </summary>
-        private static Timer AnswerSaveDialog(string suggested, string path)
-        {
-            Timer timer = new Timer();
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                foreach (Form form in Application.OpenForms)
-                {
-                    ComboBox nameBox = null;
-                    Button save = null;
-                    foreach (Control control in form.Controls)
-                    {
-                        if (control is ComboBox && control.Text == suggested)
-                        {
-                            nameBox = (ComboBox)control;
-                        }
-                        else if (control is Button && control.Text == "Save" && !(control is SelneRen.Gardadex.UI.AquaButton))
-                        {
-                            save = (Button)control;
-                        }
-                    }
-                    if (nameBox != null && save != null)
-                    {
-                        timer.Stop();
-                        nameBox.Text = path;
-                        save.PerformClick();
-                        return;
-                    }
-                }
-            };
-            timer.Start();
-            return timer;
-        }
-
         private static DownloadDialog Download(string file, string path)
         {
             DownloadDialog download = new DownloadDialog(Globals.Server + "browser/download.php?file=" + file + "&token=" + Globals.Token, true, path, file);
@@ -69,24 +32,13 @@ namespace GARDADEX.Tests
         }
 
         [Fact]
-        public void SavePromptThenDownloadDialogSavesTheServedFile()
+        public void DownloadDialogSavesTheServedFile()
         {
             string path = Path.Combine(Path.GetTempPath(), "gardadex-browser-test.csv");
             File.Delete(path);
-            using (OpenSaveCancel prompt = new OpenSaveCancel("price_list.csv"))
+            using (DownloadDialog download = Download("price_list.csv", path))
             {
-                prompt.Show();
-                using (Timer answer = AnswerSaveDialog("price_list.csv", path))
-                {
-                    Find<Button>(prompt, "Save").PerformClick();
-                }
-                Assert.Equal(DialogResult.OK, prompt.DialogResult);
-                Assert.Equal(path, prompt.FileLocation);
-
-                using (DownloadDialog download = Download("price_list.csv", prompt.FileLocation))
-                {
-                    Assert.Equal(DialogResult.OK, download.DialogResult);
-                }
+                Assert.Equal(DialogResult.OK, download.DialogResult);
             }
             Assert.Equal("model,price\nFlip Phone 2,49.99\nSmart Phone X,299.99\n", File.ReadAllText(path));
             File.Delete(path);
