@@ -908,9 +908,7 @@ namespace SelneRen.Gardadex.Stats
 
 			// Commission!
 			paramsList.Add("employee_commission_percent", CommissionPercentTextBox.Text != string.Empty ? CommissionPercentTextBox.Text : "0.0");
-			// This flag is sent as bool.ToString(), "True" or "False", without the lowercasing the
-			// other flags get.
-			paramsList.Add("employee_commission_percent_net", (OfNetCheckBox.Checked).ToString());
+			paramsList.Add("employee_commission_percent_net", (OfNetCheckBox.Checked).ToString().ToLower());
 			paramsList.Add("employee_commission_dollars", CommissionDollarsTextBox.Text != string.Empty ? CommissionDollarsTextBox.Text : "0.0");
 			
 			string result = "";

@@ -73,6 +73,8 @@ namespace SelneRen.Stats.AddInventory
         private void ClearProducts()
         {
             phones.Clear();
+            accessories.Clear();
+            serializeAccessories.Clear();
             Vendors.Clear();
         }
 
@@ -223,7 +225,7 @@ namespace SelneRen.Stats.AddInventory
             if (key.Length == 0)
             {
                 upcTextBox.Focus();
-                Esn.SelectAll();
+                upcTextBox.SelectAll();
 
                 ShellApi.PlayErrorSound();
                 return;
@@ -251,6 +253,7 @@ namespace SelneRen.Stats.AddInventory
                 }
                 ItemChooser itemChooser = new ItemChooser("Duplicate UPC", "There is more than one item with that barcode.  Please choose an item.", ItemsToDisplay);
                 itemChooser.Closed += chooser_Closed;
+                itemChooser.Show();
                 return;
             }
             else
@@ -275,13 +278,25 @@ namespace SelneRen.Stats.AddInventory
         }
 
         /// <summary>
-        /// Resets the type selection and any shown error. It is also called once after each load to
-        /// bring the screen to a known state.
+        /// Resets the type selection and any shown error, and lists every product type. It is also
+        /// called once after each load to bring the screen to a known state.
         /// </summary>
         private void isPhoneRadio_CheckedChanged(object sender, System.EventArgs e)
         {
             productTypeComboBox.SelectedIndex = -1;
             productTypeComboBox.Items.Clear();
+            foreach (ProductInformation productInfo in phones)
+            {
+                productTypeComboBox.Items.Add(productInfo);
+            }
+            foreach (ProductInformation productInfo in accessories)
+            {
+                productTypeComboBox.Items.Add(productInfo);
+            }
+            foreach (ProductInformation productInfo in serializeAccessories)
+            {
+                productTypeComboBox.Items.Add(productInfo);
+            }
             ErrorLabel.Text = "";
         }
 
@@ -339,6 +354,38 @@ namespace SelneRen.Stats.AddInventory
             ProcessProductInfo((InventoryEntryItem)productInfo);
         }
 
+        /// <summary>
+        /// Sends one pending entry to the server; onProductAdded then files it as processed or
+        /// errored. Accessories are added by quantity, phones and serialized items one at a time
+        /// (an entry that already has a PhoneInventoryId changes that unit).
+        /// </summary>
+        private void ProcessProductInfo(InventoryEntryItem entryItem)
+        {
+            NameValueCollection parameters = new NameValueCollection();
+            if (SessionID != null)
+            {
+                parameters.Add("session_id", SessionID);
+            }
+            parameters.Add("product_id", entryItem.productInfo.ProductId);
+            parameters.Add("purchase_price", entryItem.PurchasePrice.ToString());
+            if (entryItem.productInfo.productType == ProductInformation.ProductType.accessory)
+            {
+                parameters.Add("quantity", entryItem.Quantity.ToString());
+                Globals.uploadDataAsync(false, false, "stats/add_accessory_inventory2.php", parameters, new Globals.XmlCallBack(onProductAdded), true, entryItem);
+            }
+            else
+            {
+                if (entryItem.PhoneInventoryId != null)
+                {
+                    parameters.Add("phone_inventory_id", entryItem.PhoneInventoryId);
+                }
+                parameters.Add("esn", entryItem.Esn);
+                parameters.Add("sim", entryItem.Sim);
+                parameters.Add("kit_number", entryItem.KitNumber);
+                Globals.uploadDataAsync(false, false, "stats/add_phone_inventory2.php", parameters, new Globals.XmlCallBack(onProductAdded), true, entryItem);
+            }
+        }
+
         public delegate void EntryItemDelegate(InventoryEntryItem entryItem);
 
         /// <summary>
@@ -356,6 +403,7 @@ namespace SelneRen.Stats.AddInventory
             this.PendingListBox.Items.Remove(entryItem);
             this.errorListBox.Items.Insert(0, entryItem);
             this.ClearErrorsButton.IsEnabled = true;
+            this.ErrorLabel.Text = entryItem.ErrorMessage;
         }
 
         /// <summary>
@@ -396,11 +444,70 @@ namespace SelneRen.Stats.AddInventory
             {
                 Dispatcher.Invoke(DispatcherPriority.Normal, new EntryItemDelegate(SetPendingItemToProcessed), entryItem);
             }
+            // The next queued entry is sent once this one has its answer.
+            Dispatcher.Invoke(DispatcherPriority.Normal, new Globals.NoArgumentDelegate(ProcessItem));
         }
 
         private void SearchButton_Click(object sender, System.EventArgs e)
         {
             FindProductTypeByUPC(upcTextBox.Text);
+        }
+
+        /// <summary>
+        /// Queues the entered item in the pending list (in edit mode, the edited entry with its new
+        /// values) and sends it when nothing is waiting ahead of it. A processed accessory entry
+        /// that is edited first has its old quantity taken back out.
+        /// </summary>
+        private void AddButton_Click(object sender, System.EventArgs e)
+        {
+            decimal purchasePrice = 0;
+            int quantity = 1;
+            if (!(productTypeComboBox.SelectedItem is ProductInformation))
+            {
+                ShellApi.PlayErrorSound();
+                ErrorLabel.Text = "Choose a product first";
+                upcTextBox.Focus();
+                return;
+            }
+            if ((PurchasePrice.Text.Length > 0 && !decimal.TryParse(PurchasePrice.Text, out purchasePrice))
+                || (Quantity.Text.Length > 0 && !int.TryParse(Quantity.Text, out quantity)))
+            {
+                ShellApi.PlayErrorSound();
+                ErrorLabel.Text = "Invalid purchase price or quantity";
+                return;
+            }
+
+            InventoryEntryItem entryItem = EditMode ? editedEntryItem : new InventoryEntryItem((ProductInformation)productTypeComboBox.SelectedItem);
+            if (ProcessedListBox.Items.Contains(entryItem) && entryItem.productInfo.productType == ProductInformation.ProductType.accessory)
+            {
+                NameValueCollection parameters = new NameValueCollection();
+                parameters.Add("delete_product", "true");
+                if (SessionID != null)
+                {
+                    parameters.Add("session_id", SessionID);
+                }
+                parameters.Add("product_id", entryItem.productInfo.ProductId);
+                parameters.Add("quantity", entryItem.Quantity.ToString());
+                Globals.uploadDataRaw(false, "stats/add_accessory_inventory2.php", parameters);
+            }
+            ProcessedListBox.Items.Remove(entryItem);
+            errorListBox.Items.Remove(entryItem);
+
+            entryItem.productInfo = (ProductInformation)productTypeComboBox.SelectedItem;
+            entryItem.Editing = false;
+            entryItem.ErrorMessage = null;
+            entryItem.Quantity = quantity;
+            entryItem.PurchasePrice = purchasePrice;
+            entryItem.Esn = Esn.Text.Trim();
+            entryItem.Sim = Sim.Text.Trim();
+            entryItem.KitNumber = KitNumber.Text.Trim();
+            PendingListBox.Items.Add(entryItem);
+            ChangeBackToAddMode();
+            Esn.Focus();
+            if (PendingListBox.Items.Count == 1)
+            {
+                ProcessItem();
+            }
         }
 
         /// <summary>
@@ -452,6 +559,7 @@ namespace SelneRen.Stats.AddInventory
 
             OpenInventoryEditor inventoryEditor = new OpenInventoryEditor(CarriersByCarrierId, prodInfo);
             inventoryEditor.Closed += inventoryEditor_Closed;
+            inventoryEditor.Show();
         }
 
         private void AddTypeButton_Click(object sender, System.EventArgs e)
@@ -460,6 +568,7 @@ namespace SelneRen.Stats.AddInventory
 
             inventoryEditor = new OpenInventoryEditor(CarriersByCarrierId, productType);
             inventoryEditor.Closed += inventoryEditor_Closed;
+            inventoryEditor.Show();
         }
 
         private void DeleteButton_Click(object sender, System.EventArgs e)
@@ -638,9 +747,12 @@ namespace SelneRen.Stats.AddInventory
             if (sender is ItemChooser)
             {
                 ItemChooser chooser = (ItemChooser)sender;
-                // The chooser is detached from its parent before the result is checked, so it is
-                // removed whether it was cancelled or not.
-                chooser.Parent.Controls.Remove(chooser);
+                // A chooser placed inside a parent is detached before the result is checked, so it
+                // is removed whether it was cancelled or not; a shown window has no parent.
+                if (chooser.Parent != null)
+                {
+                    chooser.Parent.Controls.Remove(chooser);
+                }
                 // Cancel, or OK with nothing chosen, leaves the current selection unchanged.
                 if (chooser.DialogResult == System.Windows.Forms.DialogResult.Cancel || chooser.SelectedIndex == -1)
                 {
@@ -657,6 +769,7 @@ namespace SelneRen.Stats.AddInventory
             // was entered before.
             vendorInformation = new VendorInformation(Vendors, vendorChosen, InvoiceNumber);
             vendorInformation.Closed += vendorInformation_Closed;
+            vendorInformation.Show();
         }
 
         private void vendorInformation_Closed(object sender, EventArgs e)

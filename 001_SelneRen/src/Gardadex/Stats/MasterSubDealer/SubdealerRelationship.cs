@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Collections.Specialized;
 using ShellLib;
+using GARDADEX.Common;
 
 namespace SelneRen.Gardadex.Stats.MasterSubDealer
 {

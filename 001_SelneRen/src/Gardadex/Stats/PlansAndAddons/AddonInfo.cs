@@ -51,6 +51,14 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
         }
 
         /// <summary>
+        /// See AddonInfo; EditAddons also gives the description.
+        /// </summary>
+        public AddonInfo(string AddonID, string CarrierID, string Name, string Description) : this(AddonID, CarrierID, Name)
+        {
+            this.Description = Description;
+        }
+
+        /// <summary>
         /// Builds form data for this addon. addon_name, description, commission and addon_code are
         /// always added, even when their values are null.
         /// </summary>

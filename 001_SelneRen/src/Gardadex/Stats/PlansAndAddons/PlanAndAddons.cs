@@ -4,7 +4,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing.Printing;
-using FlexCell;
 using ShellLib;
 using System.Xml;
 using System.Threading;
@@ -50,7 +49,6 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 		private Thread workerThread;
 		private ImageList iconsImageList;
 		private SelneRen.Gardadex.Shell.WebBrowser browserBox;
-		private Cell SaveCell;
 		private ProgressBar plansProgressBar;
 		private TreeNode lastNodeClicked;
 		private Panel panel1;
@@ -498,7 +496,6 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 						TreeNode planTypeParentNode = (TreeNode)plan_types[key];
 						// parent node should already exist in the tree
 						planTree.Invoke(new AddNodeToTree(AddNodeToPlanTree), new object[] { planTypeParentNode, planTypeNode });
-						ProcessChildren(CarrierID, RootPlanTypeID, planTypeNode);
 					}
 					else // This will trap for nodes that have a parent id but are returned before its parent
 					{
@@ -513,6 +510,8 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 						PlanTypes.Add(planTypeNode);
 					}
 				}
+				// Folders read before this one, waiting for it as their parent, go under it now.
+				ProcessChildren(CarrierID, PlanTypeID, planTypeNode);
 
 				if (Locked == "true")
 				{
@@ -534,7 +533,7 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 					// copy under every carrier loaded so far. Carriers that arrive after this
 					// element get no copy, so the server must send all carriers before any
 					// plan_type without a carrier_id.
-					planTypeNode = new TreeNode(planTypeNode.Text);
+					planTypeNode = new TreeNode(planTypeNode.Text, 1, 1);
 					planTree.Invoke(new AddNodeToTree(AddNodeToPlanTree), new object[] { carrierNode, planTypeNode });
 
 					plan_types.Add(key + "," + PlanTypeID, planTypeNode);
@@ -889,6 +888,8 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 			}
 			catch (Exception error)
 			{
+				Invoke(new Globals.NoArgumentDelegate(CloseProgressBar));
+				Invoke(new Globals.NoArgumentDelegate(EnablePlanTree));
 				MessageBox.Show(error.Message);
 				Globals.HandleUnexpectedError(error);
 			}
@@ -1393,6 +1394,22 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 			return null;
 		}
 		/// <summary>
+		/// Gives a renamed node's info the new name, and moves a plan or addon to the new name in
+		/// the quick search lookup.
+		/// </summary>
+		private void RenameNodeInfo(TreeNode node, string CarrierID, string name)
+		{
+			PlanAndAddonInfoType info = (PlanAndAddonInfoType)NodeInfo[node];
+			string oldKey = ((TreeNode)carriers[CarrierID]).Text + " " + info.Name;
+			if (allNodeLookup[oldKey] == node)
+			{
+				allNodeLookup.Remove(oldKey);
+				allNodeLookup[((TreeNode)carriers[CarrierID]).Text + " " + name] = node;
+				searchTextBox.SearhableData = allNodeLookup;
+			}
+			info.Name = name;
+		}
+		/// <summary>
 		/// This function updates the plan type name after successfully creating it from scripting
 		/// </summary>
 		public void UpdatePlanTypeName(string Arguments)
@@ -1410,6 +1427,7 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 				// null and the next line throws.
 				TreeNode node = SearchDownTreeForPlanType(planTypeID, startNode);
 				node.Text = name;
+				RenameNodeInfo(node, carrierID, name);
 				planTree.Update();
 				TreeNode parent = node.Parent;
 				// The tree is Sorted, and sorting only happens on insert. Removing and re-adding
@@ -1436,6 +1454,7 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 				TreeNode startNode = (TreeNode)carriers[carrierID];
 				TreeNode node = SearchDownTreeForPlan(planID, startNode);
 				node.Text = name;
+				RenameNodeInfo(node, carrierID, name);
 				planTree.Update();
 				TreeNode parent = node.Parent;
 				parent.Nodes.Remove(node);
@@ -1460,6 +1479,7 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 				TreeNode startNode = (TreeNode)carriers[carrierID];
 				TreeNode node = SearchDownTreeForAddon(AddonID, startNode);
 				node.Text = name;
+				RenameNodeInfo(node, carrierID, name);
 				planTree.Update();
 				TreeNode parent = node.Parent;
 				parent.Nodes.Remove(node);

@@ -209,8 +209,9 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 						if (recommendations.Count < boxSize)
 							boxSize = recommendations.Count;
 
-						// Up to ten rows of 15 pixels plus 2: 4 matches give 62, 30 give 152.
-						searchItemListBox.Height = 2 + boxSize * 15;
+						// Up to ten rows of 15 pixels plus 2: 4 matches give 62, 30 give 152. Rows are
+						// taller where the font's items need more than 13 pixels (Mono), or none fits.
+						searchItemListBox.Height = 2 + boxSize * Math.Max(15, searchItemListBox.ItemHeight + 2);
 						
 						searchItemListBox.SelectedItem = selectedItem;
 						// Fall back to the first row so Return always has something to choose.
