@@ -888,8 +888,13 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 			}
 			catch (Exception error)
 			{
-				Invoke(new Globals.NoArgumentDelegate(CloseProgressBar));
-				Invoke(new Globals.NoArgumentDelegate(EnablePlanTree));
+				// A failed load gives the tree back; an aborted one leaves it to the load that
+				// replaces it.
+				if (!(error is ThreadAbortException) && IsHandleCreated)
+				{
+					BeginInvoke(new Globals.NoArgumentDelegate(CloseProgressBar));
+					BeginInvoke(new Globals.NoArgumentDelegate(EnablePlanTree));
+				}
 				MessageBox.Show(error.Message);
 				Globals.HandleUnexpectedError(error);
 			}
