@@ -37,7 +37,7 @@ namespace GardadexServer
             {
                 StringBuilder reply = new StringBuilder("<plans>");
                 Hashtable carrierIds = AppendCarriers(server, reply);
-                foreach (XmlElement folder in server.Data.SelectNodes("/seed/plan_types/plan_type | /seed/plans[not(plan)]/plan_type"))
+                foreach (XmlElement folder in server.Data.SelectNodes("/seed/plan_types/plan_type | /seed/plans_and_inventory/plan_type"))
                 {
                     string carrierId = folder.GetAttribute("carrier_id");
                     if (Active(folder) && (carrierId.Length == 0 || carrierIds.ContainsKey(carrierId)))
@@ -306,7 +306,7 @@ namespace GardadexServer
         /// </summary>
         private static XmlElement Section(GardadexServer server)
         {
-            return (XmlElement)server.Data.SelectSingleNode("/seed/plans[not(plan)]");
+            return (XmlElement)server.Data.SelectSingleNode("/seed/plans_and_inventory");
         }
 
         private static bool Active(XmlElement element)
