@@ -45,7 +45,7 @@ namespace SelneRen.Gardadex.Stats
         parameters.Add("request_reason", this.RequestReason);
         parameters.Add("manager_reason", this.ManagerReason);
         parameters.Add("item_number", this.ItemNumber.ToString());
-        parameters.Add("item_number", this.TransactionID.ToString());
+        parameters.Add("transaction_id", this.TransactionID.ToString());
 
         return parameters;
       }

@@ -9,7 +9,7 @@ namespace SelneRen.Gardadex.Stats
 	/// <summary>
 	/// Summary description for RepCostEditor.
 	/// </summary>
-	public class RepCostEditor : System.Windows.Forms.Form
+	public partial class RepCostEditor : System.Windows.Forms.Form
 	{
         private FlexCell.Grid dataGrid1;
         private ArrayList RepCosts;

@@ -181,7 +181,7 @@ namespace SelneRen.Gardadex.Stats
 			else
 			{
 				// Left clicks below the strip or past the last slot leave the selection unchanged.
-				if (e.Y <= TabHeight && e.X <= TabWidth * tabButtons.Count + Spacing * tabButtons.Count)
+				if (e.Y <= TabHeight && e.X < TabWidth * tabButtons.Count + Spacing * tabButtons.Count)
 				{
 					CurrentlySelectedTab = tabIndex;
 				}

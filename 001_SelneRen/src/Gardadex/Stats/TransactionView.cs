@@ -374,7 +374,6 @@ namespace SelneRen.Gardadex.Stats {
 					// Create Exception Request
 					ExceptionRequestInfo eri = new ExceptionRequestInfo();
 					string accepted = xmlReader.GetAttribute("accepted");
-					MessageBox.Show(accepted);
 					
 					// A missing or empty "accepted" means pending. Only the exact lowercase "true"
 					// means accepted; any other value, including "True", counts as denied.
@@ -444,8 +443,8 @@ namespace SelneRen.Gardadex.Stats {
 			PointF pos = new PointF(0f, 0f);
 			// Text is wrapped at half the control width so the left and right columns do not
 			// overlap.
-			SizeF siz = gr.MeasureString(EmployeeName, fnt, Width / 2, StringFormat.GenericDefault);
-			gr.DrawString(EmployeeName, fnt, Brushes.Black,
+			SizeF siz = gr.MeasureString(CustomerName, fnt, Width / 2, StringFormat.GenericDefault);
+			gr.DrawString(CustomerName, fnt, Brushes.Black,
 				new RectangleF(0f, pos.Y, siz.Width, siz.Height));
 			pos.Y += siz.Height;
 
@@ -695,21 +694,29 @@ namespace SelneRen.Gardadex.Stats {
 						// with the adjustment.
 						AdjustmentsEntry ae = new AdjustmentsEntry(SaleItems, si, Convert.ToInt32(eri.ExceptionID));
 						ae.Closed += new EventHandler(adjEntry_Closed);
-						Globals.MainWindow.AddSubWindow(ae, this);
+						ShowSubWindow(ae);
 					}
 				}
 				else if (eri.AcceptedRequest == ExceptionRequestInfo.Accepted.denied) {
-					// A denial is uploaded straight away with no dialog.
+					// A denial is uploaded straight away with no dialog, and the view reloads so the
+					// clicked row is rebuilt from the server's state.
 					Globals.uploadData(false, "stats/update_commission_exception.php", eri.NameValueCollection, this);
+					RefreshData();
 				}
-				// The view reloads after either choice, so the clicked row is rebuilt from the
-				// server's state.
-				RefreshData();
 			}
 		}
 		#endregion
 
 		#region Window Form Events
+
+		/// <summary>
+		/// The main window is WPF; its step has a method of its own so that the rest of the caller
+		/// runs where there is none.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void ShowSubWindow(Form sub) {
+			Globals.MainWindow.AddSubWindow(sub, this);
+		}
 
 		/// <summary>
 		/// After closing the exception window.
@@ -744,6 +751,7 @@ namespace SelneRen.Gardadex.Stats {
 					nvc.Add("exception_id", entry.ExceptionID.ToString());
 					
 					Globals.uploadData(false, "stats/add_adjustment.php", nvc, this);
+					RefreshData();
 				}
 			}
 		}

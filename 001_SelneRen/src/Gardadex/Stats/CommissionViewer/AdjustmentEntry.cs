@@ -246,9 +246,8 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
 
 		private void AddButton_Click(object sender, System.EventArgs e)
 		{
-			// Row 0 counts as no employee chosen. A disabled list is rejected the same way.
-			if(employeeList.SelectedIndex == 0 ||
-				employeeList.Enabled == false)
+			// No row chosen, as while the list is still loading, counts as no employee.
+			if(employeeList.SelectedIndex < 0)
 			{
 				MessageBox.Show("Employee Name is required");
 				employeeList.Focus();

@@ -762,7 +762,6 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
             int row_count = GetRowCount(allCommissions);
 
             grid1.Cell(1,1).SetFocus();
-            grid1.AboutBox();
             grid1.Rows = row_count;
             // Rows 0 and 1 are the header and the period banner, so employee blocks start at row
             // 2.
@@ -973,14 +972,16 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
                                         continue;
                                     }
 
-                                    // An open tier has TierMax set to decimal.MaxValue, and
-                                    // scaling it by a percentage above 100 would overflow decimal.
-                                    // With a percentage of 100 or less, the product stays in
-                                    // range.
-                                    tier_max = cur_emp_info.TierPercentage/100m * tier.TierMax;
-                                    if(dtotal_total > tier_max)
+                                    // An open tier has TierMax set to decimal.MaxValue and no
+                                    // upper bound to scale; scaling it by a percentage above 100
+                                    // would overflow decimal.
+                                    if(tier.TierMax != decimal.MaxValue)
                                     {
-                                        continue;
+                                        tier_max = cur_emp_info.TierPercentage/100m * tier.TierMax;
+                                        if(dtotal_total > tier_max)
+                                        {
+                                            continue;
+                                        }
                                     }
 
                                     matching_tier1 = tier;
@@ -1441,7 +1442,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
             {
                 NonGuaranteedsToPay pay = new NonGuaranteedsToPay(NonGuaranteedCommissions);
                 pay.Closed += new EventHandler(nonGuaranteeds_Closed);
-                Globals.MainWindow.AddSubWindow(pay, this);
+                ShowSubWindow(pay);
             }
             else
             {
@@ -1451,6 +1452,16 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
                 }
                 FinalizeCommissions(uploadData);
             }
+        }
+
+        /// <summary>
+        /// The main window is WPF; its step has a method of its own so that the rest of the caller
+        /// runs where there is none.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void ShowSubWindow(Form sub)
+        {
+            Globals.MainWindow.AddSubWindow(sub, this);
         }
 
         private void addAdjustment_Click(object sender, System.EventArgs e)
