@@ -111,7 +111,7 @@ namespace FlexCell
         // True while the program itself writes cells, so no CellChange is raised.
         internal bool setting = false;
         private DateFormatEnum dateFormat = DateFormatEnum.MDY;
-        private ToolStripDropDown calendarDropDown;
+        private ToolStripDropDown dropDown;
 
         public bool DisplayFocusRect = true;
         public string LastErrorMessage;
@@ -131,14 +131,11 @@ namespace FlexCell
             view.BackgroundColor = SystemColors.Window;
             view.DefaultCellStyle.SelectionForeColor = SystemColors.ControlText;
             view.CellValueChanged += new DataGridViewCellEventHandler(view_CellValueChanged);
-            view.CurrentCellDirtyStateChanged += new EventHandler(view_CurrentCellDirtyStateChanged);
-            view.CellContentClick += new DataGridViewCellEventHandler(view_CellContentClick);
             view.CellClick += new DataGridViewCellEventHandler(view_CellClick);
             view.CellBeginEdit += new DataGridViewCellCancelEventHandler(view_CellBeginEdit);
             view.CellFormatting += new DataGridViewCellFormattingEventHandler(view_CellFormatting);
             view.CellPainting += new DataGridViewCellPaintingEventHandler(view_CellPainting);
             view.RowsAdded += new DataGridViewRowsAddedEventHandler(view_RowsAdded);
-            view.DataError += new DataGridViewDataErrorEventHandler(view_DataError);
             Controls.Add(view);
             Cols = 6;
             Rows = 10;
@@ -371,56 +368,20 @@ namespace FlexCell
 
         internal string GetText(int row, int col)
         {
-            DataGridViewCell cell = GetCell(row, col);
-            if (cell.Value == null)
-            {
-                return "";
-            }
-            if (cell is DataGridViewCheckBoxCell)
-            {
-                return (bool)cell.Value ? "1" : "0";
-            }
-            return cell.Value.ToString();
+            object value = GetCell(row, col).Value;
+            return value == null ? "" : value.ToString();
         }
 
         internal void SetText(int row, int col, string text)
         {
-            DataGridViewCell cell = GetCell(row, col);
             setting = true;
             try
             {
-                if (cell is DataGridViewCheckBoxCell)
-                {
-                    cell.Value = text == "1" || string.Compare(text, "true", true) == 0;
-                }
-                else
-                {
-                    if (cell is DataGridViewComboBoxCell)
-                    {
-                        FillComboCell((DataGridViewComboBoxCell)cell, text);
-                    }
-                    cell.Value = text;
-                }
+                GetCell(row, col).Value = text;
             }
             finally
             {
                 setting = false;
-            }
-        }
-
-        /// <summary>
-        /// A combo cell lists the column's list plus its own value, which it must hold to show it.
-        /// </summary>
-        private void FillComboCell(DataGridViewComboBoxCell cell, string text)
-        {
-            cell.Items.Clear();
-            foreach (object item in ComboBox(cell.ColumnIndex).Items)
-            {
-                cell.Items.Add(item.ToString());
-            }
-            if (text != null && text.Length > 0 && !cell.Items.Contains(text))
-            {
-                cell.Items.Add(text);
             }
         }
 
@@ -429,70 +390,35 @@ namespace FlexCell
             return cellTypes.ContainsKey(col) ? (CellTypeEnum)cellTypes[col] : CellTypeEnum.TextBox;
         }
 
-        private static DataGridViewCell NewCell(CellTypeEnum type)
-        {
-            if (type == CellTypeEnum.CheckBox)
-            {
-                return new DataGridViewCheckBoxCell();
-            }
-            if (type == CellTypeEnum.ComboBox || type == CellTypeEnum.DropDown)
-            {
-                DataGridViewComboBoxCell combo = new DataGridViewComboBoxCell();
-                combo.DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing;
-                return combo;
-            }
-            if (type == CellTypeEnum.Button)
-            {
-                return new DataGridViewButtonCell();
-            }
-            return new DataGridViewTextBoxCell();
-        }
-
         /// <summary>
-        /// Gives every cell of the column below the fixed row the kind of cell the type needs,
-        /// keeping its text and style.
+        /// Every cell holds text; the type decides how the cells below the fixed row are drawn and
+        /// edited (see view_CellClick and view_CellPainting).
         /// </summary>
         internal void SetCellType(int col, CellTypeEnum type)
         {
             cellTypes[col] = type;
-            view.Columns[col].CellTemplate = NewCell(type);
-            for (int row = 1; row < view.RowCount; row++)
-            {
-                ReplaceCell(row, col, NewCell(type));
-            }
-        }
-
-        private void ReplaceCell(int row, int col, DataGridViewCell newCell)
-        {
-            DataGridViewCell old = GetCell(row, col);
-            string text = GetText(row, col);
-            if (old.HasStyle)
-            {
-                newCell.Style = old.Style;
-            }
-            newCell.ReadOnly = old.ReadOnly;
-            newCell.Tag = old.Tag;
-            view.Rows[row].Cells[col] = newCell;
-            SetText(row, col, text);
+            view.InvalidateColumn(col);
         }
 
         /// <summary>
-        /// The fixed row keeps plain text cells whatever the column type.
+        /// Raised for changes the user makes.
         /// </summary>
+        private void OnCellChange(int row, int col)
+        {
+            if (CellChange != null)
+            {
+                CellChange(this, new CellChangeEventArgs(row, col));
+            }
+        }
+
         private void view_RowsAdded(object sender, DataGridViewRowsAddedEventArgs e)
         {
             if (e.RowIndex == 0)
             {
+                // The fixed row.
                 view.Rows[0].Frozen = true;
                 view.Rows[0].ReadOnly = true;
                 view.Rows[0].DefaultCellStyle.BackColor = SystemColors.Control;
-                foreach (DictionaryEntry entry in cellTypes)
-                {
-                    if (!(GetCell(0, (int)entry.Key) is DataGridViewTextBoxCell))
-                    {
-                        ReplaceCell(0, (int)entry.Key, new DataGridViewTextBoxCell());
-                    }
-                }
             }
         }
 
@@ -632,61 +558,72 @@ namespace FlexCell
 
         private void view_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
-            if (!setting && e.RowIndex >= 0 && CellChange != null)
+            if (!setting && e.RowIndex >= 0)
             {
-                CellChange(this, new CellChangeEventArgs(e.RowIndex, e.ColumnIndex));
+                OnCellChange(e.RowIndex, e.ColumnIndex);
             }
         }
 
         /// <summary>
-        /// A ticked check box counts as changed at once, not when the cell is left.
-        /// </summary>
-        private void view_CurrentCellDirtyStateChanged(object sender, EventArgs e)
-        {
-            if (view.IsCurrentCellDirty && view.CurrentCell is DataGridViewCheckBoxCell)
-            {
-                view.CommitEdit(DataGridViewDataErrorContexts.Commit);
-            }
-        }
-
-        private void view_CellContentClick(object sender, DataGridViewCellEventArgs e)
-        {
-            if (e.RowIndex > 0 && GetCell(e.RowIndex, e.ColumnIndex) is DataGridViewButtonCell && ButtonClick != null)
-            {
-                ButtonClick(this, new ButtonClickEventArgs(e.RowIndex, e.ColumnIndex));
-            }
-        }
-
-        /// <summary>
-        /// A click on a cell edits it; on the fixed row it sorts when the user may sort.
+        /// A click on the fixed row sorts when the user may sort. Below it a click works the cell:
+        /// a check box toggles between "1" and "0", a button raises ButtonClick, a calendar or a
+        /// combo box drops down its choice, and text is edited in place.
         /// </summary>
         private void view_CellClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.RowIndex == 0 && e.ColumnIndex >= 0 && allowUserSort)
+            if (e.ColumnIndex < 0 || e.RowIndex < 0)
             {
-                Sort(e.ColumnIndex);
+                return;
             }
-            else if (e.RowIndex > 0 && e.ColumnIndex >= 0 && (GetCell(e.RowIndex, e.ColumnIndex) is DataGridViewTextBoxCell || GetCell(e.RowIndex, e.ColumnIndex) is DataGridViewComboBoxCell))
+            if (e.RowIndex == 0)
+            {
+                if (allowUserSort)
+                {
+                    Sort(e.ColumnIndex);
+                }
+                return;
+            }
+            CellTypeEnum type = GetCellType(e.ColumnIndex);
+            if (type == CellTypeEnum.Button)
+            {
+                if (ButtonClick != null)
+                {
+                    ButtonClick(this, new ButtonClickEventArgs(e.RowIndex, e.ColumnIndex));
+                }
+            }
+            else if (GetCell(e.RowIndex, e.ColumnIndex).ReadOnly)
+            {
+                return;
+            }
+            else if (type == CellTypeEnum.CheckBox)
+            {
+                SetText(e.RowIndex, e.ColumnIndex, GetText(e.RowIndex, e.ColumnIndex) == "1" ? "0" : "1");
+                view.InvalidateCell(e.ColumnIndex, e.RowIndex);
+                OnCellChange(e.RowIndex, e.ColumnIndex);
+            }
+            else if (type == CellTypeEnum.Calendar)
+            {
+                ShowCalendar(e.RowIndex, e.ColumnIndex);
+            }
+            else if ((type == CellTypeEnum.ComboBox || type == CellTypeEnum.DropDown) && ComboBox(e.ColumnIndex).Items.Count > 0)
+            {
+                ShowList(e.RowIndex, e.ColumnIndex);
+            }
+            else
             {
                 view.BeginEdit(true);
             }
         }
 
         /// <summary>
-        /// Combo cells offer the column's list; Calendar cells open a month calendar instead of a
-        /// text box.
+        /// Only text cells are typed into; the others change through view_CellClick.
         /// </summary>
         private void view_CellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
         {
-            DataGridViewCell cell = GetCell(e.RowIndex, e.ColumnIndex);
-            if (cell is DataGridViewComboBoxCell)
-            {
-                FillComboCell((DataGridViewComboBoxCell)cell, GetText(e.RowIndex, e.ColumnIndex));
-            }
-            else if (GetCellType(e.ColumnIndex) == CellTypeEnum.Calendar)
+            CellTypeEnum type = GetCellType(e.ColumnIndex);
+            if (e.RowIndex > 0 && type != CellTypeEnum.TextBox && type != CellTypeEnum.String && type != CellTypeEnum.DropDown)
             {
                 e.Cancel = true;
-                ShowCalendar(e.RowIndex, e.ColumnIndex);
             }
         }
 
@@ -699,23 +636,53 @@ namespace FlexCell
             {
                 calendar.SetDate(current);
             }
-            if (calendarDropDown != null)
-            {
-                calendarDropDown.Close();
-            }
-            calendarDropDown = new ToolStripDropDown();
-            calendarDropDown.Items.Add(new ToolStripControlHost(calendar));
             calendar.DateSelected += delegate(object sender, DateRangeEventArgs e)
             {
-                calendarDropDown.Close();
-                SetText(row, col, e.Start.ToString(dateFormat == DateFormatEnum.MDY ? "M-d-yyyy" : "MM/dd/yyyy", CultureInfo.InvariantCulture));
-                if (CellChange != null)
+                Choose(row, col, e.Start.ToString(dateFormat == DateFormatEnum.MDY ? "M-d-yyyy" : "MM/dd/yyyy", CultureInfo.InvariantCulture));
+            };
+            ShowDropDown(calendar, row, col);
+        }
+
+        private void ShowList(int row, int col)
+        {
+            ListBox list = new ListBox();
+            foreach (object item in ComboBox(col).Items)
+            {
+                list.Items.Add(item);
+            }
+            list.Width = Math.Max(view.Columns[col].Width, 80);
+            list.Height = Math.Min(list.Items.Count, 8) * list.ItemHeight + 4;
+            list.SelectedItem = GetText(row, col);
+            list.MouseClick += delegate
+            {
+                if (list.SelectedItem != null)
                 {
-                    CellChange(this, new CellChangeEventArgs(row, col));
+                    Choose(row, col, list.SelectedItem.ToString());
                 }
             };
+            ShowDropDown(list, row, col);
+        }
+
+        /// <summary>
+        /// Drops content down under the cell.
+        /// </summary>
+        private void ShowDropDown(Control content, int row, int col)
+        {
+            if (dropDown != null)
+            {
+                dropDown.Close();
+            }
+            dropDown = new ToolStripDropDown();
+            dropDown.Items.Add(new ToolStripControlHost(content));
             Rectangle bounds = view.GetCellDisplayRectangle(col, row, false);
-            calendarDropDown.Show(view, new Point(bounds.Left, bounds.Bottom));
+            dropDown.Show(view, new Point(bounds.Left, bounds.Bottom));
+        }
+
+        private void Choose(int row, int col, string text)
+        {
+            dropDown.Close();
+            SetText(row, col, text);
+            OnCellChange(row, col);
         }
 
         /// <summary>
@@ -742,13 +709,32 @@ namespace FlexCell
         }
 
         /// <summary>
-        /// A merged range paints as one cell: each of its cells draws the part of the whole that it
-        /// covers, with the first cell's text and colours.
+        /// Check box and button cells draw as such. A merged range paints as one cell: each of its
+        /// cells draws the part of the whole that it covers, with the first cell's text and colours.
         /// </summary>
         private void view_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
             if (e.RowIndex < 0 || e.ColumnIndex < 0)
             {
+                return;
+            }
+            CellTypeEnum type = GetCellType(e.ColumnIndex);
+            if (e.RowIndex > 0 && (type == CellTypeEnum.CheckBox || type == CellTypeEnum.Button))
+            {
+                e.PaintBackground(e.ClipBounds, false);
+                Rectangle inner = Rectangle.Inflate(e.CellBounds, -2, -2);
+                if (type == CellTypeEnum.CheckBox)
+                {
+                    int size = Math.Min(13, Math.Min(inner.Width, inner.Height));
+                    Rectangle box = new Rectangle(inner.X + (inner.Width - size) / 2, inner.Y + (inner.Height - size) / 2, size, size);
+                    ControlPaint.DrawCheckBox(e.Graphics, box, GetText(e.RowIndex, e.ColumnIndex) == "1" ? ButtonState.Checked : ButtonState.Normal);
+                }
+                else
+                {
+                    ControlPaint.DrawButton(e.Graphics, inner, ButtonState.Normal);
+                    TextRenderer.DrawText(e.Graphics, GetText(e.RowIndex, e.ColumnIndex), e.CellStyle.Font, inner, SystemColors.ControlText, TextFlags(DataGridViewContentAlignment.MiddleCenter));
+                }
+                e.Handled = true;
                 return;
             }
             int[] merge = MergeAt(e.RowIndex, e.ColumnIndex);
@@ -810,12 +796,6 @@ namespace FlexCell
                 flags |= TextFormatFlags.Right;
             }
             return flags;
-        }
-
-        private void view_DataError(object sender, DataGridViewDataErrorEventArgs e)
-        {
-            LastErrorMessage = e.Exception == null ? null : e.Exception.Message;
-            e.ThrowException = false;
         }
 
         protected override void OnContextMenuChanged(EventArgs e)

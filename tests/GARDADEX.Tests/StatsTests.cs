@@ -281,5 +281,130 @@ namespace GARDADEX.Tests
                 }
             }
         }
+
+        [Fact]
+        public void PeriodSettingsRefuseAnOffPeriodDateAndSaveWithTheirTiers()
+        {
+            List<XmlNode> before = new List<XmlNode>();
+            foreach (XmlNode period in fixture.Server.Data.SelectNodes("/seed/stats/commission_period"))
+            {
+                before.Add(period);
+            }
+            try
+            {
+                using (TierEditor editor = new TierEditor("t1", "1;0;10;500,2;500;15;"))
+                {
+                    editor.Show();
+                    FlexCell.Grid tiers = Find<FlexCell.Grid>(editor, "dataGrid1");
+                    tiers.Cell(3, 1).Text = "1000";
+                    tiers.Cell(3, 2).Text = "20";
+                    editor.Close();
+                    Assert.Equal("1;0;10;500,2;500;15;1000,t1;1000;20;", editor.FinalTiers);
+                }
+
+                using (CommissionPeriods periods = new CommissionPeriods())
+                {
+                    periods.Show();
+                    FlexCell.Grid grid = Find<FlexCell.Grid>(periods, "dataGrid1");
+                    Assert.Equal("1-1-2026", grid.Cell(1, 1).Text);
+                    grid.Cell(grid.Rows - 1, 1).Text = "3-15-2027";
+                    List<string> shown = ServerFixture.CloseMessageBoxes(delegate { periods.Close(); });
+                    Assert.Contains("Entered Date Does not fall on the end of a commission period", shown);
+                    Assert.True(periods.Visible);
+                    Assert.Single(fixture.Server.Data.SelectNodes("/seed/stats/commission_period"));
+
+                    grid.Cell(FindRow(grid, "3-15-2027"), 1).Text = "3-1-2027";
+                    grid.Cell(FindRow(grid, "3-1-2027"), 4).Text = "1;0;12;";
+                    Assert.Empty(ServerFixture.CloseMessageBoxes(delegate { periods.Close(); }));
+                    Assert.False(periods.Visible);
+                }
+                XmlElement added = Stats("commission_period[@start_date='3-1-2027']");
+                Assert.Equal("1;0;12;", added.GetAttribute("tier_string"));
+                Assert.Equal("MONTH", added.GetAttribute("units"));
+            }
+            finally
+            {
+                lock (fixture.Server.Data)
+                {
+                    XmlNode stats = fixture.Server.Data.SelectSingleNode("/seed/stats");
+                    foreach (XmlNode period in stats.SelectNodes("commission_period"))
+                    {
+                        stats.RemoveChild(period);
+                    }
+                    foreach (XmlNode period in before)
+                    {
+                        stats.AppendChild(period);
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void TransactionViewShowsTheSaleAndAnExceptionRequestIsSentAndDenied()
+        {
+            try
+            {
+                TransactionView view = new TransactionView("1001");
+                using (GardadexFormHost host = Host(view))
+                {
+                    FlexCell.Grid items = Find<FlexCell.Grid>(view, "saleItemsGrid");
+                    Assert.True(ServerFixture.WaitFor(delegate { return items.Rows == 3 && items.Cell(1, 2).Text == "Flip Phone 2"; }));
+                    Assert.Equal("Unlimited Talk", items.Cell(1, 4).Text);
+                    Assert.Equal("19.99", items.Cell(2, 3).Text);
+
+                    TransactionView.TransactionViewSaleItem charger = new TransactionView.TransactionViewSaleItem();
+                    charger.ItemNumber = 2;
+                    charger.ProductName = "Car Charger";
+                    using (ExceptionRequest request = new ExceptionRequest(new TransactionView.TransactionViewSaleItem[] { charger }))
+                    {
+                        OnClosed(request, view, "excReq_Closed");
+                        request.Show();
+                        ComboBox managers = Find<ComboBox>(request, "managerDropdown");
+                        Assert.True(ServerFixture.WaitFor(delegate { return managers.Items.Count == 1; }));
+                        Find<ComboBox>(request, "saleItemDropdown").SelectedIndex = 0;
+                        managers.SelectedIndex = 0;
+                        Find<TextBox>(request, "detailedReason").Text = "Sold on a promotion";
+                        Find<Button>(request, "OKButton").PerformClick();
+                    }
+                    XmlElement sent = Stats("exception_requests/exception_request");
+                    Assert.Equal("1001", sent.GetAttribute("transaction_id"));
+                    Assert.Equal("2", sent.GetAttribute("item_number"));
+                    Assert.Equal("1", sent.GetAttribute("manager_id"));
+                }
+
+                // Opened again, it lists the pending request, without a box for it.
+                TransactionView again = null;
+                Assert.Empty(ServerFixture.CloseMessageBoxes(delegate { again = new TransactionView("1001"); }));
+                using (GardadexFormHost host = Host(again))
+                {
+                    Panel exceptions = Find<Panel>(again, "ExceptionsPanel");
+                    LinkLabel answer = null;
+                    foreach (Control control in exceptions.Controls)
+                    {
+                        if (control is LinkLabel && ((LinkLabel)control).Links.Count == 2)
+                        {
+                            answer = (LinkLabel)control;
+                        }
+                    }
+                    Assert.Equal("[Accept]     [Deny]", answer.Text);
+                    typeof(LinkLabel).GetMethod("OnLinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(answer, new object[] { new LinkLabelLinkClickedEventArgs(answer.Links[1]) });
+                    Assert.Equal("false", Stats("exception_requests/exception_request").GetAttribute("accepted"));
+                    List<string> shown = new List<string>();
+                    foreach (Control control in exceptions.Controls)
+                    {
+                        shown.Add(control.Text);
+                    }
+                    Assert.Equal(new string[] { "[Request Exception]", "denied" }, shown);
+                }
+            }
+            finally
+            {
+                lock (fixture.Server.Data)
+                {
+                    Stats("exception_requests").RemoveAll();
+                }
+            }
+        }
     }
 }
