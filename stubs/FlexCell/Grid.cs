@@ -181,7 +181,7 @@ namespace FlexCell
                     {
                         // The fixed column.
                         column.ReadOnly = true;
-                        column.DefaultCellStyle.BackColor = SystemColors.Control;
+                        column.DefaultCellStyle = FixedStyle();
                     }
                     view.Columns.Add(column);
                 }
@@ -238,7 +238,7 @@ namespace FlexCell
         }
 
         /// <summary>
-        /// False holds back painting while many cells are written; true paints again.
+        /// Set back to true after many cells were written, it repaints the grid.
         /// </summary>
         public bool AutoRedraw
         {
@@ -418,8 +418,20 @@ namespace FlexCell
                 // The fixed row.
                 view.Rows[0].Frozen = true;
                 view.Rows[0].ReadOnly = true;
-                view.Rows[0].DefaultCellStyle.BackColor = SystemColors.Control;
+                view.Rows[0].DefaultCellStyle = FixedStyle();
             }
+        }
+
+        /// <summary>
+        /// Fixed cells keep their colour when selected.
+        /// </summary>
+        private static DataGridViewCellStyle FixedStyle()
+        {
+            DataGridViewCellStyle style = new DataGridViewCellStyle();
+            style.BackColor = SystemColors.Control;
+            style.SelectionBackColor = SystemColors.Control;
+            style.SelectionForeColor = SystemColors.ControlText;
+            return style;
         }
 
         internal void SetDecimalLength(int col, int length)

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using SelneRen.Gardadex.GeneralPurposeClasses;
+using SelneRen.Gardadex.Shell;
 using SelneRen.Gardadex.Stats;
 using SelneRen.Gardadex.Stats.CommissionViewer;
 using ShellLib;
@@ -50,6 +51,10 @@ namespace GARDADEX.Tests
             host.Size = new Size(900, 700);
             control.Dock = DockStyle.Fill;
             host.Controls.Add(control);
+            if (control is GardadexControl)
+            {
+                ((GardadexControl)control).ParentForm = host;
+            }
             host.Show();
             return host;
         }
