@@ -25,7 +25,7 @@ namespace GARDADEX.Tests
                 invitation.Permissions.ConvertAll(delegate(PermissionType permission) { return permission.CodeName; }).ToArray());
 
             invitation.AcceptInvitation("1");
-            XmlElement section = (XmlElement)fixture.Server.Data.SelectSingleNode("/seed/plans[not(plan)]");
+            XmlElement section = (XmlElement)fixture.Server.Data.SelectSingleNode("/seed/plans_and_inventory");
             Assert.Equal("accepted", ((XmlElement)section.SelectSingleNode("invitation[@id='1']")).GetAttribute("status"));
             Assert.NotNull(section.SelectSingleNode("relationship[@master_dealer_server_id='7' and @carrier_id='1' and @subdealer_server_id='1']"));
 
