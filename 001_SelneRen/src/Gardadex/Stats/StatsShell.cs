@@ -13,7 +13,7 @@ namespace SelneRen.Gardadex.Stats
 	/// make the tab's menu and the Quick Jump menu, and below them the screen of the chosen entry.
 	/// An entry's client_id names a screen of the program; 0 means its url is a page of the server.
 	/// </summary>
-	public partial class StatsShell : GardadexControl
+	public class StatsShell : GardadexControl
 	{
 		private StatsTabs statsTabs;
 		private QuickJump quickJump;
@@ -159,13 +159,36 @@ namespace SelneRen.Gardadex.Stats
 				case 1:
 					ShowScreen(new CommissionViewer.CommissionViewer(Globals.Token));
 					break;
+				case 2:
+					ShowScreen(new PlansAndAddons.PlanAndAddons(Globals.Token));
+					break;
+				case 3:
+					ShowInventoryReceiving();
+					break;
 			}
 		}
 
 		/// <summary>
-		/// Opens the entry's url, a page of the server, in the content area (StatsShell.Web.cs).
+		/// Inventory receiving is a WPF screen, hosted in an ElementHost; it runs only in the WPF program.
 		/// </summary>
-		partial void ShowWebPage(StatsMenuItem item);
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void ShowInventoryReceiving()
+		{
+			System.Windows.Forms.Integration.ElementHost host = new System.Windows.Forms.Integration.ElementHost();
+			host.Child = new SelneRen.Stats.AddInventory.AddInventory();
+			ShowScreen(host);
+		}
+
+		/// <summary>
+		/// A menu entry with no screen of its own is a page of the server, shown in a browser with
+		/// the session's token.
+		/// </summary>
+		private void ShowWebPage(StatsMenuItem item)
+		{
+			SelneRen.Gardadex.Shell.WebBrowser browser = new SelneRen.Gardadex.Shell.WebBrowser();
+			ShowScreen(browser);
+			browser.Navigate(Globals.Server + item.Url + (item.Url.IndexOf('?') >= 0 ? "&" : "?") + "token=" + Globals.Token);
+		}
 
 		/// <summary>
 		/// Puts screen in the content area in place of the one shown before, which is disposed.
