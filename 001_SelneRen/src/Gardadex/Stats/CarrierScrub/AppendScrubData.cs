@@ -214,7 +214,7 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
                 }
             }
             // Without at least one pair, ComparisonValues would be empty.
-            if (!hasCheckedCriteria)
+            if (!hasCheckedCriteria && !e.Cancel)
             {
                 MessageBox.Show("Please select at least one column to match on");
                 // Eat the event!

@@ -163,6 +163,9 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
 			this.Name = "FindRowDialog";
 			this.Text = "Find Row";
 			this.Enter += new System.EventHandler(this.FindRowDialog_Enter);
+			this.Load += new System.EventHandler(this.FindRowDialog_Load);
+			this.Activated += new System.EventHandler(this.FindRowDialog_Activated);
+			this.Deactivate += new System.EventHandler(this.FindRowDialog_Deactivate);
 			this.ResumeLayout(false);
 
 		}
@@ -310,8 +313,11 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
 			}
 			
 
-			//Starts at the next box
-			selectedColumn ++;
+			//Starts at the next box; the pass after wrapping starts at (0,0) itself
+			if (CanLoop)
+			{
+				selectedColumn ++;
+			}
 			// Moving past the last column starts the next row. For example, with 5 columns and
 			// focus at (3, 4), the search starts at (4, 0).
 			if (selectedColumn >= columns.Length)

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using ShellLib;
 using SelneRen.Gardadex.UI.DataGrid;
-using SelneRen.UI;
 
 namespace SelneRen.Gardadex.Stats.CarrierScrub
 {

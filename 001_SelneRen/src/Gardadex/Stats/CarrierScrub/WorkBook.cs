@@ -34,6 +34,7 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
 		public WorkBook(string Name) 
 		{
             InitializeComponent();
+            tabControl = tabControl1;
             this.Name = Name;
             WorkbookName = Name;
         }

@@ -43,8 +43,9 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
 					wbl.Dock = DockStyle.Bottom;
 					contentPanel.Controls.Add(wbl);
 					h += wbl.Height;
-					foreach (WorkSheet wks in wb.WorkSheets.Values)
+					foreach (string wksName in wb.worksheetNames)
 					{
+						WorkSheet wks = (WorkSheet)wb.WorkSheets[wksName];
 						RadioButton rb = new RadioButton();
 						rb.Text = wks.WorksheetName;
 						rb.Dock = DockStyle.Bottom;

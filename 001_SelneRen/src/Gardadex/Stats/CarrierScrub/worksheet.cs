@@ -151,15 +151,15 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
 				return 0;
 			}
 			// Special comparisons for special types.
-			if(object1 is CarrierScrub.FieldTypes.NameObject && object2 is CarrierScrub.FieldTypes.NameObject)
+			if(object1 is FieldTypes.NameObject && object2 is FieldTypes.NameObject)
 			{
-				return ((CarrierScrub.FieldTypes.NameObject)object1).CompareTo((CarrierScrub.FieldTypes.NameObject)object2);
+				return ((FieldTypes.NameObject)object1).CompareTo((FieldTypes.NameObject)object2);
 			}
-			if(object1 is CarrierScrub.FieldTypes.Dollar && object2 is CarrierScrub.FieldTypes.Dollar)
+			if(object1 is FieldTypes.Dollar && object2 is FieldTypes.Dollar)
 			{
 				// Smarter dollar comparison
-				string dsh1 = ((CarrierScrub.FieldTypes.Dollar)object1).CleanDollar;
-				string dsh2 = ((CarrierScrub.FieldTypes.Dollar)object2).CleanDollar;
+				string dsh1 = ((FieldTypes.Dollar)object1).CleanDollar;
+				string dsh2 = ((FieldTypes.Dollar)object2).CleanDollar;
 				// An empty cleaned amount cannot be converted to decimal, so it is compared as
 				// text and sorts before any non-empty amount.
 				if(dsh1.Length == 0 || dsh2.Length == 0)
@@ -171,10 +171,10 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
 				
 				return d1.CompareTo(d2);
 			}
-			if(object1 is CarrierScrub.FieldTypes.NumericOnly && object2 is CarrierScrub.FieldTypes.NumericOnly)
+			if(object1 is FieldTypes.NumericOnly && object2 is FieldTypes.NumericOnly)
 			{
-				CarrierScrub.FieldTypes.NumericOnly nsh1 = ((CarrierScrub.FieldTypes.NumericOnly)object1);
-				CarrierScrub.FieldTypes.NumericOnly nsh2 = ((CarrierScrub.FieldTypes.NumericOnly)object2);
+				FieldTypes.NumericOnly nsh1 = ((FieldTypes.NumericOnly)object1);
+				FieldTypes.NumericOnly nsh2 = ((FieldTypes.NumericOnly)object2);
 				string numb1 = nsh1.CleanNumber;
 				string numb2 = nsh2.CleanNumber;
 				
