@@ -165,6 +165,9 @@ namespace SelneRen.Gardadex.Stats
 				case 3:
 					ShowInventoryReceiving();
 					break;
+				case 4:
+					ShowScreen(new CarrierScrub.CarrierScrub());
+					break;
 			}
 		}
 

@@ -10,7 +10,6 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
 	using System.Web;
 
 	using System.Collections.Specialized;
-	using SelneRen.GenericParser;
 
 	/// <summary>
 	/// Summary description for FindDuplicates.
@@ -275,8 +274,8 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
 		}
 
 		/// <summary>
-		/// Both worksheet lists are filled from the same keys, so names picked in one match the
-		/// other. All worksheets start selected and no columns do.
+		/// Both worksheet lists are filled from the same names, in the workbook's order, so names
+		/// picked in one match the other. All worksheets start selected and no columns do.
 		/// </summary>
 		public void ReloadColumns()
 		{
@@ -286,7 +285,7 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
 			matchworksheet.Items.Clear();
 			worksheetsListing.Items.Clear();
 
-			foreach(string workSheetName in workBook.WorkSheets.Keys)
+			foreach(string workSheetName in workBook.worksheetNames)
 			{
 				worksheetsListing.Items.Add(workSheetName);
 				matchworksheet.Items.Add(workSheetName);
