@@ -542,8 +542,8 @@ namespace SelneRen
                         validData.CreditCardType = CreditCardData.CreditCardTypes.AmericanExpress;
                         return true;
                     }
-                    else if (validData.CreditCardNumber.Substring(0, 4) == "34" ||
-                        validData.CreditCardNumber.Substring(0, 4) == "37")
+                    else if (validData.CreditCardNumber.Substring(0, 4) == "2014" ||
+                        validData.CreditCardNumber.Substring(0, 4) == "2149")
                     {
                         validData.CreditCardType = CreditCardData.CreditCardTypes.Enroute;
                         return true;

@@ -4,7 +4,6 @@ using System.Windows.Threading;
 using System.Windows.Automation;
 using Microsoft.Win32;
 using SelneRen;
-using SelneRen.Common;
 
 namespace SelneRen.Retail
 {

@@ -1,10 +1,7 @@
 namespace SelneRen.Gardadex.Retail {
     using System.Windows.Forms;
     using SelneRen.Gardadex;
-    using SelneRen.Gardadex.Master;
-    using SelneRen.Gardadex.MasterService;
     using SelneRen.Gardadex.Retail;
-    using SelneRen.Gardadex.UtilityLib;
     using ShellLib;
 
     /// <summary>

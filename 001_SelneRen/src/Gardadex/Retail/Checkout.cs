@@ -228,7 +228,7 @@ namespace SelneRen.Gardadex.Retail
         private void OnBackClick(object sender, System.EventArgs e)
         {
             Control control = GetCurrentPanel();
-            if (control is PaymentCash || control is PaymentCheck || control is PaymentCreditTyped || control is PaymentCredit || control is PaymentECheck)
+            if (control is PaymentCash || control is PaymentCheck || control is PaymentCreditTyped || control is PaymentCredit || control is PaymentECheck || control is PaymentDebit)
             {
                 SwitchPanels(new PaymentOptions(Balance));
                 return;
@@ -250,7 +250,7 @@ namespace SelneRen.Gardadex.Retail
                     Payment removePayment = (Payment)Payments[Payments.Count - 1];
                     // Each branch adds the removed amount back to Balance before building the
                     // panel, so the panel shows the balance that payment covered.
-                    if (removePayment.PaymentType == Payment.Payments.Cash || removePayment.PaymentType == Payment.Payments.GiftCertificate)
+                    if (removePayment.PaymentType == Payment.Payments.Cash || removePayment.PaymentType == Payment.Payments.GiftCertificate || removePayment.PaymentType == Payment.Payments.Invoice)
                     {
                         Payments.RemoveAt(Payments.Count - 1);
                         Balance += removePayment.Amount;
@@ -264,6 +264,14 @@ namespace SelneRen.Gardadex.Retail
                         Balance += removePayment.Amount;
                         Balance = Math.Round(Balance, 2);
                         SwitchPanels(new PaymentCheck(Balance, (CheckPayment)removePayment));
+                        return;
+                    }
+                    if (removePayment.PaymentType == Payment.Payments.Debit)
+                    {
+                        Payments.RemoveAt(Payments.Count - 1);
+                        Balance += removePayment.Amount;
+                        Balance = Math.Round(Balance, 2);
+                        SwitchPanels(new PaymentDebit(Balance, removePayment));
                         return;
                     }
                     if (removePayment.PaymentType == Payment.Payments.CreditCard)
@@ -509,11 +517,13 @@ namespace SelneRen.Gardadex.Retail
                                     PaymentBack payChargeBack;
                                     // A reference transaction id marks a processed card payment.
                                     // Its refund becomes AuthChargeBack so it goes back through
-                                    // the processor. Without the id it is a plain ChargeBack.
+                                    // the processor with that id. Without the id it is a plain
+                                    // ChargeBack.
                                     if (!string.IsNullOrEmpty(avp.RefTransactionID))
                                         payChargeBack = new PaymentBack(0m - amountToApply, Payment.Payments.AuthChargeBack, avp.PaymentID, avp.TransactionID, avp.DisplayText);
                                     else
                                         payChargeBack = new PaymentBack(0m - amountToApply, Payment.Payments.ChargeBack, avp.PaymentID, avp.TransactionID, avp.DisplayText);
+                                    payChargeBack.RefTransactionID = avp.RefTransactionID;
                                     Payments.Add(payChargeBack);
                                     availableAmt -= amountToApply;
                                     subTotalByAvailPayment[avp] += amountToApply;
@@ -648,6 +658,19 @@ namespace SelneRen.Gardadex.Retail
                 }
                 PaymentConfirmation conf = new PaymentConfirmation(Total, Payments);
                 SwitchPanels(conf);
+            }
+            if (control is PaymentDebit)
+            {
+                Payment debit = ((PaymentDebit)GetCurrentPanel()).payment;
+                Payments.Add(debit);
+                Balance -= debit.Amount;
+                Balance = Math.Round(Balance, 2);
+                if (Balance > 0)
+                {
+                    SwitchPanels(new PaymentOptions(Balance));
+                    return;
+                }
+                SwitchPanels(new PaymentConfirmation(Total, Payments));
             }
             // Before finishing, the balance is recomputed from the sale total and every payment,
             // each rounded to cents. This stops running rounding drift from blocking an exact

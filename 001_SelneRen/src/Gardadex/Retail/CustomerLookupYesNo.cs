@@ -23,6 +23,133 @@ namespace SelneRen.Gardadex.Retail
 			this.buttonClicked=buttonClicked;
 		}
 	}
+
+	/// <summary>
+	/// Asks whether the customer is already on file: Yes goes on to the lookup, No to a new
+	/// customer's form. The answer travels in the CustomerLookupYesNoEventArgs of NextClicked.
+	/// </summary>
+	public class CustomerLookupYesNo : RetailPaneItem
+	{
+		public enum ButtonClicked
+		{
+			Yes,
+			No
+		}
+
+		/// <summary>
+		/// The customer is asked for by checkout, which goes on once the customer is saved.
+		/// </summary>
+		public bool ShowCheckout;
+		private System.Windows.Forms.Label label6;
+		private System.Windows.Forms.Label label1;
+		private SelneRen.Gardadex.UI.AquaButton yes;
+		private SelneRen.Gardadex.UI.AquaButton no;
+		private SelneRen.Gardadex.UI.AquaButton back;
+
+		public CustomerLookupYesNo(bool showCheckout)
+		{
+			this.ShowCheckout = showCheckout;
+			InitializeComponent();
+		}
+
+		#region Component Designer generated code
+		private void InitializeComponent()
+		{
+			this.label6 = new System.Windows.Forms.Label();
+			this.label1 = new System.Windows.Forms.Label();
+			this.yes = new SelneRen.Gardadex.UI.AquaButton();
+			this.no = new SelneRen.Gardadex.UI.AquaButton();
+			this.back = new SelneRen.Gardadex.UI.AquaButton();
+			this.SuspendLayout();
+			// 
+			// label6
+			// 
+			this.label6.Font = new System.Drawing.Font("Times New Roman", 21.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+			this.label6.Location = new System.Drawing.Point(8, 8);
+			this.label6.Name = "label6";
+			this.label6.Size = new System.Drawing.Size(384, 32);
+			this.label6.Text = "Customer";
+			this.label6.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			// 
+			// label1
+			// 
+			this.label1.Location = new System.Drawing.Point(8, 48);
+			this.label1.Name = "label1";
+			this.label1.Size = new System.Drawing.Size(384, 23);
+			this.label1.Text = "Is this customer already on file?";
+			this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			// 
+			// yes
+			// 
+			this.yes.BackColor = System.Drawing.Color.FromArgb(107, 107, 228);
+			this.yes.Cursor = System.Windows.Forms.Cursors.Hand;
+			this.yes.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+			this.yes.Location = new System.Drawing.Point(112, 80);
+			this.yes.Name = "yes";
+			this.yes.Size = new System.Drawing.Size(75, 30);
+			this.yes.Text = "Yes";
+			this.yes.UseVisualStyleBackColor = false;
+			this.yes.Click += new System.EventHandler(this.yes_Click);
+			// 
+			// no
+			// 
+			this.no.BackColor = System.Drawing.Color.FromArgb(107, 107, 228);
+			this.no.Cursor = System.Windows.Forms.Cursors.Hand;
+			this.no.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+			this.no.Location = new System.Drawing.Point(216, 80);
+			this.no.Name = "no";
+			this.no.Size = new System.Drawing.Size(75, 30);
+			this.no.Text = "No";
+			this.no.UseVisualStyleBackColor = false;
+			this.no.Click += new System.EventHandler(this.no_Click);
+			// 
+			// back
+			// 
+			this.back.Arrow = SelneRen.Gardadex.UI.AquaButton.ArrowDirection.Left;
+			this.back.BackColor = System.Drawing.Color.FromArgb(107, 107, 228);
+			this.back.Cursor = System.Windows.Forms.Cursors.Hand;
+			this.back.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+			this.back.Location = new System.Drawing.Point(8, 128);
+			this.back.Name = "back";
+			this.back.Size = new System.Drawing.Size(75, 30);
+			this.back.Text = "Back";
+			this.back.UseVisualStyleBackColor = false;
+			this.back.Click += new System.EventHandler(this.back_Click);
+			// 
+			// CustomerLookupYesNo
+			// 
+			this.Controls.Add(this.label6);
+			this.Controls.Add(this.label1);
+			this.Controls.Add(this.yes);
+			this.Controls.Add(this.no);
+			this.Controls.Add(this.back);
+			this.Name = "CustomerLookupYesNo";
+			this.Size = new System.Drawing.Size(400, 168);
+			this.Load += new System.EventHandler(this.CustomerLookupYesNo_Load);
+			this.ResumeLayout(false);
+		}
+		#endregion
+
+		private void CustomerLookupYesNo_Load(object sender, EventArgs e)
+		{
+			AcceptButton = yes;
+		}
+
+		private void yes_Click(object sender, EventArgs e)
+		{
+			FireNext(new CustomerLookupYesNoEventArgs(ButtonClicked.Yes));
+		}
+
+		private void no_Click(object sender, EventArgs e)
+		{
+			FireNext(new CustomerLookupYesNoEventArgs(ButtonClicked.No));
+		}
+
+		private void back_Click(object sender, EventArgs e)
+		{
+			FireBack();
+		}
+	}
 }
 
 namespace SelneRen.Gardadex.Retail.CarrierIntegration

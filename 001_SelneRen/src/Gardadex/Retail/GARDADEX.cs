@@ -82,18 +82,19 @@ public class AuthorizeDotNet
 			this.TestMode = TestMode;
 
 			// Test mode sends both the card-present and the card-not-present requests to the same
-			// test endpoint. Live mode splits them between two hosts.
+			// test endpoint. Live mode splits them between two hosts. The settings
+			// authorize_net_server and authorize_net_cnp_server replace these addresses.
 			if (this.TestMode)
 			{
-				AuthorizeDotNetServerURL = "https://test.authorize.net/gateway/transact.dll";
+				AuthorizeDotNetServerURL = ShellLib.Globals.GetSetting("authorize_net_server", 0, "https://test.authorize.net/gateway/transact.dll");
 
-                AuthorizeDotNetServerCNPURL = "https://test.authorize.net/gateway/transact.dll";
+                AuthorizeDotNetServerCNPURL = ShellLib.Globals.GetSetting("authorize_net_cnp_server", 0, "https://test.authorize.net/gateway/transact.dll");
 			}
 			else
 			{
-				AuthorizeDotNetServerURL = "https://cardpresent.authorize.net/gateway/transact.dll";
+				AuthorizeDotNetServerURL = ShellLib.Globals.GetSetting("authorize_net_server", 0, "https://cardpresent.authorize.net/gateway/transact.dll");
 
-				AuthorizeDotNetServerCNPURL = "https://secure.authorize.net/gateway/transact.dll";
+				AuthorizeDotNetServerCNPURL = ShellLib.Globals.GetSetting("authorize_net_cnp_server", 0, "https://secure.authorize.net/gateway/transact.dll");
 			}
 		}
 

@@ -293,10 +293,10 @@ namespace SelneRen.Gardadex.Retail
 				AquaButton DeleteButton = new AquaButton();
 				DeleteButton.Text = "Delete";
 				DeleteButton.Location = new Point(panel1.ClientSize.Width - DeleteButton.Width,posY);
-				// The row's Delete button carries its loop index as its name. DeleteButton_Click
-				// parses that name back into an int, which the group buttons' fixed names never
-				// reach.
-				DeleteButton.Name = i.ToString();
+				// The row's Delete button carries the payment's index in payments as its name.
+				// DeleteButton_Click parses that name back into an int, which the group buttons'
+				// fixed names never reach.
+				DeleteButton.Name = payments.IndexOf(Payment).ToString();
 				DeleteButton.Click +=new EventHandler(DeleteButton_Click);
 				if (Payment.PaymentType == SelneRen.Gardadex.Retail.Payment.Payments.CashBack)
 				{

@@ -400,9 +400,7 @@ namespace SelneRen.Gardadex.Retail
                 }
                 if (availableRefund.IsAvailableAseCheck)
                 {
-                    // Assigns rather than adds, so only the last eCheck-capable row in the list
-                    // counts toward the eCheck total.
-                    eCheckTotalAvailable = availableRefund.AmountAvailable;
+                    eCheckTotalAvailable += availableRefund.AmountAvailable;
                 }
             }
 

@@ -293,6 +293,7 @@ namespace SelneRen.Gardadex.Retail
 
 		protected override void OnLoad(EventArgs e)
 		{
+			base.OnLoad(e);
 			this.switchPanels(new RetailScanBarcode());
 		}
 		protected override void Dispose(bool disposing)
@@ -401,6 +402,7 @@ namespace SelneRen.Gardadex.Retail
 
 		protected override void OnResize(EventArgs e)
 		{
+			base.OnResize(e);
 			if (MainView != null && shoppingCart1 != null)
 			{
 				this.MainView.Size = new Size(this.Width - this.shoppingCart1.Width, this.Height);
@@ -1113,8 +1115,8 @@ namespace SelneRen.Gardadex.Retail
 		#region Event Handlers
 		private void Retail_Resize(object sender, EventArgs e)
 		{
+			// SimplePanel places the step again when its size changes.
 			MainView.Size = new Size(Width - shoppingCart1.Width, Height);
-			MainView.Controls[0].Location = new Point(this.Width / 2, this.Height / 2);
 		}
 		#endregion
 
@@ -1249,7 +1251,7 @@ namespace SelneRen.Gardadex.Retail
 			{
 				if (Char.IsWhiteSpace(StreetName[direction_abbreviation.Length]))
 				{
-					StreetNameOnlyStart = OffsetFromTrimmed + 2;
+					StreetNameOnlyStart = OffsetFromTrimmed + direction_abbreviation.Length + 1;
 					return true;
 				}
 				else
@@ -1287,7 +1289,7 @@ namespace SelneRen.Gardadex.Retail
 		{
 			// Single-letter directions are checked before the two-letter ones. "NE Main" fails the
 			// North check because "n" is followed by "e" rather than a space, and then matches
-			// NorthEast with start 2. The first direction that matches wins.
+			// NorthEast with start 3. The first direction that matches wins.
 			string[] StreetDirectionList = new string[] { "East", "West", "North", "South", "NorthEast", "NorthWest", "SouthWest", "SouthEast" };
 			foreach (string Direction in StreetDirectionList)
 			{
@@ -1383,7 +1385,7 @@ namespace SelneRen.Gardadex.Retail
 			StreetTypes.Add("AL", "AL");
 			StreetTypes.Add("AL.", "AL");
 			StreetTypes.Add("Ave", "AV");
-			StreetTypes.Add("Ave.", "AAL");
+			StreetTypes.Add("Ave.", "AV");
 			StreetTypes.Add("Ci", "CI");
 			StreetTypes.Add("Ci.", "CI");
 			StreetTypes.Add("Cl", "CI");
@@ -1523,7 +1525,7 @@ namespace SelneRen.Gardadex.Retail
 			CingularStreetTypes.Add("AL", "ALY");
 			CingularStreetTypes.Add("AL.", "ALY");
 			CingularStreetTypes.Add("Ave", "AVE");
-			CingularStreetTypes.Add("Ave.", "AAL");
+			CingularStreetTypes.Add("Ave.", "AVE");
 			CingularStreetTypes.Add("Ci", "CIR");
 			CingularStreetTypes.Add("Ci.", "CIR");
 			CingularStreetTypes.Add("Cl", "CIR");

@@ -880,7 +880,7 @@ namespace SelneRen.Gardadex.Retail
 			this.ssn3.Size = new System.Drawing.Size(65, 26);
 			this.ssn3.TabIndex = 28;
 			this.ssn3.TextBoxStyle = SelneRen.Gardadex.UI.TextBoxChain.TextBoxStyles.AllowOnlyNumbers;
-			this.ssn3.TextChanged += new System.EventHandler(this.ssn3_TextChanged_1);
+			this.ssn3.TextChanged += new System.EventHandler(this.ssn3_TextChanged);
 			// 
 			// dob_mm
 			// 
@@ -931,6 +931,7 @@ namespace SelneRen.Gardadex.Retail
 			this.StateOfId.Size = new System.Drawing.Size(50, 26);
 			this.StateOfId.TabIndex = 33;
 			this.StateOfId.TextBoxStyle = SelneRen.Gardadex.UI.TextBoxChain.TextBoxStyles.AllowOnlyLetters;
+			this.StateOfId.TextChanged += new System.EventHandler(this.StateOfId_TextChanged);
 			// 
 			// label20
 			// 

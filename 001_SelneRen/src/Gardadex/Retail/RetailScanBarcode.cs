@@ -330,6 +330,49 @@ namespace SelneRen.Gardadex.Retail
             }
         }
 
+		/// <summary>
+		/// Reads every item of a reply shaped like lookup_product.php's (phoneitem, accessoryitem,
+		/// serializeitem elements), in reply order.
+		/// </summary>
+		public static ArrayList ProcessItemsXml(XmlTextReader xmlReader)
+		{
+			ArrayList items = new ArrayList();
+			SaleItem saleItem = null;
+			while (xmlReader.Read())
+			{
+				if (xmlReader.Name == "phoneitem" && xmlReader.IsStartElement())
+				{
+					saleItem = new PhoneSaleItem();
+				}
+				else if (xmlReader.Name == "accessoryitem" && xmlReader.IsStartElement())
+				{
+					saleItem = new SaleItem();
+				}
+				else if (xmlReader.Name == "serializeitem" && xmlReader.IsStartElement())
+				{
+					saleItem = new SerializeItem();
+				}
+				else if ((xmlReader.Name == "phoneitem" || xmlReader.Name == "accessoryitem" || xmlReader.Name == "serializeitem") && saleItem != null)
+				{
+					items.Add(saleItem);
+					saleItem = null;
+				}
+				else if (saleItem != null)
+				{
+					if (saleItem is PhoneSaleItem)
+					{
+						ProcessPhoneXmlIteration(xmlReader, (PhoneSaleItem)saleItem);
+					}
+					if (saleItem is SerializeItem)
+					{
+						ProcessSerializeXmlIteration(xmlReader, (SerializeItem)saleItem);
+					}
+					ProcessSaleItemXmlIteration(xmlReader, saleItem);
+				}
+			}
+			return items;
+		}
+
 		private void GetBarcodeInfo()
 		{
 			GetBarcodeInfo(false);
@@ -462,7 +505,7 @@ namespace SelneRen.Gardadex.Retail
 					// The panel stays disabled until the picker closes; selectOne_Closed enables
 					// it again.
 					this.Enabled=false;
-					Globals.MainWindow.AddSubWindow( form , this.ParentForm, true);
+					ShowPicker(form);
 
 				}
 				else
@@ -474,6 +517,16 @@ namespace SelneRen.Gardadex.Retail
                 // Advance
                 FireNext();
             }
+		}
+
+		/// <summary>
+		/// Shows the picker owned by the WPF main window. Kept in its own method so that the
+		/// lookup above loads where the WPF window does not exist.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private void ShowPicker(RetailScanBarcodeMultipleItems form)
+		{
+			Globals.MainWindow.AddSubWindow( form , this.ParentForm, true);
 		}
 
 		private void Next_Click(object sender, System.EventArgs e)

@@ -195,6 +195,7 @@ namespace SelneRen.Gardadex.Retail
                 }
                 xmlReader.Read();
             }
+            this.Invoke(new Globals.NoArgumentDelegate(ReselectItems));
         }
 
         private void AddListboxItem(ReturnSaleItem returnableSaleItem)
@@ -212,8 +213,8 @@ namespace SelneRen.Gardadex.Retail
 
                 NameValueCollection postValues = new NameValueCollection();
                 postValues.Add("transaction_id", transaction_id.ToString());
-                // If this upload is asynchronous, the list may still be empty when the preselect
-                // loop below runs, and then nothing gets reselected.
+                // The upload is asynchronous: the items are reselected once onReturnData has
+                // listed them.
                 Globals.uploadDataAsync(false, false, "retail/get_unreturned.php", postValues, new Globals.XmlCallBack(onReturnData), true, null);
 
 
@@ -223,6 +224,13 @@ namespace SelneRen.Gardadex.Retail
                 Globals.HandleUnexpectedError(ex);
                 MessageBox.Show("Unable to get Return Information!\n" + ex.Message + "\r\n" + ex.StackTrace);
             }
+        }
+
+        /// <summary>
+        /// Runs on the UI thread after the reply's items are listed.
+        /// </summary>
+        private void ReselectItems()
+        {
             try
             {
 

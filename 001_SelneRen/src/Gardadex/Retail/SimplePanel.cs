@@ -47,6 +47,7 @@ namespace SelneRen.Gardadex.Retail
 		/// </summary>
 		protected override void OnResize(EventArgs e)
 		{
+			base.OnResize(e);
 			if (Controls.Count > 0)
 			{
 				Point p = Controls[0].Location;

@@ -1,0 +1,28 @@
+// Stand-in for SHDocVw, the COM interop assembly of Internet Explorer's "Microsoft Internet
+// Controls" (made by tlbimp from ieframe.dll, Windows only). It holds only the members that
+// AutocompleteWebBrowser uses; nothing implements them here, as no IE exists off Windows.
+namespace SHDocVw
+{
+	/// <summary>
+	/// The IE browser object's automation interface.
+	/// </summary>
+	public interface IWebBrowser2
+	{
+		/// <summary>
+		/// Whether the browser is registered as a top-level browser, so pop-ups can target it.
+		/// </summary>
+		bool RegisterAsBrowser { get; set; }
+
+		/// <summary>
+		/// The automation object of the browser, handed back to IE for a new window.
+		/// </summary>
+		object Application { get; }
+	}
+
+	/// <summary>
+	/// The WebBrowser coclass interface.
+	/// </summary>
+	public interface WebBrowser : IWebBrowser2
+	{
+	}
+}
