@@ -199,7 +199,9 @@ namespace GARDADEX.Tests
 			Scan(retail, "1000");
 			Returns returns = Step<Returns>(retail);
 			ListBox items = Find<ListBox>(returns, "listBox1");
-			Assert.True(ServerFixture.WaitFor(delegate { return items.Items.Count == 2; }));
+			// Item 1 of sale 1000 (the checkout tests return item 2).
+			Assert.True(ServerFixture.WaitFor(delegate { return items.Items.Count > 0; }));
+			Assert.Equal(1, ((ReturnSaleItem)items.Items[0]).ReturnedItemNumber);
 			items.SetSelected(0, true);
 			Click(returns, "Next");
 			// Back on the next step keeps the choice, once the list has arrived again.
