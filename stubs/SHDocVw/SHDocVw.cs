@@ -20,9 +20,22 @@ namespace SHDocVw
 	}
 
 	/// <summary>
+	/// Raised before IE opens a new window; ppDisp may be set to the browser that is to show it.
+	/// </summary>
+	public delegate void DWebBrowserEvents2_NewWindow3EventHandler(ref object ppDisp, ref bool Cancel, uint dwFlags, string bstrUrlContext, string bstrUrl);
+
+	/// <summary>
+	/// The browser's events.
+	/// </summary>
+	public interface DWebBrowserEvents2_Event
+	{
+		event DWebBrowserEvents2_NewWindow3EventHandler NewWindow3;
+	}
+
+	/// <summary>
 	/// The WebBrowser coclass interface.
 	/// </summary>
-	public interface WebBrowser : IWebBrowser2
+	public interface WebBrowser : IWebBrowser2, DWebBrowserEvents2_Event
 	{
 	}
 }

@@ -85,6 +85,11 @@ namespace GARDADEX.Tests
 			// No printer here: the standard printing says so.
 			Assert.Contains(shown, delegate(string message) { return message.StartsWith("Unable to print the receipt"); });
 			retail.ParentForm.Close();
+
+			// The browser's reprint command fetches the stored sale and prints it.
+			shown = ServerFixture.CloseMessageBoxes(delegate { new ReceiptPrinter(Convert.ToInt32(sale.GetAttribute("id")), Globals.Server, Globals.Token, null); });
+			Assert.Contains("retail/get_sale.php?sale_id=" + sale.GetAttribute("id"), fixture.Server.Received.ToArray());
+			Assert.Contains(shown, delegate(string message) { return message.StartsWith("Unable to print the receipt"); });
 		}
 
 		private static string[] Payments(XmlElement sale)

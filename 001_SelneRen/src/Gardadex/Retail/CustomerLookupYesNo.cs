@@ -185,6 +185,8 @@ namespace SelneRen.Gardadex.Retail.CarrierIntegration
 		public AutocompleteWebBrowser() : base()
 		{
 			Initialize();
+			browser.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(browser_DocumentCompleted);
+			browser.HandleDestroyed += new EventHandler(browser_HandleDestroyed);
             // The timer puts filling the form off until the page event has returned; 25 ms later
             // it fires once and stops.
             populateTimer.Interval=25;
@@ -249,6 +251,13 @@ namespace SelneRen.Gardadex.Retail.CarrierIntegration
 
         private void browser_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
+            // The IE object behind the browser exists once a page has loaded; from then on its
+            // pop-ups open as integration tabs.
+            if (coreBrowser == null)
+            {
+                coreBrowser = (SHDocVw.WebBrowser)browser.ActiveXInstance;
+                coreBrowser.NewWindow3 += new DWebBrowserEvents2_NewWindow3EventHandler(coreBrowser_NewWindow3);
+            }
             OnDocumentComplete(e.Url.ToString());
         }
 

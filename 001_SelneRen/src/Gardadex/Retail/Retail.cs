@@ -1139,7 +1139,7 @@ namespace SelneRen.Gardadex.Retail
 		}
 		public void AddIntegrationTab(IntegrationPoint integrationPoint)
 		{
-			AutocompleteWebBrowser browser = new AutocompleteWebBrowser(integrationPoint.IntegrationUrl, integrationPoint.IntegrationDescriptor);
+			AutocompleteWebBrowser browser = new AutocompleteWebBrowser(integrationPoint.IntegrationUrl, integrationPoint.IntegrationDescriptor, integrationPoint.AuthenticationUsername, integrationPoint.AuthenticationPassword);
 			browser.Title = integrationPoint.IntegrationName;
 			AddChildIntegrationBrowser(browser);
 		}
