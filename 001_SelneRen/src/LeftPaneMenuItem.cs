@@ -73,6 +73,7 @@ namespace SelneRen
                     // window.
                     SelneRen.Gardadex.Shell.GardadexBrowser rbInternet = new SelneRen.Gardadex.Shell.GardadexBrowser(Globals.Server + "intranet/index.php?token=" + Globals.Token);
                     rbInternet.NewBrowser += new global::SelneRen.Gardadex.Shell.GardadexBrowser.NewBrowserHandler(Globals.MainWindow.OpenNewBrowser);
+                    rbInternet.TransactionView += new global::SelneRen.Gardadex.Shell.GardadexBrowser.TransactionViewHandler(Globals.MainWindow.OpenTransactionView);
                     Globals.MainWindow.tabs.AddTab(this.Heading, rbInternet, switchToThis, !newTab);
                     break;
                 case 7:
@@ -97,6 +98,7 @@ namespace SelneRen
                     url = Globals.Server + "help.php?menu=" + Globals.HelpMe;
                     SelneRen.Gardadex.Shell.GardadexBrowser helpBrowser = new SelneRen.Gardadex.Shell.GardadexBrowser(url); 
                     helpBrowser.NewBrowser += new SelneRen.Gardadex.Shell.GardadexBrowser.NewBrowserHandler(Globals.MainWindow.OpenNewBrowser);
+                    helpBrowser.TransactionView += new SelneRen.Gardadex.Shell.GardadexBrowser.TransactionViewHandler(Globals.MainWindow.OpenTransactionView);
                     Globals.MainWindow.tabs.AddTab(this.Heading, helpBrowser, false, false);
                     // Returning here keeps HelpMe pointing at the page the user asked help for,
                     // not at help itself.

@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using ShellLib;
 
@@ -7,13 +8,27 @@ namespace SelneRen.Gardadex.Shell
 {
 	/// <summary>
 	/// What page script reaches through window.external in a GARDADEX browser: the WPF
-	/// GardadexBrowser or the WinForms WebBrowser. The parts that need GardadexBrowser are in
-	/// GardadexBrowserScriptObject.Browser.cs.
+	/// GardadexBrowser or the WinForms WebBrowser.
 	/// </summary>
 	[ComVisible(true)]
-	public partial class GardadexBrowserScriptObject
+	public class GardadexBrowserScriptObject
 	{
 		private WebBrowser webBrowser = null;
+		// Held as object, so that the WinForms WebBrowser can use this class where WPF does not load.
+		private object gardadexBrowser = null;
+
+		public GardadexBrowserScriptObject(GardadexBrowser browser)
+		{
+			gardadexBrowser = browser;
+		}
+
+		private GardadexBrowser Browser
+		{
+			get
+			{
+				return (GardadexBrowser)gardadexBrowser;
+			}
+		}
 
 		public GardadexBrowserScriptObject(WebBrowser browser)
 		{
@@ -35,7 +50,7 @@ namespace SelneRen.Gardadex.Shell
 				}
 				else
 				{
-					GardadexBrowserCallFunctionObject(ref target);
+					target = GardadexBrowserCallFunctionObject();
 				}
 				MethodInfo method = target.GetType().GetMethod(FunctionName, new Type[] { typeof(string) });
 				method.Invoke(target, new object[] { UrlEncodedArguments });
@@ -49,6 +64,34 @@ namespace SelneRen.Gardadex.Shell
 		/// <summary>
 		/// Gives the GardadexBrowser's CallFunctionObject.
 		/// </summary>
-		partial void GardadexBrowserCallFunctionObject(ref object target);
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private object GardadexBrowserCallFunctionObject()
+		{
+			return Browser.CallFunctionObject;
+		}
+
+		/// <summary>
+		/// Opens URL in a new browser tab named Name.
+		/// </summary>
+		public void NewBrowser(string Name, string URL, bool focus, bool overwrite)
+		{
+			Browser.TriggerNewBrowser(Name, URL, focus, overwrite);
+		}
+
+		/// <summary>
+		/// Opens the transaction TransactionID.
+		/// </summary>
+		public void TransactionView(string TransactionID, bool focus, bool overwrite)
+		{
+			Browser.TriggerTransactionView(TransactionID, focus, overwrite);
+		}
+
+		/// <summary>
+		/// Opens the e-contract TempConId.
+		/// </summary>
+		public void EContractOpen(string TempConId, bool focus, bool overwrite)
+		{
+			Browser.TriggerEContractOpen(TempConId, focus, overwrite);
+		}
 	}
 }

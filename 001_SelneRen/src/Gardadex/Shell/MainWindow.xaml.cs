@@ -62,6 +62,7 @@ namespace SelneRen.Gardadex.Shell
                 {
                     tabs.NotifyAllTabsClosing();
                     tabs.ClearTabs();
+                    leftPaneMenu.ClearButtons();
                     mainPanel.Visibility = Visibility.Collapsed;
                     loginDialog.Visibility = Visibility.Visible;
                 }
@@ -80,7 +81,7 @@ namespace SelneRen.Gardadex.Shell
                 {
                     if (xmlReader.Name == "menu_item" && xmlReader.IsStartElement())
                     {
-                        System.Diagnostics.Trace.WriteLine(xmlReader.GetAttribute("name") + " " + xmlReader.GetAttribute("menu_id"));
+                        leftPaneMenu.AddButton(xmlReader.GetAttribute("name"), Convert.ToInt32(xmlReader.GetAttribute("menu_id")));
                     }
                     else if (xmlReader.Name == "error" && xmlReader.IsStartElement())
                     {
@@ -122,6 +123,25 @@ namespace SelneRen.Gardadex.Shell
             {
                 Close();
             }
+        }
+
+        /// <summary>
+        /// Opens URL in a new browser tab; its own new-window and transaction requests come back here.
+        /// </summary>
+        public void OpenNewBrowser(string Name, string URL, bool focus, bool overwrite)
+        {
+            GardadexBrowser browser = new GardadexBrowser(URL);
+            browser.NewBrowser += new GardadexBrowser.NewBrowserHandler(OpenNewBrowser);
+            browser.TransactionView += new GardadexBrowser.TransactionViewHandler(OpenTransactionView);
+            tabs.AddTab(Name, browser, focus, overwrite);
+        }
+
+        /// <summary>
+        /// Shows a completed transaction in a tab, when a page asks for it.
+        /// </summary>
+        public void OpenTransactionView(string TransactionID, bool focus, bool overwrite)
+        {
+            tabs.AddTab("Transaction " + TransactionID, new SelneRen.Gardadex.Stats.TransactionView(TransactionID), focus, overwrite);
         }
 
         public void ShowSettings()
