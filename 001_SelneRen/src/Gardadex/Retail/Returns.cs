@@ -47,7 +47,8 @@ namespace SelneRen.Gardadex.Retail
             saleItems = currentReturnedItems;
 
             // The item list loads on a worker thread so the screen can show before the server
-            // answers.
+            // answers. The reply is listed through Invoke, which needs the window handle first.
+            CreateHandle();
             thread = new Thread(new ThreadStart(ItemPrice_Load));
             thread.Start();
         }
