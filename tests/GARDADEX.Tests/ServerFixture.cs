@@ -53,6 +53,15 @@ namespace GARDADEX.Tests
         /// </summary>
         public static System.Collections.Generic.List<string> CloseMessageBoxes(Action action)
         {
+            return AnswerMessageBoxes(null, action);
+        }
+
+        /// <summary>
+        /// Runs action, answering each message box it shows with the button of that caption (null
+        /// closes it); returns the texts they showed.
+        /// </summary>
+        public static System.Collections.Generic.List<string> AnswerMessageBoxes(string button, Action action)
+        {
             System.Collections.Generic.List<string> texts = new System.Collections.Generic.List<string>();
             Timer timer = new Timer();
             timer.Interval = 50;
@@ -67,6 +76,14 @@ namespace GARDADEX.Tests
                             if (field.FieldType == typeof(string) && field.GetValue(form) != null)
                             {
                                 texts.Add((string)field.GetValue(form));
+                            }
+                        }
+                        foreach (Control control in form.Controls)
+                        {
+                            if (button != null && control is Button && control.Text == button)
+                            {
+                                ((Button)control).PerformClick();
+                                return;
                             }
                         }
                         form.Close();

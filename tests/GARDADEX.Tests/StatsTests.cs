@@ -69,45 +69,6 @@ namespace GARDADEX.Tests
             dialog.Closed += (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), screen, method);
         }
 
-        /// <summary>
-        /// Runs action, answering each message box it shows with the button; returns their texts.
-        /// </summary>
-        private static List<string> AnswerMessageBoxes(string button, Action action)
-        {
-            List<string> texts = new List<string>();
-            Timer timer = new Timer();
-            timer.Interval = 50;
-            timer.Tick += delegate
-            {
-                foreach (Form form in Application.OpenForms)
-                {
-                    if (form.GetType().Name.IndexOf("MessageBox") >= 0 && form.Visible)
-                    {
-                        texts.Add(form.Text);
-                        foreach (Control control in form.Controls)
-                        {
-                            if (control is Button && control.Text == button)
-                            {
-                                ((Button)control).PerformClick();
-                                return;
-                            }
-                        }
-                    }
-                }
-            };
-            timer.Start();
-            try
-            {
-                action();
-            }
-            finally
-            {
-                timer.Stop();
-                timer.Dispose();
-            }
-            return texts;
-        }
-
         private static void SelectPeriod(CommissionPeriod periods, DateTime start)
         {
             for (int i = 0; i < periods.Items.Count; i++)
@@ -222,7 +183,7 @@ namespace GARDADEX.Tests
         {
             Button button = Find<Button>(screen, name);
             Assert.True(button.Enabled);
-            List<string> asked = AnswerMessageBoxes("OK", delegate { button.PerformClick(); });
+            List<string> asked = ServerFixture.AnswerMessageBoxes("OK", delegate { button.PerformClick(); });
             Assert.Single(asked);
         }
 
