@@ -5,6 +5,7 @@ using SelneRen.Gardadex.Shell;
 using SelneRen.Gardadex.Shell.Autoupdate;
 using ShellLib;
 using Xunit;
+using static GARDADEX.Tests.ServerFixture;
 
 namespace GARDADEX.Tests
 {
@@ -16,11 +17,6 @@ namespace GARDADEX.Tests
         public BrowserTests(ServerFixture fixture)
         {
             this.fixture = fixture;
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true)[0];
         }
 
         private static DownloadDialog Download(string file, string path)

@@ -33,7 +33,7 @@ namespace GARDADEX.Tests
 
 		private static void Type(Control step, string box, string text)
 		{
-			RetailTests.Find<TextBox>(step, box).Text = text;
+			ServerFixture.Find<TextBox>(step, box).Text = text;
 		}
 
 		private static List<string> Click(Control step, string button)
@@ -78,7 +78,7 @@ namespace GARDADEX.Tests
 			Assert.Equal("0.0825", sale.GetAttribute("tax_rate"));
 			Assert.Equal("1", sale.GetAttribute("employee_id"));
 			Assert.Equal(new string[] { "cash 25.00", "cash -3.36" }, Payments(sale));
-			string text = RetailTests.Find<TextBox>(receipt, "receiptText").Text;
+			string text = ServerFixture.Find<TextBox>(receipt, "receiptText").Text;
 			Assert.Contains("Sale #" + sale.GetAttribute("id"), text);
 			Assert.Contains("21.64", text);
 			Assert.Contains("-3.36", text);
@@ -117,11 +117,11 @@ namespace GARDADEX.Tests
 
 			Click(Step<PaymentOptions>(retail), "charge");
 			PaymentCredit card = Step<PaymentCredit>(retail);
-			Assert.Equal("11.64", RetailTests.Find<TextBox>(card, "Amount").Text);
+			Assert.Equal("11.64", ServerFixture.Find<TextBox>(card, "Amount").Text);
 			Type(card, "CardNumber", "4111111111111112");
 			Type(card, "ExpirationMM", "12");
 			Type(card, "ExpirationYYYY", "2030");
-			Func<bool> answered = delegate { return RetailTests.Find<Button>(card, "Next").Enabled; };
+			Func<bool> answered = delegate { return ServerFixture.Find<Button>(card, "Next").Enabled; };
 			Assert.Contains("The credit card number is invalid.", Click(card, "Next", answered));
 			Type(card, "CardNumber", "4111111111111111");
 			Type(card, "ExpirationYYYY", "2020");
@@ -140,7 +140,7 @@ namespace GARDADEX.Tests
 			Assert.True(ServerFixture.WaitFor(delegate { return fixture.Server.Received.Contains("retail/void_result_update.php?ref_transaction_id=" + authorized.GetAttribute("id") + "&void_succeeded=true"); }));
 			Assert.Empty(confirmation.Controls.Find("1", true));
 			Click(confirmation, "Next");
-			Assert.Contains("11.64", RetailTests.Find<Label>(Step<PaymentOptions>(retail), "BalanceLabel").Text);
+			Assert.Contains("11.64", ServerFixture.Find<Label>(Step<PaymentOptions>(retail), "BalanceLabel").Text);
 			retail.ParentForm.Close();
 		}
 
@@ -150,7 +150,7 @@ namespace GARDADEX.Tests
 			Retail retail = RetailTests.OpenRetail();
 			RetailTests.Scan(retail, "1000");
 			Returns returns = RetailTests.Step<Returns>(retail);
-			ListBox items = RetailTests.Find<ListBox>(returns, "listBox1");
+			ListBox items = ServerFixture.Find<ListBox>(returns, "listBox1");
 			Assert.True(ServerFixture.WaitFor(delegate { return items.Items.Count == 2; }));
 			items.SetSelected(1, true);
 			RetailTests.Click(returns, "Next");
@@ -162,7 +162,7 @@ namespace GARDADEX.Tests
 			CustomerLookup lookup = RetailTests.Step<CustomerLookup>(retail);
 			Type(lookup, "search", "lopez");
 			RetailTests.Click(lookup, "SearchButton");
-			ListBox found = RetailTests.Find<ListBox>(lookup, "results");
+			ListBox found = ServerFixture.Find<ListBox>(lookup, "results");
 			Assert.True(ServerFixture.WaitFor(delegate { return found.Items.Count == 1; }));
 			RetailTests.Click(lookup, "Next");
 			RetailTests.Click(RetailTests.Step<RetailCustomerInfo>(retail), "saveButton");
@@ -170,17 +170,17 @@ namespace GARDADEX.Tests
 
 			// 21.64 goes back: the 10.00 cash, then 11.64 on the card.
 			PaymentReturnOptions options = Step<PaymentReturnOptions>(retail);
-			Button cashBack = RetailTests.Find<Button>(options, "CashBack");
+			Button cashBack = ServerFixture.Find<Button>(options, "CashBack");
 			Assert.True(ServerFixture.WaitFor(delegate { return cashBack.Enabled; }));
 			Click(options, "CashBack");
 			ReturnPaymentAmount amount = Step<ReturnPaymentAmount>(retail);
-			Assert.Equal("10.00", RetailTests.Find<TextBox>(amount, "Amount").Text);
+			Assert.Equal("10.00", ServerFixture.Find<TextBox>(amount, "Amount").Text);
 			Click(amount, "Next");
 			options = Step<PaymentReturnOptions>(retail);
-			Assert.False(RetailTests.Find<Button>(options, "CashBack").Enabled);
+			Assert.False(ServerFixture.Find<Button>(options, "CashBack").Enabled);
 			Click(options, "ChargeBack");
 			amount = Step<ReturnPaymentAmount>(retail);
-			Assert.Equal("11.64", RetailTests.Find<TextBox>(amount, "Amount").Text);
+			Assert.Equal("11.64", ServerFixture.Find<TextBox>(amount, "Amount").Text);
 			Click(amount, "Next");
 			Click(Step<PaymentConfirmation>(retail), "Next", delegate { return retail.SaleCompleted; });
 			Assert.Contains("authorize.net/gateway/transact.dll?x_cpversion=1.0&x_login=mainst-cp&x_tran_key=cp-key-1&x_type=CREDIT&x_market_type=2&x_device_type=5&x_card_num=1111&x_ref_trans_id=5001&x_amount=11.64",

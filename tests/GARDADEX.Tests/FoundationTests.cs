@@ -6,6 +6,7 @@ using Microsoft.Win32;
 using SelneRen.Gardadex.CDKey;
 using ShellLib;
 using Xunit;
+using static GARDADEX.Tests.ServerFixture;
 
 namespace GARDADEX.Tests
 {
@@ -17,11 +18,6 @@ namespace GARDADEX.Tests
         public FoundationTests(ServerFixture fixture)
         {
             this.fixture = fixture;
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true)[0];
         }
 
         [Fact]

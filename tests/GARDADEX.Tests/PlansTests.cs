@@ -10,6 +10,7 @@ using SelneRen.Gardadex.Stats.PlansAndAddons;
 using SelneRen.Gardadex.Stats;
 using ShellLib;
 using Xunit;
+using static GARDADEX.Tests.ServerFixture;
 
 namespace GARDADEX.Tests
 {
@@ -21,11 +22,6 @@ namespace GARDADEX.Tests
         public PlansTests(ServerFixture fixture)
         {
             this.fixture = fixture;
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true)[0];
         }
 
         private static StringDictionary Carriers()

@@ -11,6 +11,7 @@ using SelneRen.Gardadex.GeneralPurposeClasses;
 using SelneRen.Gardadex.Retail;
 using ShellLib;
 using Xunit;
+using static GARDADEX.Tests.ServerFixture;
 
 namespace GARDADEX.Tests
 {
@@ -53,11 +54,6 @@ namespace GARDADEX.Tests
 			SimplePanel view = (SimplePanel)retail.Controls.Find("SimplePanel", false)[0];
 			Assert.True(ServerFixture.WaitFor(delegate { return view.GetCurrentPanel() is T; }), "Expected " + typeof(T).Name + ", shown: " + view.GetCurrentPanel().GetType().Name);
 			return (T)view.GetCurrentPanel();
-		}
-
-		internal static T Find<T>(Control parent, string name) where T : Control
-		{
-			return (T)parent.Controls.Find(name, true)[0];
 		}
 
 		internal static void Click(Control parent, string name)

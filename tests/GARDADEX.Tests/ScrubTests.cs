@@ -7,6 +7,7 @@ using SelneRen.Gardadex.Stats.CarrierScrub;
 using SelneRen.Gardadex.Stats.CarrierScrub.FieldTypes;
 using SelneRen.Gardadex.UI;
 using Xunit;
+using static GARDADEX.Tests.ServerFixture;
 
 namespace GARDADEX.Tests
 {
@@ -18,11 +19,6 @@ namespace GARDADEX.Tests
         public ScrubTests(ServerFixture fixture)
         {
             this.fixture = fixture;
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true)[0];
         }
 
         private static T FindByText<T>(Control parent, string text) where T : Control

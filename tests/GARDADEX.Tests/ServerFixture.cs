@@ -27,6 +27,14 @@ namespace GARDADEX.Tests
         }
 
         /// <summary>
+        /// The control named name (its designer Name) anywhere inside parent.
+        /// </summary>
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>
         /// Pumps the message loop until done() is true or the time runs out.
         /// </summary>
         public static bool WaitFor(Func<bool> done)

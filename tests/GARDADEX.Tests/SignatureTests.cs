@@ -6,16 +6,12 @@ using System.Text;
 using System.Windows.Forms;
 using SelneRen.Gardadex.ESignatures;
 using Xunit;
+using static GARDADEX.Tests.ServerFixture;
 
 namespace GARDADEX.Tests
 {
     public class SignatureTests
     {
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true)[0];
-        }
-
         /// <summary>
         /// Sends a left-button mouse event ("Down", "Move" or "Up") to the control, as the pointer would.
         /// </summary>
