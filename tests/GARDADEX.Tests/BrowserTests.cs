@@ -104,6 +104,12 @@ namespace GARDADEX.Tests
                 // A name the object lacks is logged, not thrown into the page.
                 external.CallFunction("NoSuchMethod", "plan_id=8");
                 Assert.Equal("7", calls.Added["plan_id"]);
+
+                // A transaction the page asks for is passed on to the screen showing the page.
+                string asked = null;
+                browser.TransactionView += delegate(string TransactionID, bool focus, bool overwrite) { asked = TransactionID; };
+                external.TransactionView("1002", true, false);
+                Assert.Equal("1002", asked);
             }
         }
     }

@@ -168,7 +168,7 @@ namespace GARDADEX.Tests
 			RetailTests.Click(RetailTests.Step<RetailCustomerInfo>(retail), "saveButton");
 			Assert.Equal("Dana Lopez", retail.shoppingCart1.SubTitle);
 
-			// 21.64 goes back: the 10.00 cash, then 11.64 on the card.
+			// 21.64 goes back: the 10.00 cash, then 11.64 on the cards, one gateway refund after the other.
 			PaymentReturnOptions options = Step<PaymentReturnOptions>(retail);
 			Button cashBack = ServerFixture.Find<Button>(options, "CashBack");
 			Assert.True(ServerFixture.WaitFor(delegate { return cashBack.Enabled; }));
@@ -182,14 +182,20 @@ namespace GARDADEX.Tests
 			amount = Step<ReturnPaymentAmount>(retail);
 			Assert.Equal("11.64", ServerFixture.Find<TextBox>(amount, "Amount").Text);
 			Click(amount, "Next");
+			// The gateway clears IsProcessing a moment after a refund's handler has returned; here
+			// it is still busy when the first refund starts, which waits for it.
+			System.Reflection.FieldInfo busy = typeof(AuthorizeDotNet).GetField("isProcessing", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			busy.SetValue(retail.AuthDotNet, true);
+			new System.Threading.Thread(delegate() { System.Threading.Thread.Sleep(300); busy.SetValue(retail.AuthDotNet, false); }).Start();
 			Click(Step<PaymentConfirmation>(retail), "Next", delegate { return retail.SaleCompleted; });
-			Assert.Contains("authorize.net/gateway/transact.dll?x_cpversion=1.0&x_login=mainst-cp&x_tran_key=cp-key-1&x_type=CREDIT&x_market_type=2&x_device_type=5&x_card_num=1111&x_ref_trans_id=5001&x_amount=11.64",
+			Assert.Contains("authorize.net/gateway/transact.dll?x_cpversion=1.0&x_login=mainst-cp&x_tran_key=cp-key-1&x_type=CREDIT&x_market_type=2&x_device_type=5&x_card_num=1111&x_ref_trans_id=5001&x_amount=5.00",
 				fixture.Server.Received.ToArray());
-			Assert.Equal("11.64", ((XmlElement)fixture.Server.Data.SelectSingleNode("/seed/checkout/gateway_transaction[@id='5001']")).GetAttribute("refunded"));
+			Assert.Equal("5.00", ((XmlElement)fixture.Server.Data.SelectSingleNode("/seed/checkout/gateway_transaction[@id='5001']")).GetAttribute("refunded"));
+			Assert.Equal("6.64", ((XmlElement)fixture.Server.Data.SelectSingleNode("/seed/checkout/gateway_transaction[@id='5002']")).GetAttribute("refunded"));
 			XmlElement sale = LastSale();
-			Assert.Equal(new string[] { "cash -10.00", "charge -11.64" }, Payments(sale));
-			Assert.Equal("5001", ((XmlElement)sale.SelectSingleNode("payment[2]")).GetAttribute("ref_transaction_id"));
-			Assert.Equal("2", ((XmlElement)sale.SelectSingleNode("payment[2]")).GetAttribute("refund_of"));
+			Assert.Equal(new string[] { "cash -10.00", "charge -5.00", "charge -6.64" }, Payments(sale));
+			Assert.Equal("5002", ((XmlElement)sale.SelectSingleNode("payment[3]")).GetAttribute("ref_transaction_id"));
+			Assert.Equal("3", ((XmlElement)sale.SelectSingleNode("payment[3]")).GetAttribute("refund_of"));
 			Assert.Equal("true", ((XmlElement)fixture.Server.Data.SelectSingleNode("/seed/sales/sale[@id='1000']/item[@item_number='2']")).GetAttribute("returned"));
 			retail.ParentForm.Close();
 		}

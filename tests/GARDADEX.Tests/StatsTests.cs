@@ -152,6 +152,20 @@ namespace GARDADEX.Tests
             {
                 using (GardadexFormHost host = Host(viewer))
                 {
+                    // Main Street's Agency report (Bob's sale) leaves Finalize disabled: Finalize
+                    // posts the Retail tab's employee and period.
+                    Button finalize = Find<Button>(viewer, "finalizeButton");
+                    ManagedStores stores = Find<ManagedStores>(viewer, null);
+                    CommissionPeriod agencyPeriods = Find<CommissionPeriod>(viewer, "commissionPeriod2");
+                    TabControl tabs = Find<TabControl>(viewer, "tabControl1");
+                    Assert.True(ServerFixture.WaitFor(delegate { return finalize.Visible && stores.Enabled && agencyPeriods.Enabled && agencyPeriods.Items.Count > 0; }));
+                    SelectPeriod(agencyPeriods, new DateTime(2026, 11, 1));
+                    tabs.SelectedIndex = 1;
+                    Find<Button>(viewer, "OK_Button2").PerformClick();
+                    Assert.True(ServerFixture.WaitFor(delegate { return FindRow(Find<FlexCell.Grid>(viewer, "grid1"), "Bob Seller Final Pay") > 0; }));
+                    tabs.SelectedIndex = 0;
+                    Assert.False(finalize.Enabled);
+
                     FlexCell.Grid grid = LoadReport(viewer, "Carol Seller");
                     Assert.Contains("stats/commission_viewer.php?employee_id=3&commission_mode_id=1&start_date=2026-11-01+00%3a00%3a00&end_date=2026-11-30+23%3a59%3a59",
                         fixture.Server.Received.ToArray());

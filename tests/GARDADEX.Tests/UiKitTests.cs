@@ -99,6 +99,7 @@ namespace GARDADEX.Tests
             Assert.False(ok.Enabled);
             ((ListBox)chooser.Controls.Find("listBox1", true)[0]).SelectedIndex = 1;
             ok.PerformClick();
+            Assert.False(chooser.Visible);
             Assert.Equal(DialogResult.OK, result);
             Assert.Equal("Blue case", chosen);
 

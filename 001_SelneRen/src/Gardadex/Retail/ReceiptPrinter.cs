@@ -159,6 +159,8 @@ namespace SelneRen.Gardadex.Retail
 			}
 			PaymentBack refund = (PaymentBack)refunds[0];
 			status.Text = "Refunding " + (-refund.Amount).ToString("C") + " " + refund.DisplayText + "...";
+			// The gateway clears IsProcessing only after the last refund's handler has returned.
+			while (Retail.AuthDotNet.IsProcessing) System.Threading.Thread.Sleep(50);
 			bool started;
 			if (refund.PaymentType == Payment.Payments.AuthChargeBack)
 			{

@@ -75,6 +75,19 @@ namespace SelneRen.Gardadex.Shell
 		/// </summary>
 		public void NewBrowser(string Name, string URL, bool focus, bool overwrite)
 		{
+			if (webBrowser != null)
+			{
+				webBrowser.TriggerNewBrowser(Name, URL, focus, overwrite);
+			}
+			else
+			{
+				GardadexBrowserNewBrowser(Name, URL, focus, overwrite);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void GardadexBrowserNewBrowser(string Name, string URL, bool focus, bool overwrite)
+		{
 			Browser.TriggerNewBrowser(Name, URL, focus, overwrite);
 		}
 
@@ -82,6 +95,19 @@ namespace SelneRen.Gardadex.Shell
 		/// Opens the transaction TransactionID.
 		/// </summary>
 		public void TransactionView(string TransactionID, bool focus, bool overwrite)
+		{
+			if (webBrowser != null)
+			{
+				webBrowser.TriggerTransactionView(TransactionID, focus, overwrite);
+			}
+			else
+			{
+				GardadexBrowserTransactionView(TransactionID, focus, overwrite);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void GardadexBrowserTransactionView(string TransactionID, bool focus, bool overwrite)
 		{
 			Browser.TriggerTransactionView(TransactionID, focus, overwrite);
 		}

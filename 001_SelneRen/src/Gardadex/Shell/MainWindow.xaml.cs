@@ -60,7 +60,6 @@ namespace SelneRen.Gardadex.Shell
                 }
                 else
                 {
-                    tabs.NotifyAllTabsClosing();
                     tabs.ClearTabs();
                     leftPaneMenu.ClearButtons();
                     mainPanel.Visibility = Visibility.Collapsed;

@@ -20,6 +20,24 @@ namespace SelneRen.Gardadex.Shell
 
 		object callFunctionObject = null;
 
+		public delegate void NewBrowserHandler(string Name, string URL, bool focus, bool overwrite);
+		public event NewBrowserHandler NewBrowser;
+		public void TriggerNewBrowser(string Name, string URL, bool focus, bool overwrite)
+		{
+			if (NewBrowser != null) {
+				NewBrowser(Name, URL, focus, overwrite);
+			}
+		}
+
+		public delegate void TransactionViewHandler(string TransactionID, bool focus, bool overwrite);
+		public event TransactionViewHandler TransactionView;
+		public void TriggerTransactionView(string TransactionID, bool focus, bool overwrite)
+		{
+			if (TransactionView != null) {
+				TransactionView(TransactionID, focus, overwrite);
+			}
+		}
+
 		public WebBrowser()
 		{
 			browser = new System.Windows.Forms.WebBrowser();

@@ -189,8 +189,23 @@ namespace SelneRen.Gardadex.Stats
 		private void ShowWebPage(StatsMenuItem item)
 		{
 			SelneRen.Gardadex.Shell.WebBrowser browser = new SelneRen.Gardadex.Shell.WebBrowser();
+			browser.NewBrowser += new SelneRen.Gardadex.Shell.WebBrowser.NewBrowserHandler(browser_NewBrowser);
+			browser.TransactionView += new SelneRen.Gardadex.Shell.WebBrowser.TransactionViewHandler(browser_TransactionView);
 			ShowScreen(browser);
 			browser.Navigate(Globals.Server + item.Url + (item.Url.IndexOf('?') >= 0 ? "&" : "?") + "token=" + Globals.Token);
+		}
+
+		/// <summary>
+		/// A page's new-window and transaction requests open tabs of the main window (WPF).
+		/// </summary>
+		private void browser_NewBrowser(string Name, string URL, bool focus, bool overwrite)
+		{
+			Globals.MainWindow.OpenNewBrowser(Name, URL, focus, overwrite);
+		}
+
+		private void browser_TransactionView(string TransactionID, bool focus, bool overwrite)
+		{
+			Globals.MainWindow.OpenTransactionView(TransactionID, focus, overwrite);
 		}
 
 		/// <summary>

@@ -72,6 +72,7 @@ namespace SelneRen.Gardadex.UI
 					components.Dispose();
 				}
 			}
+			base.Dispose( disposing );
 		}
 
 		#region Windows Form Designer generated code

@@ -198,6 +198,10 @@ namespace SelneRen.Gardadex.Shell.Settings
                 if (cdkeyDialog.ShowDialog() == DialogResult.Cancel)
                 {
                     Application.Exit();
+                    if (ShellLib.Globals.HasMainWindow)
+                    {
+                        ShutDownShell();
+                    }
                     return;
                 }
                 else
@@ -205,6 +209,15 @@ namespace SelneRen.Gardadex.Shell.Settings
                     ReloadKeyNameBox();
                 }
             }
+        }
+
+        /// <summary>
+        /// Ends the WPF program that shows the shell window.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private void ShutDownShell()
+        {
+            System.Windows.Application.Current.Shutdown();
         }
 
         private void CancelButton_Click(object sender, EventArgs e)

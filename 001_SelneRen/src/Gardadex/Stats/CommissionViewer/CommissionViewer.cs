@@ -412,7 +412,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
             // are built.
             this.grid1.Dock = DockStyle.None;
             this.grid1.Height = 0;
-            Globals.uploadDataAsync(false, false, "stats/commission_viewer.php", uploadData,new Globals.XmlCallBack(onXmlData), true, null, this);
+            Globals.uploadDataAsync(false, false, "stats/commission_viewer.php", uploadData,new Globals.XmlCallBack(onXmlData), true, uploadData["commission_mode_id"], this);
         }    
 
         /// <summary>
@@ -546,7 +546,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
         /// Parses the report XML and rebuilds the grid. Every per-report collection is cleared
         /// first, so nothing from a previous load remains.
         /// </summary>
-        private void onXmlData(XmlTextReader xmlReader, object unused)
+        private void onXmlData(XmlTextReader xmlReader, object commissionModeId)
         {
             FinalizerDataEntries.Clear();
             NonGuaranteedCommissions.Clear();
@@ -1141,9 +1141,9 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
             grid1.Dock=DockStyle.Fill;
             loadingControl1.Visible=false;
             tabControl1.Enabled=true;
-            // Finalize is enabled only when there is an unfinalized employee, the full report is
-            // shown and no line is pending. Changing the employee or period disables it again.
-            if(allowFinalize && !SummaryOnly && !anyTransactionsAreInPending)
+            // Finalize is enabled only for a Retail-tab report (mode 1) with an unfinalized employee,
+            // the full report shown and no line pending. Changing the employee or period disables it again.
+            if(allowFinalize && !SummaryOnly && !anyTransactionsAreInPending && (string)commissionModeId == "1")
             {
                 finalizeButton.Enabled=true;
             }
@@ -1358,6 +1358,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
         {
             if(locationList.Enabled && commissionPeriod2.Enabled)
             {
+                finalizeButton.Enabled=false;
                 NameValueCollection uploadData = new NameValueCollection();
                 uploadData.Add("location_id", locationList.LocationID);
                 uploadData.Add("commission_mode_id", "2");
@@ -1370,7 +1371,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
 
                 uploadData.Add("start_date", start_date_str );
                 uploadData.Add("end_date", end_date_str );
-                Globals.uploadDataAsync(false, false, "stats/commission_viewer.php", uploadData,new Globals.XmlCallBack(onXmlData), true, null, this);
+                Globals.uploadDataAsync(false, false, "stats/commission_viewer.php", uploadData,new Globals.XmlCallBack(onXmlData), true, uploadData["commission_mode_id"], this);
             }
         }
 
