@@ -232,6 +232,11 @@ namespace SelneRen.Gardadex.ESignatures
 					components.Dispose();
 				}
 			}
+			if (m_hdib != IntPtr.Zero)
+			{
+				Dosadi.EZTwain.EZTwain.DIB_Free(m_hdib);
+				m_hdib = IntPtr.Zero;
+			}
 			base.Dispose( disposing );
 		}
 
