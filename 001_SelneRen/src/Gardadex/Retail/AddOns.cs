@@ -216,6 +216,8 @@ namespace SelneRen.Gardadex.Retail
         /// </summary>
         private void SaveAddonSelections()
         {
+            if (!AddonListBox.Enabled)
+                return;
             saleItem.Addons.Clear();
             foreach (KeyValuePair kvp in AddonListBox.SelectedItems)
             {
