@@ -649,7 +649,7 @@ namespace SelneRen.Gardadex.Retail
             int TotalLength = StreetNameWithType.Length;
             string StreetNameNoWhiteSpace = StreetNameWithType.Trim();
             int NoWhiteSpaceLength = StreetNameNoWhiteSpace.Length;
-            int LeadingWhiteSpace = TotalLength - NoWhiteSpaceLength;
+            int LeadingWhiteSpace = TotalLength - StreetNameWithType.TrimStart().Length;
 
             StreetNameNoWhiteSpace = StreetNameNoWhiteSpace.ToLower();
             // The leading space keeps a key from matching the tail of a longer word. "Forest" ends
@@ -741,7 +741,7 @@ namespace SelneRen.Gardadex.Retail
             int TotalLength = StreetName.Length;
             string StreetNameNoWhiteSpace = StreetName.Trim();
             int NoWhiteSpaceLength = StreetNameNoWhiteSpace.Length;
-            int LeadingWhiteSpace = TotalLength - NoWhiteSpaceLength;
+            int LeadingWhiteSpace = TotalLength - StreetName.TrimStart().Length;
 
             StreetNameNoWhiteSpace = StreetNameNoWhiteSpace.ToLower();
             string DirectionLower = Direction.ToLower();
