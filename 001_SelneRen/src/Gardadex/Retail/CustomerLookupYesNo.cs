@@ -226,7 +226,8 @@ namespace SelneRen.Gardadex.Retail.CarrierIntegration
 
 			AutocompleteWebBrowser newBrowser=new AutocompleteWebBrowser();
 
-			newBrowser.AutoCompletionXmlUrl=AutoCompletionXmlUrl;
+			if(AutoCompletionXmlUrl!=null)
+				newBrowser.AutoCompletionXmlUrl=AutoCompletionXmlUrl;
 			newBrowser.Title = Title;
 
 			// When more than one tab is open, the selected tab is removed before the new one is
