@@ -424,15 +424,28 @@ public class AuthorizeDotNet
 
 		private void eChekRefundProcessingThread()
 		{
-			// first attempt a void
-			eChekRefundTransDetails outravdt = eCheckRefundOrVoidTransaction(eCheckCurrentContext,"VOID");
-
-			// When the void fails, the CREDIT result replaces it, so only the second attempt's
-			// error text reaches the handler.
-			if (!outravdt.Success)
+			eChekRefundTransDetails outravdt;
+			try
 			{
-				// void failed, try a refund
-                outravdt = eCheckRefundOrVoidTransaction(eCheckCurrentContext, "CREDIT");
+				// first attempt a void
+				outravdt = eCheckRefundOrVoidTransaction(eCheckCurrentContext,"VOID");
+
+				// When the void fails, the CREDIT result replaces it, so only the second attempt's
+				// error text reaches the handler.
+				if (!outravdt.Success)
+				{
+					// void failed, try a refund
+					outravdt = eCheckRefundOrVoidTransaction(eCheckCurrentContext, "CREDIT");
+				}
+			}
+			catch (System.Exception ex)
+			{
+				outravdt = new eChekRefundTransDetails();
+				outravdt.Amount = eCheckCurrentContext.Amount;
+				outravdt.BankABACode = eCheckCurrentContext.BankABACode;
+				outravdt.BankAccountNumber = eCheckCurrentContext.BankAccountNumber;
+				outravdt.Success = false;
+				outravdt.ErrorText = ex.Message;
 			}
 			// Update the result in our own server
             System.Collections.Specialized.NameValueCollection fields = new System.Collections.Specialized.NameValueCollection();
@@ -447,7 +460,14 @@ public class AuthorizeDotNet
 			}
             // The store's server is told the outcome before the handler runs. void_succeeded is
             // "true" also when it was the CREDIT that succeeded.
-            ShellLib.Globals.uploadData(true, "retail/void_result_update.php", fields);
+            try
+            {
+                ShellLib.Globals.uploadData(true, "retail/void_result_update.php", fields);
+            }
+            catch (System.Exception)
+            {
+                // The gateway result is still reported to the handler below.
+            }
 
 			// Called on the worker thread, not the caller's thread, so a handler that touches
 			// WinForms or WPF controls must marshal to the UI thread itself.
@@ -497,21 +517,32 @@ public class AuthorizeDotNet
         {
             AuthorizeDotNetVoidTransactionDetails outravdt;
 
-            // first attempt a void
-            if (refundContext.AttemptVoidFirst)
+            try
             {
-                outravdt = VoidTransaction(refundContext.CardNumber, refundContext.RefTransactionID, refundContext.Amount);
-                // void failed, try a refund
-                if (!outravdt.Success)
-                    outravdt = RefundTransaction(refundContext.CardNumber, refundContext.RefTransactionID, refundContext.Amount);
-
-            }
-            else
-            {
-
-                outravdt = RefundTransaction(refundContext.CardNumber, refundContext.RefTransactionID, refundContext.Amount);
-                if (!outravdt.Success)
+                // first attempt a void
+                if (refundContext.AttemptVoidFirst)
+                {
                     outravdt = VoidTransaction(refundContext.CardNumber, refundContext.RefTransactionID, refundContext.Amount);
+                    // void failed, try a refund
+                    if (!outravdt.Success)
+                        outravdt = RefundTransaction(refundContext.CardNumber, refundContext.RefTransactionID, refundContext.Amount);
+
+                }
+                else
+                {
+
+                    outravdt = RefundTransaction(refundContext.CardNumber, refundContext.RefTransactionID, refundContext.Amount);
+                    if (!outravdt.Success)
+                        outravdt = VoidTransaction(refundContext.CardNumber, refundContext.RefTransactionID, refundContext.Amount);
+                }
+            }
+            catch (System.Exception ex)
+            {
+                outravdt = new AuthorizeDotNetVoidTransactionDetails();
+                outravdt.Amount = refundContext.Amount;
+                outravdt.CardNumber = refundContext.CardNumber;
+                outravdt.Success = false;
+                outravdt.ErrorText = ex.Message;
             }
             
             // Update the result in our own server
@@ -527,7 +558,14 @@ public class AuthorizeDotNet
             }
             // Sent before OnVoidCompleted. void_succeeded reflects whichever attempt ran last,
             // void or refund.
-            ShellLib.Globals.uploadData(true, "retail/void_result_update.php", fields);
+            try
+            {
+                ShellLib.Globals.uploadData(true, "retail/void_result_update.php", fields);
+            }
+            catch (System.Exception)
+            {
+                // The gateway result is still reported to the handler below.
+            }
 
             OnVoidCompleted(outravdt);
             // Cleared only after the handler returns, so a Begin call made from inside the handler
@@ -543,6 +581,16 @@ public class AuthorizeDotNet
 		///	<param name="e">The results of the async upload.</param>
 		public void AuthorizationCaptureAttemptCompleted(object sender, System.Net.UploadValuesCompletedEventArgs e)
 		{
+			if (e.Error != null || e.Cancelled)
+			{
+				AuthorizeDotNetAuthorizationEventArgs failed = new AuthorizeDotNetAuthorizationEventArgs();
+				failed.Approved = false;
+				failed.Errors = (e.Error != null) ? e.Error.Message : "The request was cancelled";
+				isProcessing = false;
+				OnAuthorizeDotNetAuthorizationCapture(failed);
+				return;
+			}
+
 			byte[] result = (byte[])e.Result;
 
 			// load the xml data
@@ -694,6 +742,16 @@ public class AuthorizeDotNet
 		///	<param name="e">The results of the async upload.</param>
 		public void eCheckAuthorizationCaptureAttemptCompleted(object sender, System.Net.UploadValuesCompletedEventArgs e)
 		{
+			if (e.Error != null || e.Cancelled)
+			{
+				AuthorizeDotNetAuthorizationEventArgs failed = new AuthorizeDotNetAuthorizationEventArgs();
+				failed.Approved = false;
+				failed.Errors = (e.Error != null) ? e.Error.Message : "The request was cancelled";
+				isProcessing = false;
+				OnAuthorizeDotNetAuthorizationCapture(failed);
+				return;
+			}
+
 			byte[] result = (byte[])e.Result;
 
 			// Field positions after splitting on ':' are: 0 the response code, 3 the reason text,
