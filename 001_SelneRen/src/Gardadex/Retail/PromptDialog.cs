@@ -15,9 +15,18 @@ namespace SelneRen.Gardadex.Retail
 
             this.Text = Title;
             label1.Text = Message;
-            // Repaints at once so the title and message show before the caller returns control to
-            // the message loop.
+            // The window has no handle yet; SetVisibleCore repaints once it is shown so the title
+            // and message show before the caller returns control to the message loop.
             this.Refresh();
+        }
+
+        protected override void SetVisibleCore(bool value)
+        {
+            base.SetVisibleCore(value);
+            if (value)
+            {
+                this.Refresh();
+            }
         }
 
         protected override void Dispose( bool disposing )
