@@ -549,6 +549,7 @@ namespace SelneRen.Gardadex.Retail
 			PhoneSaleItem phoneSaleItem = new PhoneSaleItem();
 			// This item has no esn, sim or inventory id. Only the customer-provided flag marks it.
 			phoneSaleItem.CustomerProvidedEquipment = true;
+			saleItems.Clear();
 			saleItems.Add(phoneSaleItem); 
 
 			// Move on
