@@ -36,8 +36,11 @@ namespace SelneRen.Gardadex.Retail
 			InitializeComponent();
 
 			this.saleItems = saleItems;
-			thread = new Thread(new ThreadStart(loadItems));
-			thread.Start();
+			this.Load += new System.EventHandler(this.RetailScanBarcodeMultipleItems_Load);
+		}
+
+		private void RetailScanBarcodeMultipleItems_Load(object sender, System.EventArgs e) {
+			loadItems();
 		}
 
 		private void loadItems() {
