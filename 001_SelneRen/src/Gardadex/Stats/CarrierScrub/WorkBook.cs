@@ -222,9 +222,16 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
                 // The index is taken before removal so the renamed sheet keeps its tab position;
                 // if the old name was absent it is appended at the end.
                 int index = worksheetNames.IndexOf(OldName);
-                WorkSheets.Remove(OldName);
+                if (NewName == OldName)
+                {
+                    WorkSheets[NewName] = ws;
+                }
+                else
+                {
+                    WorkSheets.Add(NewName, ws);
+                    WorkSheets.Remove(OldName);
+                }
                 worksheetNames.Remove(OldName);
-                WorkSheets.Add(NewName, ws);
 
                 if (index == -1)
                 {
