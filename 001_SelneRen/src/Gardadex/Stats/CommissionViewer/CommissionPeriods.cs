@@ -14,6 +14,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
 	{
 		private FlexCell.Grid dataGrid1;
 		private int tempId = 1;
+		private bool loadFailed = false;
 		private ArrayList unitTypes = new ArrayList();
 		
 		private System.ComponentModel.Container components = null;
@@ -292,6 +293,8 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
 		private void CommissionPeriods_Closing(object sender, System.ComponentModel.CancelEventArgs e){
 
 			// Closing is cancelled unless the rows both validate and save.
+			if(loadFailed)
+				return;
 			if(!checkForm() || !SaveToServer())
 			e.Cancel = true;
 		}
@@ -339,6 +342,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
 				if ( xtrResult.Name == "error" && xtrResult.IsStartElement() ) {
 					//display the error and get out of here
 					MessageBox.Show ( Globals.FromBase64(xtrResult.ReadString()) );
+					loadFailed = true;
 					this.Close();
 					return;
 				}
