@@ -210,28 +210,35 @@ namespace SelneRen.Gardadex.Stats.MasterSubDealer
                 curTop += label.Height + curLeft;
                 carriersPanel.Controls.Add(label);
 
+                Panel rowPanel = new Panel();
+                rowPanel.Top = curTop;
+                rowPanel.Left = 0;
+                rowPanel.Width = carriersPanel.Width;
+                carriersPanel.Controls.Add(rowPanel);
+
                 RadioButton rbNoRelationship = new RadioButton();
                 rbNoRelationship.Text = "No Relationship";
-                rbNoRelationship.Top = curTop;
+                rbNoRelationship.Top = 0;
                 rbNoRelationship.Width = 125;
                 rbNoRelationship.Left = curLeft;
-                carriersPanel.Controls.Add(rbNoRelationship);
+                rowPanel.Controls.Add(rbNoRelationship);
 
                 RadioButton rbSubdealer = new RadioButton();
                 rbSubdealer.Text = "Limited";
-                rbSubdealer.Top = curTop;
+                rbSubdealer.Top = 0;
                 rbSubdealer.Width = 100;
                 // Buttons sit side by side, each placed 2 pixels right of the previous button's
                 // right edge.
                 rbSubdealer.Left = rbNoRelationship.Right + 2;
-                carriersPanel.Controls.Add(rbSubdealer);
+                rowPanel.Controls.Add(rbSubdealer);
 
                 RadioButton rbMasterDealer = new RadioButton();
                 rbMasterDealer.Text = "Partnership";
-                rbMasterDealer.Top = curTop;
+                rbMasterDealer.Top = 0;
                 rbMasterDealer.Width = 150;
                 rbMasterDealer.Left = rbSubdealer.Right + 2;
-                carriersPanel.Controls.Add(rbMasterDealer);
+                rowPanel.Controls.Add(rbMasterDealer);
+                rowPanel.Height = rbNoRelationship.Height;
                 curTop += rbNoRelationship.Height + curLeft;
             }
             // Sizes the panel to fit every carrier's rows plus a bottom margin; with no carriers
