@@ -50,7 +50,7 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
         /// <summary>
         /// Each read writes the box values into the record, creating one on the first read if none
         /// was passed in. Cost and commission are parsed with Convert.ToDecimal under the current
-        /// culture, so text that is not a number throws here rather than when Save is pressed. A
+        /// culture, so text that is not a number throws here; Save checks both boxes first. A
         /// new plan left untouched parses the default "0.00" to 0.
         /// </summary>
         public PlanInfo PlanInfo
@@ -314,12 +314,21 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 
         private void AddButton_Click(object sender, System.EventArgs e)
         {
-            // Only the name is checked. An empty one keeps the dialog open with focus on the name
-            // box.
+            // The name is required, and cost and commission must read as numbers. A failing box
+            // keeps the dialog open with focus on that box.
             if (this.PlanNameTextbox.Text.Length == 0) { MessageBox.Show("Plan Name is a required field"); this.PlanNameTextbox.Focus(); return; }
+            if (!IsNumber(this.PlanCostTextbox.Text)) { MessageBox.Show("Plan Cost must be a number"); this.PlanCostTextbox.Focus(); return; }
+            if (!IsNumber(this.CommissionTextbox.Text)) { MessageBox.Show("Carrier Commission must be a number"); this.CommissionTextbox.Focus(); return; }
 
             this.DialogResult = DialogResult.OK;
             this.Close();
+        }
+
+        private static bool IsNumber(string text)
+        {
+            try { Convert.ToDecimal(text); return true; }
+            catch (FormatException) { return false; }
+            catch (OverflowException) { return false; }
         }
 
         private void CancelingButton_Click(object sender, System.EventArgs e)
