@@ -194,7 +194,8 @@ namespace SelneRen.Gardadex.Stats
 					if (dataGrid1.Cell(i, 2).Text != "")
 					{
 						//verify that the value they entered is a dollar amount
-						if(dataGrid1.Cell(i, 2).Text != Convert.ToDecimal(ShellLib.Globals.StripNonNumeric(dataGrid1.Cell(i, 2).Text, true, false)).ToString("0.00")
+						if(ShellLib.Globals.StripNonNumeric(dataGrid1.Cell(i, 2).Text, false, false) == ""
+							|| dataGrid1.Cell(i, 2).Text != Convert.ToDecimal(ShellLib.Globals.StripNonNumeric(dataGrid1.Cell(i, 2).Text, true, false)).ToString("0.00")
 							&& dataGrid1.Cell(i, 2).Text != ShellLib.Globals.StripNonNumeric(dataGrid1.Cell(i, 2).Text, false, false))
 						{
 							StopClose = true;
