@@ -180,6 +180,15 @@ namespace SelneRen.Gardadex.Stats
 				int j = 1;
 				for(int i = 1; i < dataGrid1.Rows; i++)
 				{
+					string id = dataGrid1.Cell(i, 0).Text;
+					int n;
+					if(id.StartsWith("t") && int.TryParse(id.Substring(1), out n) && n >= j)
+					{
+						j = n + 1;
+					}
+				}
+				for(int i = 1; i < dataGrid1.Rows; i++)
+				{
 					if(dataGrid1.Cell(i, 1).Text != "")
 					{
 						if(dataGrid1.Cell(i, 0).Text == "")
