@@ -348,7 +348,7 @@ namespace SelneRen.Gardadex.UI
 
         public void NextTab()
         {
-            SelectedIndex++; 
+            tabs.SelectedIndex++; 
         }
         
         public int SelectedIndex; 
