@@ -26,6 +26,7 @@ namespace SelneRen.Gardadex.UI.DataGrid
         string relativeURL;
         System.Collections.Specialized.NameValueCollection uploadData;
         DataGridDataStatus status = DataGridDataStatus.Done;
+        object currentLoad = null;
 
         private bool DragSelectionOn = false;
         private DataGridItem DragStartDataGridItem = null;
@@ -130,7 +131,15 @@ namespace SelneRen.Gardadex.UI.DataGrid
                 clearDataGrid();
 
                 //GATHER XML INFORMATION.
-                Globals.uploadDataAsync(ShowXMLFirst, false, RelativeURL, uploadData, new Globals.XmlCallBack(processData), true, null);
+                object load = new object();
+                currentLoad = load;
+                Globals.uploadDataAsync(ShowXMLFirst, false, RelativeURL, uploadData, new Globals.XmlCallBack(delegate(XmlTextReader reader, object sendBack)
+                {
+                    if (load == currentLoad)
+                    {
+                        processData(reader, sendBack);
+                    }
+                }), true, null);
             }
         }
 
