@@ -54,6 +54,8 @@ namespace SelneRen
         /// </summary>
 		public MagtekStatus CaptureReader()
 		{
+			if (open_status == true)
+				ReleaseLock();
 			myUSB = new USBSharp();
 			myUSB.CT_HidGuid();
             myUSB.CT_SetupDiGetClassDevs(); 
@@ -91,24 +93,32 @@ namespace SelneRen
 						{
 							// Any state other than Unstarted or Suspended gets a new Thread,
 							// because a thread that has finished cannot be started again.
+							// The read loop runs only while releaseReader is false, so it is
+							// cleared before the thread starts.
 							if (t.ThreadState.ToString() == "Unstarted")
 							{
+								releaseReader = false;
 								t.Start();
 								Thread.Sleep(0);
 							}
 							else if (t.ThreadState.ToString() == "Suspended")
 							{
+								releaseReader = false;
 								t.Resume();
 								Thread.Sleep(0);
 							}
 							else
 							{
+								if (t.IsAlive)
+								{
+									releaseReader = true;
+									t.Join();
+								}
+								releaseReader = false;
 								t = new Thread(MyUSB_READThreadMethod);
 								t.Start();
 								Thread.Sleep(0);
 							}
-							// The read loop runs only while this is false.
-							releaseReader = false;
 							return MagtekStatus.Success;
 						}
 					}
@@ -626,7 +636,7 @@ namespace SelneRen
                     {
                         // start reading
                         myRead = new byte[(Int32)myUSB.myHIDP_CAPS.InputReportByteLength];
-                        readUsbAsyncResult = myUSB.BeginRead(myRead, new AsyncCallback(this.DoneReading), this); // starts another thread that automatically calls DoneReading
+                        readUsbAsyncResult = myUSB.BeginRead(myRead, new AsyncCallback(this.DoneReading), myRead); // starts another thread that automatically calls DoneReading
                         while (!releaseReader && readUsbAsyncResult != null && !readUsbAsyncResult.IsCompleted)
                         {
                             System.Threading.Thread.Sleep(50);  // wait so this thread is IO blocked - not wasting clock cycles and still order magnitudes faster than read
@@ -645,12 +655,13 @@ namespace SelneRen
         #endregion
 
         /// <summary>
-        /// Completion callback for BeginRead. The result argument is unused, and the bytes are
-        /// taken from myRead.
+        /// Completion callback for BeginRead. The bytes are taken from the buffer passed as the
+        /// result's state, or from myRead when no buffer was passed.
         /// </summary>
         public void DoneReading(System.IAsyncResult ar)
         {
-            ProcessRawBytes(myRead);
+            byte[] data = ar.AsyncState as byte[];
+            ProcessRawBytes(data ?? myRead);
         }
 
         /// <summary>
@@ -707,12 +718,23 @@ namespace SelneRen
 		private void StopReading()
 		{
             releaseReader = true;
-            if (readUsbAsyncResult != null)
+            try
             {
-                // Ends the pending read. Clearing the result afterwards keeps a second call from
-                // ending the same read again.
-                myUSB.EndRead(readUsbAsyncResult);
-                readUsbAsyncResult = null;
+                if (readUsbAsyncResult != null)
+                {
+                    // Ends the pending read. Clearing the result afterwards keeps a second call from
+                    // ending the same read again.
+                    myUSB.EndRead(readUsbAsyncResult);
+                    readUsbAsyncResult = null;
+                }
+            }
+            finally
+            {
+                if (open_status == true)
+                {
+                    myUSB.CT_CloseHandle(myUSB.HidHandle);
+                    open_status = false;
+                }
             }
         }
 	}
