@@ -127,6 +127,12 @@ namespace GARDADEX.Tests
 			Type(card, "ExpirationYYYY", "2020");
 			Assert.Contains("The credit card has expired.", Click(card, "Next", answered));
 			Type(card, "ExpirationYYYY", "2030");
+			// An unreachable gateway is reported as a refusal and leaves it free for the next try.
+			string gateway = retail.AuthDotNet.AuthorizeDotNetServerURL;
+			retail.AuthDotNet.AuthorizeDotNetServerURL = UnreachableUrl();
+			Assert.Single(Click(card, "Next", answered));
+			Assert.False(retail.AuthDotNet.IsProcessing);
+			retail.AuthDotNet.AuthorizeDotNetServerURL = gateway;
 			Click(card, "Next");
 
 			PaymentConfirmation confirmation = Step<PaymentConfirmation>(retail);
@@ -137,11 +143,30 @@ namespace GARDADEX.Tests
 			// The card is the second payment; its Delete voids it at the gateway.
 			Click(confirmation, "1");
 			Assert.True(ServerFixture.WaitFor(delegate { return authorized.GetAttribute("status") == "voided"; }));
-			Assert.True(ServerFixture.WaitFor(delegate { return fixture.Server.Received.Contains("retail/void_result_update.php?ref_transaction_id=" + authorized.GetAttribute("id") + "&void_succeeded=true"); }));
+			Assert.True(ServerFixture.WaitFor(delegate { return fixture.Server.Received.Contains("retail/void_result_update.php?ref_transaction_id=" + authorized.GetAttribute("id") + "&void_succeeded=true") && !retail.AuthDotNet.IsProcessing; }));
 			Assert.Empty(confirmation.Controls.Find("1", true));
 			Click(confirmation, "Next");
 			Assert.Contains("11.64", ServerFixture.Find<Label>(Step<PaymentOptions>(retail), "BalanceLabel").Text);
+
+			// A void that cannot reach the gateway reports its failure instead of ending the program.
+			retail.AuthDotNet.AuthorizeDotNetServerURL = UnreachableUrl();
+			AuthorizeDotNetVoidTransactionDetails failed = null;
+			retail.AuthDotNet.BeginVoidTransactionWithRefundFallback("1111", authorized.GetAttribute("id"), 11.64m, delegate(AuthorizeDotNetVoidTransactionDetails result) { failed = result; });
+			Assert.True(ServerFixture.WaitFor(delegate { return failed != null && !retail.AuthDotNet.IsProcessing; }));
+			Assert.False(failed.Success);
 			retail.ParentForm.Close();
+		}
+
+		/// <summary>
+		/// A loopback address on which nothing listens.
+		/// </summary>
+		private static string UnreachableUrl()
+		{
+			System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return "http://127.0.0.1:" + port + "/gateway/transact.dll";
 		}
 
 		[Fact]
