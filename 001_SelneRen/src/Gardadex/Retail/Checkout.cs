@@ -453,21 +453,21 @@ namespace SelneRen.Gardadex.Retail
                         // (check or cash, 50): A gives 20, B gives 10, and B keeps 40 for cash.
                         if (CheckTotalReturnAmount > 0)
                         {
-                            decimal availableAmt = CheckTotalReturnAmount;
+                            decimal remainingToRefund = CheckTotalReturnAmount;
                             // Only Check
                             foreach (AvailablePaymentReturn avp in r.AvailablePaymentReturns)
                             {
                                 if (avp.IsAvailableAsCheck && !avp.IsAvailableAsCash && subTotalByAvailPayment[avp] < avp.AmountAvailable)
                                 {
                                     decimal amountAvailFrom = avp.AmountAvailable - subTotalByAvailPayment[avp];
-                                    decimal amountToApply = Math.Min(availableAmt, amountAvailFrom);
+                                    decimal amountToApply = Math.Min(remainingToRefund, amountAvailFrom);
                                     // Refund entries are stored as negative amounts, so
                                     // subtracting them from Balance raises it.
                                     PaymentBack payCheckBack = new PaymentBack(0m - amountToApply, Payment.Payments.CheckBack, avp.PaymentID, avp.TransactionID, null);
                                     Payments.Add(payCheckBack);
-                                    availableAmt -= amountToApply;
+                                    remainingToRefund -= amountToApply;
                                     subTotalByAvailPayment[avp] += amountToApply;
-                                    if (availableAmt <= 0)
+                                    if (remainingToRefund <= 0)
                                         break;
                                 }
                             }
@@ -477,43 +477,43 @@ namespace SelneRen.Gardadex.Retail
                                 if (avp.IsAvailableAsCheck && subTotalByAvailPayment[avp] < avp.AmountAvailable)
                                 {
                                     decimal amountAvailFrom = avp.AmountAvailable - subTotalByAvailPayment[avp];
-                                    decimal amountToApply = Math.Min(availableAmt, amountAvailFrom);
+                                    decimal amountToApply = Math.Min(remainingToRefund, amountAvailFrom);
                                     PaymentBack payCheckBack = new PaymentBack(0m - amountToApply, Payment.Payments.CheckBack, avp.PaymentID, avp.TransactionID, null);
                                     Payments.Add(payCheckBack);
-                                    availableAmt -= amountToApply;
+                                    remainingToRefund -= amountToApply;
                                     subTotalByAvailPayment[avp] += amountToApply;
-                                    if (availableAmt <= 0)
+                                    if (remainingToRefund <= 0)
                                         break;
                                 }
                             }
                         }
                         if (CashTotalReturnAmount > 0)
                         {
-                            decimal availableAmt = CashTotalReturnAmount;
+                            decimal remainingToRefund = CashTotalReturnAmount;
                             foreach (AvailablePaymentReturn avp in r.AvailablePaymentReturns)
                             {
                                 if (avp.IsAvailableAsCash && subTotalByAvailPayment[avp] < avp.AmountAvailable)
                                 {
                                     decimal amountAvailFrom = avp.AmountAvailable - subTotalByAvailPayment[avp];
-                                    decimal amountToApply = Math.Min(availableAmt, amountAvailFrom);
+                                    decimal amountToApply = Math.Min(remainingToRefund, amountAvailFrom);
                                     PaymentBack payCashBack = new PaymentBack(0m - amountToApply, Payment.Payments.CashBack, avp.PaymentID, avp.TransactionID, null);
                                     Payments.Add(payCashBack);
-                                    availableAmt -= amountToApply;
+                                    remainingToRefund -= amountToApply;
                                     subTotalByAvailPayment[avp] += amountToApply;
-                                    if (availableAmt <= 0)
+                                    if (remainingToRefund <= 0)
                                         break;
                                 }
                             }
                         }
                         if (ChargeTotalReturnAmount > 0)
                         {
-                            decimal availableAmt = ChargeTotalReturnAmount;
+                            decimal remainingToRefund = ChargeTotalReturnAmount;
                             foreach (AvailablePaymentReturn avp in r.AvailablePaymentReturns)
                             {
                                 if (avp.IsAvailableAsCharge && subTotalByAvailPayment[avp] < avp.AmountAvailable)
                                 {
                                     decimal amountAvailFrom = avp.AmountAvailable - subTotalByAvailPayment[avp];
-                                    decimal amountToApply = Math.Min(availableAmt, amountAvailFrom);
+                                    decimal amountToApply = Math.Min(remainingToRefund, amountAvailFrom);
                                     PaymentBack payChargeBack;
                                     // A reference transaction id marks a processed card payment.
                                     // Its refund becomes AuthChargeBack so it goes back through
@@ -525,31 +525,31 @@ namespace SelneRen.Gardadex.Retail
                                         payChargeBack = new PaymentBack(0m - amountToApply, Payment.Payments.ChargeBack, avp.PaymentID, avp.TransactionID, avp.DisplayText);
                                     payChargeBack.RefTransactionID = avp.RefTransactionID;
                                     Payments.Add(payChargeBack);
-                                    availableAmt -= amountToApply;
+                                    remainingToRefund -= amountToApply;
                                     subTotalByAvailPayment[avp] += amountToApply;
-                                    if (availableAmt <= 0)
+                                    if (remainingToRefund <= 0)
                                         break;
                                 }
                             }
                         }
                         if (eCheckTotalReturnAmount > 0)
                         {
-                            decimal availableAmt = eCheckTotalReturnAmount;
+                            decimal remainingToRefund = eCheckTotalReturnAmount;
                             foreach (AvailablePaymentReturn avp in r.AvailablePaymentReturns)
                             {
                                 if (avp.IsAvailableAseCheck && subTotalByAvailPayment[avp] < avp.AmountAvailable)
                                 {
                                     decimal amountAvailFrom = avp.AmountAvailable - subTotalByAvailPayment[avp];
-                                    decimal amountToApply = Math.Min(availableAmt, amountAvailFrom);
+                                    decimal amountToApply = Math.Min(remainingToRefund, amountAvailFrom);
                                     PaymentBack payeCheckBack;
                                     payeCheckBack = new PaymentBack(0m - amountToApply, Payment.Payments.eCheckBack, avp.PaymentID, avp.TransactionID, avp.DisplayText);
                                     // The eCheck refund keeps the original reference id so the
                                     // refund can be tied to that transaction.
                                     payeCheckBack.RefTransactionID = avp.RefTransactionID;
                                     Payments.Add(payeCheckBack);
-                                    availableAmt -= amountToApply;
+                                    remainingToRefund -= amountToApply;
                                     subTotalByAvailPayment[avp] += amountToApply;
-                                    if (availableAmt <= 0)
+                                    if (remainingToRefund <= 0)
                                         break;
                                 }
                             }

@@ -290,11 +290,11 @@ namespace SelneRen.Gardadex.Retail.CarrierIntegration
 		/// Only named fields that have a non-empty rule value and differ from the current value are
 		/// changed, so unchanged fields get no onChange.
 		/// </summary>
-		public void PopulateValues(HtmlDocument elCol, Dictionary<string,string> variablesToSet, bool CallOnChange)
+		public void PopulateValues(HtmlDocument document, Dictionary<string,string> variablesToSet, bool CallOnChange)
 		{
             HtmlElementCollection col;
 
-            col=elCol.GetElementsByTagName("input");
+            col=document.GetElementsByTagName("input");
 
             foreach(HtmlElement el in col)
             {
@@ -330,7 +330,7 @@ namespace SelneRen.Gardadex.Retail.CarrierIntegration
 
             HtmlElementCollection selects;
 
-            selects = elCol.GetElementsByTagName("select");
+            selects = document.GetElementsByTagName("select");
 
             foreach (HtmlElement el in selects)
             {

@@ -199,9 +199,9 @@ public class AuthorizeDotNet
         /// </summary>
         private AuthorizeDotNetVoidTransactionDetails RefundTransaction(string CardNumber, string RefTransactionID, decimal? Amount)
         {
-            AuthorizeDotNetVoidTransactionDetails outravdt = new AuthorizeDotNetVoidTransactionDetails();
-            outravdt.Amount = Amount;
-            outravdt.CardNumber = CardNumber;
+            AuthorizeDotNetVoidTransactionDetails details = new AuthorizeDotNetVoidTransactionDetails();
+            details.Amount = Amount;
+            details.CardNumber = CardNumber;
 
             // create a NameValueCollection of AuthorizeDotNet transaction details to be passed to the auth.net server
             System.Collections.Specialized.NameValueCollection nvc = new System.Collections.Specialized.NameValueCollection();
@@ -222,10 +222,10 @@ public class AuthorizeDotNet
             byte[] result = ShellLib.Globals.uploadDataExternalRaw(AuthorizeDotNetServerURL, nvc);
 
             // parse the result
-            ProcessResult(result, ref outravdt);
+            ProcessResult(result, ref details);
 
             // return the result
-            return outravdt;
+            return details;
         }
 
         /// <summary>
@@ -233,9 +233,9 @@ public class AuthorizeDotNet
         /// </summary>
         private AuthorizeDotNetVoidTransactionDetails VoidTransaction(string CardNumber, string RefTransactionID, decimal? Amount)
         {
-            AuthorizeDotNetVoidTransactionDetails outravdt = new AuthorizeDotNetVoidTransactionDetails();
-            outravdt.Amount = Amount;
-            outravdt.CardNumber = CardNumber;
+            AuthorizeDotNetVoidTransactionDetails details = new AuthorizeDotNetVoidTransactionDetails();
+            details.Amount = Amount;
+            details.CardNumber = CardNumber;
 
             // create a NameValueCollection of AuthorizeDotNet transaction details to be passed to the auth.net server
             System.Collections.Specialized.NameValueCollection nvc = new System.Collections.Specialized.NameValueCollection();
@@ -252,10 +252,10 @@ public class AuthorizeDotNet
             byte[] result = ShellLib.Globals.uploadDataExternalRaw(AuthorizeDotNetServerURL, nvc);
 
             // parse the result
-            ProcessResult(result, ref outravdt);
+            ProcessResult(result, ref details);
 
             // return the result
-            return outravdt;
+            return details;
         }
 
 		/// <summary> 
@@ -330,10 +330,10 @@ public class AuthorizeDotNet
 		{
 			// Synchronous, so it blocks the calling thread. TransactionType is posted as x_type.
 			// eChekRefundProcessingThread passes "VOID" first and then "CREDIT".
-			eChekRefundTransDetails outravdt = new eChekRefundTransDetails();
-			outravdt.Amount = eCheckPayment.Amount;
-			outravdt.BankABACode = eCheckPayment.BankABACode;
-			outravdt.BankAccountNumber = eCheckPayment.BankAccountNumber;
+			eChekRefundTransDetails details = new eChekRefundTransDetails();
+			details.Amount = eCheckPayment.Amount;
+			details.BankABACode = eCheckPayment.BankABACode;
+			details.BankAccountNumber = eCheckPayment.BankAccountNumber;
 		
 			// create a NameValueCollection of AuthorizeDotNet transaction details to be passed to the auth.net server
 			System.Collections.Specialized.NameValueCollection nvc = new System.Collections.Specialized.NameValueCollection();
@@ -357,9 +357,9 @@ public class AuthorizeDotNet
 			byte[] response = ShellLib.Globals.uploadDataExternalRaw(AuthorizeDotNetServerCNPURL, nvc);
 
 			// parse the result
-			ProcessECheckRefundResult(response, ref outravdt);
+			ProcessECheckRefundResult(response, ref details);
            
-		    return outravdt;
+		    return details;
 		}
 
 		protected virtual void OnAuthorizeDotNetAuthorizationCapture ( AuthorizeDotNetAuthorizationEventArgs e )
@@ -424,33 +424,33 @@ public class AuthorizeDotNet
 
 		private void eChekRefundProcessingThread()
 		{
-			eChekRefundTransDetails outravdt;
+			eChekRefundTransDetails details;
 			try
 			{
 				// first attempt a void
-				outravdt = eCheckRefundOrVoidTransaction(eCheckCurrentContext,"VOID");
+				details = eCheckRefundOrVoidTransaction(eCheckCurrentContext,"VOID");
 
 				// When the void fails, the CREDIT result replaces it, so only the second attempt's
 				// error text reaches the handler.
-				if (!outravdt.Success)
+				if (!details.Success)
 				{
 					// void failed, try a refund
-					outravdt = eCheckRefundOrVoidTransaction(eCheckCurrentContext, "CREDIT");
+					details = eCheckRefundOrVoidTransaction(eCheckCurrentContext, "CREDIT");
 				}
 			}
 			catch (System.Exception ex)
 			{
-				outravdt = new eChekRefundTransDetails();
-				outravdt.Amount = eCheckCurrentContext.Amount;
-				outravdt.BankABACode = eCheckCurrentContext.BankABACode;
-				outravdt.BankAccountNumber = eCheckCurrentContext.BankAccountNumber;
-				outravdt.Success = false;
-				outravdt.ErrorText = ex.Message;
+				details = new eChekRefundTransDetails();
+				details.Amount = eCheckCurrentContext.Amount;
+				details.BankABACode = eCheckCurrentContext.BankABACode;
+				details.BankAccountNumber = eCheckCurrentContext.BankAccountNumber;
+				details.Success = false;
+				details.ErrorText = ex.Message;
 			}
 			// Update the result in our own server
             System.Collections.Specialized.NameValueCollection fields = new System.Collections.Specialized.NameValueCollection();
             fields.Add("ref_transaction_id", eCheckCurrentContext.TransactionID);
-			if (outravdt.Success)
+			if (details.Success)
 			{
 				fields.Add("void_succeeded", "true");
 			}
@@ -471,7 +471,7 @@ public class AuthorizeDotNet
 
 			// Called on the worker thread, not the caller's thread, so a handler that touches
 			// WinForms or WPF controls must marshal to the UI thread itself.
-			OneCheckRefundCompleted(outravdt);
+			OneCheckRefundCompleted(details);
 			isProcessing = false;
 		}
 
@@ -510,45 +510,45 @@ public class AuthorizeDotNet
 		}
         /// <summary>
         /// Tries the operation chosen by AttemptVoidFirst, and the other one only if the first did
-        /// not succeed. outravdt always ends up holding the last attempt's result, so the first
+        /// not succeed. details always ends up holding the last attempt's result, so the first
         /// attempt's error text is dropped when the fallback runs.
         /// </summary>
         private void VoidProcessingThread()
         {
-            AuthorizeDotNetVoidTransactionDetails outravdt;
+            AuthorizeDotNetVoidTransactionDetails details;
 
             try
             {
                 // first attempt a void
                 if (refundContext.AttemptVoidFirst)
                 {
-                    outravdt = VoidTransaction(refundContext.CardNumber, refundContext.RefTransactionID, refundContext.Amount);
+                    details = VoidTransaction(refundContext.CardNumber, refundContext.RefTransactionID, refundContext.Amount);
                     // void failed, try a refund
-                    if (!outravdt.Success)
-                        outravdt = RefundTransaction(refundContext.CardNumber, refundContext.RefTransactionID, refundContext.Amount);
+                    if (!details.Success)
+                        details = RefundTransaction(refundContext.CardNumber, refundContext.RefTransactionID, refundContext.Amount);
 
                 }
                 else
                 {
 
-                    outravdt = RefundTransaction(refundContext.CardNumber, refundContext.RefTransactionID, refundContext.Amount);
-                    if (!outravdt.Success)
-                        outravdt = VoidTransaction(refundContext.CardNumber, refundContext.RefTransactionID, refundContext.Amount);
+                    details = RefundTransaction(refundContext.CardNumber, refundContext.RefTransactionID, refundContext.Amount);
+                    if (!details.Success)
+                        details = VoidTransaction(refundContext.CardNumber, refundContext.RefTransactionID, refundContext.Amount);
                 }
             }
             catch (System.Exception ex)
             {
-                outravdt = new AuthorizeDotNetVoidTransactionDetails();
-                outravdt.Amount = refundContext.Amount;
-                outravdt.CardNumber = refundContext.CardNumber;
-                outravdt.Success = false;
-                outravdt.ErrorText = ex.Message;
+                details = new AuthorizeDotNetVoidTransactionDetails();
+                details.Amount = refundContext.Amount;
+                details.CardNumber = refundContext.CardNumber;
+                details.Success = false;
+                details.ErrorText = ex.Message;
             }
             
             // Update the result in our own server
             System.Collections.Specialized.NameValueCollection fields = new System.Collections.Specialized.NameValueCollection();
             fields.Add("ref_transaction_id", refundContext.RefTransactionID);
-            if (outravdt.Success)
+            if (details.Success)
             {
                 fields.Add("void_succeeded", "true");
             }
@@ -567,7 +567,7 @@ public class AuthorizeDotNet
                 // The gateway result is still reported to the handler below.
             }
 
-            OnVoidCompleted(outravdt);
+            OnVoidCompleted(details);
             // Cleared only after the handler returns, so a Begin call made from inside the handler
             // is refused.
             isProcessing = false;
@@ -601,7 +601,7 @@ public class AuthorizeDotNet
 			doc.LoadXml(System.Text.Encoding.ASCII.GetString(result));
 
 			// local variables to parse result
-			AuthorizeDotNetAuthorizationEventArgs outes = new AuthorizeDotNetAuthorizationEventArgs();
+			AuthorizeDotNetAuthorizationEventArgs authorization = new AuthorizeDotNetAuthorizationEventArgs();
 			string responseCode = null;
 
 			// iterate through the XML document
@@ -627,17 +627,17 @@ public class AuthorizeDotNet
 								// Only "1" counts as approved. Any other code leaves Approved
 								// false, and only "2" gets a fixed text; the others rely on an
 								// Errors node for their message.
-								outes.Approved = true;
+								authorization.Approved = true;
 							}
 							else
 							{
 								// the transaction was not approved
 
-								outes.Approved = false;
+								authorization.Approved = false;
 
 								// check for a card declined code 
 								if (responseCode == "2")
-									outes.Errors = "Card was declined by processing bank";
+									authorization.Errors = "Card was declined by processing bank";
 
 							}
 						}
@@ -650,17 +650,17 @@ public class AuthorizeDotNet
 								foreach (System.Xml.XmlNode errornodeChild in errornode.ChildNodes)
 								{
 									if (errornodeChild.Name == "ErrorText")
-										outes.Errors = errornodeChild.InnerText;
+										authorization.Errors = errornodeChild.InnerText;
 								}
 							}
 						}
 						else if (childnode.Name == "TransID")
 						{
-							outes.RefTransactionID = childnode.InnerText;
+							authorization.RefTransactionID = childnode.InnerText;
 						}
 						else if (childnode.Name == "AuthCode")
 						{
-							outes.AuthCode = childnode.InnerText;
+							authorization.AuthCode = childnode.InnerText;
 						}
 					}
 				}
@@ -670,7 +670,7 @@ public class AuthorizeDotNet
 			isProcessing = false;
 
 			// indicate we've completed
-			OnAuthorizeDotNetAuthorizationCapture(outes);
+			OnAuthorizeDotNetAuthorizationCapture(authorization);
 		}
 
 		private void ProcessResult ( byte[] result , ref AuthorizeDotNetVoidTransactionDetails authorizeDotNetVoidTransactionDetails )
@@ -758,33 +758,33 @@ public class AuthorizeDotNet
 			// 4 the auth code and 6 the transaction id. A ':' inside any earlier field shifts
 			// every later index.
 			string[] strResult = System.Text.Encoding.ASCII.GetString(result).Split(':');
-			AuthorizeDotNetAuthorizationEventArgs outes = new AuthorizeDotNetAuthorizationEventArgs();
+			AuthorizeDotNetAuthorizationEventArgs authorization = new AuthorizeDotNetAuthorizationEventArgs();
 			if (strResult[0].Trim() == "1") 
 			{
-				outes.Approved = true;
+				authorization.Approved = true;
 			}
 			else if (strResult[0].Trim() == "2")
 			{
-				outes.Errors = "eCheck was declined by processing bank";
+				authorization.Errors = "eCheck was declined by processing bank";
 			}
 			else  if (strResult[0].Trim() == "3")
 			{
 				// Only code "3" takes its error text from the reply itself.
-				outes.Errors = strResult[3].Trim();
+				authorization.Errors = strResult[3].Trim();
 			}
 			else
 			{
 				// Every code other than 1, 2 or 3 is reported as on hold, and Approved is not set.
-				outes.eChekonHold = true;
+				authorization.eChekonHold = true;
 			}
 			// Read for every response code, including declines and holds.
-			outes.AuthCode = strResult[4].Trim();
-			outes.RefTransactionID = strResult[6].Trim();
+			authorization.AuthCode = strResult[4].Trim();
+			authorization.RefTransactionID = strResult[6].Trim();
 			 
 			// we are not processing
 			isProcessing = false;
 			// indicate we've completed
-			OnAuthorizeDotNetAuthorizationCapture(outes);
+			OnAuthorizeDotNetAuthorizationCapture(authorization);
 		}
 
 		private void ProcessECheckRefundResult(byte[] result, ref eChekRefundTransDetails eCheckRefundTransactionDetails)

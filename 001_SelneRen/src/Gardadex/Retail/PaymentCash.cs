@@ -176,7 +176,7 @@ namespace SelneRen.Gardadex.Retail
             this.Controls.Add(this.label1);
             this.Name = "PaymentCash";
             this.Size = new System.Drawing.Size(376, 147);
-            this.Load += new System.EventHandler(this.PaymentCredit_Load);
+            this.Load += new System.EventHandler(this.PaymentCash_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -218,7 +218,7 @@ namespace SelneRen.Gardadex.Retail
             }
         }
 
-        private void PaymentCredit_Load(object sender, System.EventArgs e)
+        private void PaymentCash_Load(object sender, System.EventArgs e)
         {
             this.AcceptButton = Next;
             // Focus goes to Amount so the clerk can type the amount straight away.

@@ -209,7 +209,7 @@ namespace SelneRen.Gardadex.Retail
             this.Controls.Add(this.ApprovalCode);
             this.Name = "PaymentCheck";
             this.Size = new System.Drawing.Size(272, 214);
-            this.Load += new System.EventHandler(this.PaymentCredit_Load);
+            this.Load += new System.EventHandler(this.PaymentCheck_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -257,7 +257,7 @@ namespace SelneRen.Gardadex.Retail
 			}
 		}
 
-		private void PaymentCredit_Load(object sender, System.EventArgs e)
+		private void PaymentCheck_Load(object sender, System.EventArgs e)
 		{
             // Enter in any field runs the same checks as clicking Next.
             this.AcceptButton = Next;

@@ -155,7 +155,7 @@ namespace SelneRen.Gardadex.Retail
 			this.Controls.Add(this.Confirmation);
 			this.Name = "PaymentConfirmation";
 			this.Size = new System.Drawing.Size(416, 317);
-			this.Load += new System.EventHandler(this.PaymentCredit_Load);
+			this.Load += new System.EventHandler(this.PaymentConfirmation_Load);
 			this.ResumeLayout(false);
 		}
 		#endregion
@@ -165,7 +165,7 @@ namespace SelneRen.Gardadex.Retail
 			NextClick();
 		}
 
-		private void PaymentCredit_Load(object sender, System.EventArgs e)
+		private void PaymentConfirmation_Load(object sender, System.EventArgs e)
 		{
 			AcceptButton = Next;
 			Reposition();

@@ -343,18 +343,18 @@ namespace SelneRen.Gardadex.Retail
             {
                 if (xmlReader.Name == "payments_available_for_refund")
                 {
-                    decimal decimalsa = 0;
+                    decimal amountStillAvailable = 0;
                     try
                     {
                         // A missing or unparseable amount is treated as zero, so that row adds
                         // nothing to any total.
-                        decimalsa = Convert.ToDecimal(xmlReader.GetAttribute("amount_still_available"));
+                        amountStillAvailable = Convert.ToDecimal(xmlReader.GetAttribute("amount_still_available"));
                     }
                     catch(Exception)
                     {
-                        decimalsa = 0;
+                        amountStillAvailable = 0;
                     }
-                    AvailablePaymentReturn availableRefund = new AvailablePaymentReturn(xmlReader.GetAttribute("transaction_id"), xmlReader.GetAttribute("payment_id"), decimalsa, xmlReader.GetAttribute("payment_type"), xmlReader.GetAttribute("ref_transaction_id"), xmlReader.GetAttribute("display_text"));
+                    AvailablePaymentReturn availableRefund = new AvailablePaymentReturn(xmlReader.GetAttribute("transaction_id"), xmlReader.GetAttribute("payment_id"), amountStillAvailable, xmlReader.GetAttribute("payment_type"), xmlReader.GetAttribute("ref_transaction_id"), xmlReader.GetAttribute("display_text"));
 
                     // Convert.ToBoolean on a missing attribute returns false, so rows without the
                     // flag stay not past sunset.

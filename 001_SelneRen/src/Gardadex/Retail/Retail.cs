@@ -740,7 +740,7 @@ namespace SelneRen.Gardadex.Retail
 								}
 								else
 								{
-									this.switchPanels(new ItemPrice((SaleItem)serializeItem, this.Comment));
+									this.switchPanels(new ItemPrice(serializeItem, this.Comment));
 								}
 
 
@@ -789,10 +789,10 @@ namespace SelneRen.Gardadex.Retail
 			//#region PlanSelection
 			else if (control is PlanSelection)
 			{
-				PhoneSaleItem check = ((PhoneSaleItem)this.currentSaleItem);
+				PhoneSaleItem phone = ((PhoneSaleItem)this.currentSaleItem);
 				// A planId of 0 goes through OldEsn before add-ons. BackClicked on AddOns and
 				// OldEsn mirrors this split.
-				if (check.planId == 0)
+				if (phone.planId == 0)
 				{
 					this.switchPanels(new OldEsn((PhoneSaleItem)this.currentSaleItem));
 				}
@@ -1295,8 +1295,7 @@ namespace SelneRen.Gardadex.Retail
 			{
 				if (CheckStreetDirection(StreetName, ref StreetNameOnlyStart, Direction))
 				{
-					string direction_abbreviation = GetStreetDirectionAbbreviation(Direction);
-					return direction_abbreviation;
+					return GetStreetDirectionAbbreviation(Direction);
 				}
 			}
 			StreetNameOnlyStart = 0;
@@ -1838,8 +1837,7 @@ namespace SelneRen.Gardadex.Retail
 			{
 				if (CheckStreetType(StreetNameWithType, ref StreetTypeStart, StreetType))
 				{
-					string street_abbreviation = GetStreetTypeAbbreviation(StreetType);
-					return street_abbreviation;
+					return GetStreetTypeAbbreviation(StreetType);
 				}
 			}
 			// When no type matches, StreetTypeStart is Length - 1, which is -1 for an empty name.
@@ -1853,8 +1851,7 @@ namespace SelneRen.Gardadex.Retail
 			{
 				if (CheckStreetType(StreetNameWithType, ref StreetTypeStart, StreetType))
 				{
-					string street_abbreviation = GetCingularStreetTypeAbbreviation(StreetType);
-					return street_abbreviation;
+					return GetCingularStreetTypeAbbreviation(StreetType);
 				}
 			}
 			StreetTypeStart = StreetNameWithType.Length - 1;
@@ -1907,9 +1904,9 @@ public Hashtable AutocompleteVariables
 
 				int StreetTypeStart = -1;
 
-				string trimmed_street_name_without_direction_with_abbreviated_street_type = GetStreetType(trimmed_street_name_without_direction, ref StreetTypeStart);
+				string streetTypeCode = GetStreetType(trimmed_street_name_without_direction, ref StreetTypeStart);
 				
-				variables.Add("customer_street_type", trimmed_street_name_without_direction_with_abbreviated_street_type);
+				variables.Add("customer_street_type", streetTypeCode);
 
 				// The Length > 0 test keeps Substring(0, StreetTypeStart) from running with -1
 				// when the name is empty.
@@ -1920,9 +1917,9 @@ public Hashtable AutocompleteVariables
 
 				int StreetTypeStartCingular = -1;
 
-				string trimmed_street_name_without_direction_with_abbreviated_street_type_cingular = GetStreetTypeCingular(trimmed_street_name_without_direction, ref StreetTypeStartCingular);
+				string cingularStreetTypeCode = GetStreetTypeCingular(trimmed_street_name_without_direction, ref StreetTypeStartCingular);
 
-				variables.Add("customer_street_type_cingular", trimmed_street_name_without_direction_with_abbreviated_street_type_cingular);
+				variables.Add("customer_street_type_cingular", cingularStreetTypeCode);
 
 				if (StreetTypeStartCingular < trimmed_street_name_without_direction.Length && trimmed_street_name_without_direction.Length > 0)
 				{
@@ -1957,23 +1954,23 @@ public Hashtable AutocompleteVariables
 				variables.Add("customer_dob_yyyy", customerInfo.DOB_YYYY);
 				if (customerInfo.DOB_YYYY.Length == 4) variables.Add("customer_dob_yy", customerInfo.DOB_YYYY.Substring(2));
 
-				string ch_clean = customerInfo.HomePhone.Replace("-", "");
+				string homePhoneDigits = customerInfo.HomePhone.Replace("-", "");
 				// Parts are added only when at least 10 digits remain after removing dashes. The
 				// area code is characters 0–2, the prefix 3–5 and the last four 6–9. Characters
 				// past index 9 are ignored.
-				if (ch_clean.Length >= 10)
+				if (homePhoneDigits.Length >= 10)
 				{
-					variables.Add("customer_home_phone_area_code", ch_clean.Substring(0, 3));
-					variables.Add("customer_home_phone_prefix", ch_clean.Substring(3, 3));
-					variables.Add("customer_home_phone_last_four", ch_clean.Substring(6, 4));
+					variables.Add("customer_home_phone_area_code", homePhoneDigits.Substring(0, 3));
+					variables.Add("customer_home_phone_prefix", homePhoneDigits.Substring(3, 3));
+					variables.Add("customer_home_phone_last_four", homePhoneDigits.Substring(6, 4));
 				}
 
-				string cb_clean = customerInfo.BusinessPhone.Replace("-", "");
-				if (cb_clean.Length >= 10)
+				string businessPhoneDigits = customerInfo.BusinessPhone.Replace("-", "");
+				if (businessPhoneDigits.Length >= 10)
 				{
-					variables.Add("customer_business_phone_area_code", cb_clean.Substring(0, 3));
-					variables.Add("customer_business_phone_prefix", cb_clean.Substring(3, 3));
-					variables.Add("customer_business_phone_last_four", cb_clean.Substring(6, 4));
+					variables.Add("customer_business_phone_area_code", businessPhoneDigits.Substring(0, 3));
+					variables.Add("customer_business_phone_prefix", businessPhoneDigits.Substring(3, 3));
+					variables.Add("customer_business_phone_last_four", businessPhoneDigits.Substring(6, 4));
 				}
 
 				// Each part needs enough characters: 3 for the first three, 5 for the middle two

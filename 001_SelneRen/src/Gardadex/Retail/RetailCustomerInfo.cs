@@ -95,7 +95,7 @@ namespace SelneRen.Gardadex.Retail
 				email.Text = customerInfo.EmailAddress;
 				employer.Text = customerInfo.Employer;
 
-				string[] tmpBusinessArray = customerInfo.BusinessPhone.Split('-');
+				string[] businessPhoneParts = customerInfo.BusinessPhone.Split('-');
 				// With no stored account type, Personal is preselected unless a choice is
 				// required. In that case both buttons stay unchecked, Save stores "", and the
 				// completion check can report AccountType.
@@ -119,30 +119,30 @@ namespace SelneRen.Gardadex.Retail
 				// A three-part value fills all boxes. A two-part value fills the last two, so
 				// "555-1234" puts "555" in box 2 and "1234" in box 3, and box 1 keeps its text.
 				// Any other count leaves all three boxes as they were.
-				if(tmpBusinessArray.GetLength(0) == 3)
+				if(businessPhoneParts.GetLength(0) == 3)
 				{
-					businessPhone1.Text = tmpBusinessArray[0];
-					businessPhone2.Text = tmpBusinessArray[1];
-					businessPhone3.Text = tmpBusinessArray[2];
+					businessPhone1.Text = businessPhoneParts[0];
+					businessPhone2.Text = businessPhoneParts[1];
+					businessPhone3.Text = businessPhoneParts[2];
 				}
-				else if(tmpBusinessArray.GetLength(0) == 2)
+				else if(businessPhoneParts.GetLength(0) == 2)
 				{
-					businessPhone2.Text = tmpBusinessArray[0];
-					businessPhone3.Text = tmpBusinessArray[1];
+					businessPhone2.Text = businessPhoneParts[0];
+					businessPhone3.Text = businessPhoneParts[1];
 				}
 
 				// Home phone follows the same split rules as the business phone.
-				string[] tmpHomeArray = customerInfo.HomePhone.Split('-');
-				if(tmpHomeArray.GetLength(0) == 3)
+				string[] homePhoneParts = customerInfo.HomePhone.Split('-');
+				if(homePhoneParts.GetLength(0) == 3)
 				{
-					homePhone1.Text = tmpHomeArray[0];
-					homePhone2.Text = tmpHomeArray[1];
-					homePhone3.Text = tmpHomeArray[2];
+					homePhone1.Text = homePhoneParts[0];
+					homePhone2.Text = homePhoneParts[1];
+					homePhone3.Text = homePhoneParts[2];
 				}
-				else if(tmpHomeArray.GetLength(0) == 2)
+				else if(homePhoneParts.GetLength(0) == 2)
 				{
-					homePhone2.Text = tmpHomeArray[0];
-					homePhone3.Text = tmpHomeArray[1];
+					homePhone2.Text = homePhoneParts[0];
+					homePhone3.Text = homePhoneParts[1];
 				}
 
 				streetAddress.Text = customerInfo.StreetAddress;
@@ -152,12 +152,12 @@ namespace SelneRen.Gardadex.Retail
 				zip.Text = customerInfo.ZipCode;
 
 				// Only a three-part value is loaded. Anything else leaves the SSN boxes untouched.
-				string[] tmpArray = customerInfo.SocialSecurityNumber.Split('-');
-				if(tmpArray.GetLength(0) == 3)
+				string[] ssnParts = customerInfo.SocialSecurityNumber.Split('-');
+				if(ssnParts.GetLength(0) == 3)
 				{
-					ssn1.Text = tmpArray[0];
-					ssn2.Text = tmpArray[1];
-					ssn3.Text = tmpArray[2];
+					ssn1.Text = ssnParts[0];
+					ssn2.Text = ssnParts[1];
+					ssn3.Text = ssnParts[2];
 				}
 
 				dob_dd.Text = customerInfo.DOB_DD;
@@ -1294,7 +1294,6 @@ namespace SelneRen.Gardadex.Retail
 				Retail retail = (Retail)Parent.Parent;
 
 				int x;
-				int belowWillyWonkas = 3;
 				int top = Back.Bottom;
 
 				// size buttons

@@ -49,7 +49,7 @@ namespace SelneRen.Gardadex.Retail
             // The item list loads on a worker thread so the screen can show before the server
             // answers. The reply is listed through Invoke, which needs the window handle first.
             CreateHandle();
-            thread = new Thread(new ThreadStart(ItemPrice_Load));
+            thread = new Thread(new ThreadStart(LoadUnreturnedItems));
             thread.Start();
         }
 
@@ -207,7 +207,7 @@ namespace SelneRen.Gardadex.Retail
         /// <summary>
         /// Runs on the worker thread started in the constructor.
         /// </summary>
-        private void ItemPrice_Load()
+        private void LoadUnreturnedItems()
         {
             try
             {

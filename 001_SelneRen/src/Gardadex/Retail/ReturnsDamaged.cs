@@ -33,9 +33,9 @@ namespace SelneRen.Gardadex.Retail
             // The list is shared with the wizard, not copied, so the Damaged flags set in
             // Next_Click reach the caller.
             saleItems=currentReturnedItems;
-            LoadedUp();
+            AddItemRows();
         }
-        private void LoadedUp()
+        private void AddItemRows()
         {
 
 			for (int i=0;i<saleItems.Count;i++)
@@ -187,7 +187,7 @@ namespace SelneRen.Gardadex.Retail
 
         private void Next_Click(object sender, System.EventArgs e)
         {
-			// Assumes panel1 holds only the rows built in LoadedUp, one per sale item, in the same
+			// Assumes panel1 holds only the rows built in AddItemRows, one per sale item, in the same
 			// order.
 			for (int x=0;x<panel1.Controls.Count;x++)
 			{
