@@ -202,7 +202,7 @@ namespace SelneRen.Gardadex.Stats
 			this.isAccessoryRadio.TabIndex = 2;
 			this.isAccessoryRadio.TabStop = true;
 			this.isAccessoryRadio.Text = "Accessory";
-			this.isAccessoryRadio.CheckedChanged += new System.EventHandler(this.isPhoneRadio_CheckedChanged);
+			this.isAccessoryRadio.CheckedChanged += new System.EventHandler(this.productTypeRadio_CheckedChanged);
 			// 
 			// isPhoneRadio
 			// 
@@ -213,7 +213,7 @@ namespace SelneRen.Gardadex.Stats
 			this.isPhoneRadio.TabIndex = 1;
 			this.isPhoneRadio.TabStop = true;
 			this.isPhoneRadio.Text = "Phone";
-			this.isPhoneRadio.CheckedChanged += new System.EventHandler(this.isPhoneRadio_CheckedChanged);
+			this.isPhoneRadio.CheckedChanged += new System.EventHandler(this.productTypeRadio_CheckedChanged);
 			// 
 			// StandardPriceTextBox
 			// 
@@ -487,7 +487,7 @@ namespace SelneRen.Gardadex.Stats
 			this.isSerializeRadio.TabIndex = 131;
 			this.isSerializeRadio.TabStop = true;
 			this.isSerializeRadio.Text = "Serialize";
-			this.isSerializeRadio.CheckedChanged += new System.EventHandler(this.isPhoneRadio_CheckedChanged);
+			this.isSerializeRadio.CheckedChanged += new System.EventHandler(this.productTypeRadio_CheckedChanged);
 			// 
 			// OpenInventoryEditor
 			// 
@@ -708,13 +708,13 @@ namespace SelneRen.Gardadex.Stats
 		}
 		#endregion
 
-		#region isPhoneRadio_CheckedChanged
+		#region productTypeRadio_CheckedChanged
 		/// <summary>
 		/// This handler is shared by all three radios and runs on both the unchecking and the
 		/// checking event. Whichever radio is checked decides the state. Phone enables only the
 		/// carrier. Accessory and serialize differ only in the sub type box.
 		/// </summary>
-		private void isPhoneRadio_CheckedChanged(object sender, System.EventArgs e)
+		private void productTypeRadio_CheckedChanged(object sender, System.EventArgs e)
 		{
 			if(isAccessoryRadio.Checked == true)
 			{

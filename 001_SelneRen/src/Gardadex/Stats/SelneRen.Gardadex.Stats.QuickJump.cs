@@ -86,7 +86,7 @@ namespace SelneRen.Gardadex.Stats
             this.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.Name = "QuickJump";
             this.Size = new System.Drawing.Size(280, 24);
-            this.Resize += new System.EventHandler(this.quickJumpButton_Resize);
+            this.Resize += new System.EventHandler(this.QuickJump_Resize);
             this.Load += new System.EventHandler(this.QuickJump_Load);
             this.ResumeLayout(false);
 
@@ -107,7 +107,7 @@ namespace SelneRen.Gardadex.Stats
 				clickMenu.Show(quickJumpButton, location);
 		}
 
-		private void quickJumpButton_Resize(object sender, System.EventArgs e)
+		private void QuickJump_Resize(object sender, System.EventArgs e)
 		{
 			// Keeps the button flush with the right edge. For example, at a width of 400 the
 			// 170-wide button sits at X 230.

@@ -19,7 +19,7 @@ namespace SelneRen.Gardadex.Stats
 		/// These three lists run in parallel. Index i in each one describes the same tab, so they
 		/// must only grow together in AddTab and shrink together in ClearTabs.
 		/// </summary>
-		ArrayList tabButtons;
+		ArrayList tabTitles;
 		ArrayList tabKeys;
 		ArrayList tabMenus;
 		bool supressChange = false;
@@ -44,8 +44,7 @@ namespace SelneRen.Gardadex.Stats
 			{
 				// The selected index is used as it stands. With no tab selected, -1 is out of
 				// range for the list.
-				ContextMenu ret = (ContextMenu)tabMenus[CurrentlySelectedTab];
-				return ret;
+				return (ContextMenu)tabMenus[CurrentlySelectedTab];
 			}
 		}
 
@@ -94,20 +93,20 @@ namespace SelneRen.Gardadex.Stats
 		}
 
 		public delegate void StatsClicked(object sender, StatsMenuItemEventArgs e);
-		StatsClicked al;
+		StatsClicked statsClickedHandlers;
 		public event StatsClicked statsClicked
 		{
-			add { al += value; }
-			remove { al -= value; }
+			add { statsClickedHandlers += value; }
+			remove { statsClickedHandlers -= value; }
 		}
-		public static string tabtitle;
+		public static string selectedTabIndexText;
 
 
 		public StatsTabs()
 		{
 			InitializeComponent();
 			this.Height = TabHeight;
-			tabButtons = new ArrayList();
+			tabTitles = new ArrayList();
 			tabKeys = new ArrayList();
 			tabMenus = new ArrayList();
 			// Double buffering with all painting done in WM_PAINT keeps the hand-drawn tabs from
@@ -127,13 +126,13 @@ namespace SelneRen.Gardadex.Stats
 				this.Refresh();
 
 				//fire event
-				if (al != null)
+				if (statsClickedHandlers != null)
 				{
 					// The event fires only for an index inside the key list. It sends the tab's
 					// key, not its position.
 					if (currentlySelectedTab < tabKeys.Count)
 					{
-						al(this, new StatsMenuItemEventArgs((int)tabKeys[currentlySelectedTab]));
+						statsClickedHandlers(this, new StatsMenuItemEventArgs((int)tabKeys[currentlySelectedTab]));
 					}
 				}
 			}
@@ -181,14 +180,14 @@ namespace SelneRen.Gardadex.Stats
 			else
 			{
 				// Left clicks below the strip or past the last slot leave the selection unchanged.
-				if (e.Y <= TabHeight && e.X < TabWidth * tabButtons.Count + Spacing * tabButtons.Count)
+				if (e.Y <= TabHeight && e.X < TabWidth * tabTitles.Count + Spacing * tabTitles.Count)
 				{
 					CurrentlySelectedTab = tabIndex;
 				}
 			}
 			// The shared title holds the selected index as text, not the tab's title, and is
 			// updated after every mouse-up.
-			tabtitle = CurrentlySelectedTab.ToString();
+			selectedTabIndexText = CurrentlySelectedTab.ToString();
 		}
 
 		protected override void Dispose(bool disposing)
@@ -220,7 +219,7 @@ namespace SelneRen.Gardadex.Stats
 
         public void AddTab(string Title, int TabKey, ContextMenu menu)
 		{
-			tabButtons.Add(Title);
+			tabTitles.Add(Title);
 			tabKeys.Add(TabKey);
 			tabMenus.Add(menu);
 			this.Refresh();
@@ -228,8 +227,8 @@ namespace SelneRen.Gardadex.Stats
 
 		public void ClearTabs()
 		{
-			//indexes must be maintained in all 3 of these collections, so tabButtons[2] has tabKeys[2] and tabMenus[2]...
-			tabButtons.Clear();
+			//indexes must be maintained in all 3 of these collections, so tabTitles[2] has tabKeys[2] and tabMenus[2]...
+			tabTitles.Clear();
 			tabKeys.Clear();
 			tabMenus.Clear();
 			this.Refresh();
@@ -252,13 +251,13 @@ namespace SelneRen.Gardadex.Stats
 
                 Brush tabTextBrush;
                 Brush fillBrush;
-                Font fromTheFont = new Font("Helvetica", 10, FontStyle.Bold);
+                Font tabFont = new Font("Helvetica", 10, FontStyle.Bold);
 
 
                 int left = 0;
                 int top = 0;
 
-                for (int i = 0; i < tabButtons.Count; i++)
+                for (int i = 0; i < tabTitles.Count; i++)
                 {
                     roundImage = new Bitmap(assem.GetManifestResourceStream("SelneRen.Stats.round.png"));
                     roundImage2 = new Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("SelneRen.Stats.round2.png"));
@@ -267,7 +266,7 @@ namespace SelneRen.Gardadex.Stats
                     {
                         tabTextBrush = Brushes.Black;
                         fillBrush = new SolidBrush(Color.FromArgb(180, 180, 180));
-                        fromTheFont = new Font("Helvetica", 10, FontStyle.Bold);
+                        tabFont = new Font("Helvetica", 10, FontStyle.Bold);
                         imageToBlit = new Bitmap(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("SelneRen.Stats.back.bmp"));
 
                         fillBrush = new SolidBrush(Globals.bodyColor1);
@@ -276,10 +275,10 @@ namespace SelneRen.Gardadex.Stats
                         // bitmap one pixel below the top border.
                         fillBrush = new TextureBrush(imageToBlit, WrapMode.Tile);
 
-                        Bitmap backbackground3 = new Bitmap(TabWidth, TabHeight, g);
-                        Graphics gbackground3 = Graphics.FromImage(backbackground3);
-                        gbackground3.FillRectangle(fillBrush, 0, 0, TabWidth, TabHeight);
-                        g.DrawImage(backbackground3, left, top + 1);
+                        Bitmap tabBitmap = new Bitmap(TabWidth, TabHeight, g);
+                        Graphics tabGraphics = Graphics.FromImage(tabBitmap);
+                        tabGraphics.FillRectangle(fillBrush, 0, 0, TabWidth, TabHeight);
+                        g.DrawImage(tabBitmap, left, top + 1);
 
                         // Borders are drawn on the left, top and right only. Leaving out the
                         // bottom lets the selected tab break the baseline and join the content
@@ -298,17 +297,17 @@ namespace SelneRen.Gardadex.Stats
                         tabTextBrush = new SolidBrush(Color.FromArgb(255, 255, 255));
                         fillBrush = new SolidBrush(Color.FromArgb(110, 110, 110));
                         fillBrush = new SolidBrush(Color.FromArgb(68, 68, 68));
-                        fromTheFont = new Font("Helvetica", 9, FontStyle.Bold);
+                        tabFont = new Font("Helvetica", 9, FontStyle.Bold);
                         // Unselected tabs stop one pixel short, so the baseline stays visible
                         // under them.
                         g.FillRectangle(fillBrush, left, top, TabWidth, TabHeight - 1);
                     }
 
-                    SizeF sz = g.MeasureString((string)tabButtons[i], fromTheFont, TabWidth, sf);
+                    SizeF sz = g.MeasureString((string)tabTitles[i], tabFont, TabWidth, sf);
 
                     // The text is centred in the tab. A 60-pixel title starts (110 - 60) / 2 - 1 =
                     // 24 pixels in from the tab's left.
-                    g.DrawString((string)tabButtons[i], fromTheFont, tabTextBrush, left + (TabWidth - sz.Width) / 2 - 1, top + (TabHeight - sz.Height) / 2 - 1, sf);
+                    g.DrawString((string)tabTitles[i], tabFont, tabTextBrush, left + (TabWidth - sz.Width) / 2 - 1, top + (TabHeight - sz.Height) / 2 - 1, sf);
 
                     left += TabWidth + Spacing;
                 }

@@ -14,7 +14,7 @@ namespace SelneRen.Gardadex.Stats
         public string RowId;
         private string TierCodes;
         private string[] tierList;
-        private string[] thisTierList;
+        private string[] tierFields;
         public string FinalTiers;
 
         private bool StopClose = false;
@@ -33,10 +33,10 @@ namespace SelneRen.Gardadex.Stats
                 dataGrid1.Rows = tierList.Length + 2;
                 for (int i = 0; i < tierList.Length; i++)
                 {
-                    thisTierList = tierList[i].Split(';');
-                    dataGrid1.Cell(i + 1, 0).Text = thisTierList[0];
-                    dataGrid1.Cell(i + 1, 1).Text = thisTierList[1];
-                    dataGrid1.Cell(i + 1, 2).Text = thisTierList[2];
+                    tierFields = tierList[i].Split(';');
+                    dataGrid1.Cell(i + 1, 0).Text = tierFields[0];
+                    dataGrid1.Cell(i + 1, 1).Text = tierFields[1];
+                    dataGrid1.Cell(i + 1, 2).Text = tierFields[2];
                 }
             }
 

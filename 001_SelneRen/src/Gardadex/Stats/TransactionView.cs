@@ -493,17 +493,17 @@ namespace SelneRen.Gardadex.Stats {
 			// Paint all the comments.
 			float lastY = 0f;
 			Font fnt = new Font("sans-serif", 12f, FontStyle.Regular);
-			for (int comments = 0; comments < Comments.Length; comments++) {
-				SizeF siz = e.Graphics.MeasureString(Comments[comments].EmployeeName + ':', fnt, Width,
+			for (int i = 0; i < Comments.Length; i++) {
+				SizeF siz = e.Graphics.MeasureString(Comments[i].EmployeeName + ':', fnt, Width,
 					StringFormat.GenericDefault);
 				e.Graphics.FillRectangle(new SolidBrush(ShellLib.Globals.LabelColor), 0f, lastY, Width, siz.Height);
-				e.Graphics.DrawString(Comments[comments].EmployeeName + ':', fnt, Brushes.Black,
+				e.Graphics.DrawString(Comments[i].EmployeeName + ':', fnt, Brushes.Black,
 					new RectangleF(0f, lastY, Width, siz.Height), StringFormat.GenericDefault);
 				lastY += siz.Height;
 
-				siz = e.Graphics.MeasureString(Comments[comments].Text, fnt, Width, StringFormat.GenericDefault);
+				siz = e.Graphics.MeasureString(Comments[i].Text, fnt, Width, StringFormat.GenericDefault);
 				e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(240,240,240)), 0f, lastY, Width, siz.Height);
-				e.Graphics.DrawString(Comments[comments].Text, fnt, Brushes.Black,
+				e.Graphics.DrawString(Comments[i].Text, fnt, Brushes.Black,
 					new RectangleF(0f, lastY, Width, siz.Height), StringFormat.GenericDefault);
 				lastY += siz.Height;
 			}
@@ -525,9 +525,9 @@ namespace SelneRen.Gardadex.Stats {
 				new RectangleF(0f, lastY, Width, siz.Height), StringFormat.GenericDefault);
 			lastY += siz.Height;
 
-			for (int documents = 0; documents < AssociatedDocuments.Length; documents++) {
-				siz = e.Graphics.MeasureString(AssociatedDocuments[documents].Text, fnt, Width, StringFormat.GenericDefault);
-				e.Graphics.DrawString(AssociatedDocuments[documents].Text, fnt, Brushes.Black,
+			for (int i = 0; i < AssociatedDocuments.Length; i++) {
+				siz = e.Graphics.MeasureString(AssociatedDocuments[i].Text, fnt, Width, StringFormat.GenericDefault);
+				e.Graphics.DrawString(AssociatedDocuments[i].Text, fnt, Brushes.Black,
 					new RectangleF(0f, lastY, Width, siz.Height), StringFormat.GenericDefault);
 				lastY += siz.Height;
 			}
@@ -647,7 +647,7 @@ namespace SelneRen.Gardadex.Stats {
 		private void addAdjustmentLinkLabel_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e) {
 			// This dialog is not tied to an exception, so its close handler sends no exception id.
 			AdjustmentsEntry ae = new AdjustmentsEntry(SaleItems);
-			ae.Closed += new EventHandler(adjEntry2_Closed);
+			ae.Closed += new EventHandler(addAdjustmentEntry_Closed);
 			Globals.MainWindow.AddSubWindow(ae, this);
 		}
 
@@ -759,7 +759,7 @@ namespace SelneRen.Gardadex.Stats {
 		/// <summary>
 		/// If from link label.
 		/// </summary>
-		private void adjEntry2_Closed(object sender, EventArgs e) {
+		private void addAdjustmentEntry_Closed(object sender, EventArgs e) {
 			if (sender is AdjustmentsEntry) {
 				AdjustmentsEntry entry = (AdjustmentsEntry)sender;
 				if (entry.DialogResult == DialogResult.OK) {

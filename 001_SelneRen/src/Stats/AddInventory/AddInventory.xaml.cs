@@ -200,7 +200,7 @@ namespace SelneRen.Stats.AddInventory
             }
             // These run only after the whole document has been read, so the combo box is reset and
             // the control enabled only once the data is loaded.
-            Dispatcher.Invoke(DispatcherPriority.Normal, new Globals.NoArgumentDelegate(CheckIsPhone));
+            Dispatcher.Invoke(DispatcherPriority.Normal, new Globals.NoArgumentDelegate(ResetProductTypeList));
             Dispatcher.Invoke(DispatcherPriority.Normal, new Globals.NoArgumentDelegate(EnableControl));
         }
 
@@ -209,9 +209,9 @@ namespace SelneRen.Stats.AddInventory
             this.IsEnabled = true;
         }
 
-        private void CheckIsPhone()
+        private void ResetProductTypeList()
         {
-            this.isPhoneRadio_CheckedChanged(this, new EventArgs());
+            this.ListAllProductTypes(this, new EventArgs());
         }
 
         /// <summary>
@@ -281,7 +281,7 @@ namespace SelneRen.Stats.AddInventory
         /// Resets the type selection and any shown error, and lists every product type. It is also
         /// called once after each load to bring the screen to a known state.
         /// </summary>
-        private void isPhoneRadio_CheckedChanged(object sender, System.EventArgs e)
+        private void ListAllProductTypes(object sender, System.EventArgs e)
         {
             productTypeComboBox.SelectedIndex = -1;
             productTypeComboBox.Items.Clear();

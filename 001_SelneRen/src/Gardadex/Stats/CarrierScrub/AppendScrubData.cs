@@ -168,7 +168,7 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
                 comboBox.Items.Add(s);
             }
             // The dropdown sits at the checkbox's right edge on the same row. Checkboxes are
-            // folderColumnWidth wide, so it lines up under the Worksheet2 heading.
+            // columnWidth wide, so it lines up under the Worksheet2 heading.
             comboBox.Location = new System.Drawing.Point(checkBox.Width, checkBox.Top);
             this.ContentPanel.Controls.Add(comboBox);
         }
@@ -230,7 +230,7 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
             this.ComboBoxesByCheckBox.Clear();
             // Splits the panel into two columns. For a width of 445 this gives 222, and the
             // right-hand column gets the remaining 223.
-            int folderColumnWidth = ContentPanel.Width / 2;
+            int columnWidth = ContentPanel.Width / 2;
             int currentTop = 0;
             // Create heading for comparison columns dropdown list
             var headerStyleLabel1 = new HeaderStyleLabel() { Text = "Columns to Match", Width = this.ContentPanel.Width}; 
@@ -250,10 +250,10 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
 
             matchAll.Text = "Match ALL Selected Criteria";
             matchAny.Text = "Match ANY Selected Criteria";
-            matchAll.Width = folderColumnWidth;
-            matchAny.Width = this.ContentPanel.Width - folderColumnWidth;
+            matchAll.Width = columnWidth;
+            matchAny.Width = this.ContentPanel.Width - columnWidth;
             matchAll.Location = new System.Drawing.Point(0, currentTop);
-            matchAny.Location = new System.Drawing.Point(folderColumnWidth, currentTop);
+            matchAny.Location = new System.Drawing.Point(columnWidth, currentTop);
             // The method resets to ALL each time the page is shown. Both buttons are in the same
             // container, so checking one unchecks the other.
             matchAll.Checked = true;
@@ -267,13 +267,13 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
 
             HeaderStyleLabel headerStyleLabel3 = new HeaderStyleLabel() {
                 Text = this.Worksheet1.WorksheetName + " Column", Location = new System.Drawing.Point(0, currentTop),
-                Width = folderColumnWidth, HeadingStyle = HeaderStyleLabel.HeadingStyleEnum.Subheading
+                Width = columnWidth, HeadingStyle = HeaderStyleLabel.HeadingStyleEnum.Subheading
             };
             this.ContentPanel.Controls.Add(headerStyleLabel3);
 
             HeaderStyleLabel headerStyleLabel4 = new HeaderStyleLabel() {
-                 Text = this.Worksheet2.WorksheetName + " Column", Location = new System.Drawing.Point(folderColumnWidth, currentTop),
-                 Width = this.ContentPanel.Width - folderColumnWidth, HeadingStyle = HeaderStyleLabel.HeadingStyleEnum.Subheading
+                 Text = this.Worksheet2.WorksheetName + " Column", Location = new System.Drawing.Point(columnWidth, currentTop),
+                 Width = this.ContentPanel.Width - columnWidth, HeadingStyle = HeaderStyleLabel.HeadingStyleEnum.Subheading
             };
             this.ContentPanel.Controls.Add(headerStyleLabel4);
 
@@ -286,7 +286,7 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
             {
                 CheckBox checkBox = new CheckBox();
                 checkBox.Text = s;
-                checkBox.Width = folderColumnWidth;
+                checkBox.Width = columnWidth;
                 checkBox.CheckedChanged +=new EventHandler(checkBox_CheckedChanged);
                 checkBox.Location = new System.Drawing.Point(0, currentTop);
                 checkBox.Top = currentTop;

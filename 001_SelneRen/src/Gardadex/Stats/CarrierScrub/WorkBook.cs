@@ -97,7 +97,7 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
 				{
 					CachedColumns = (string[])columnOrder.ToArray(typeof(string));
 				}
-				return (string[])CachedColumns;
+				return CachedColumns;
 			}
 		}
         // GetUniqueWorkbookName used in CarrierScrub because has better ideas what Workbooks are since all the info

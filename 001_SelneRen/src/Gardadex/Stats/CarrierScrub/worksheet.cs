@@ -158,25 +158,25 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
 			if(object1 is FieldTypes.Dollar && object2 is FieldTypes.Dollar)
 			{
 				// Smarter dollar comparison
-				string dsh1 = ((FieldTypes.Dollar)object1).CleanDollar;
-				string dsh2 = ((FieldTypes.Dollar)object2).CleanDollar;
+				string cleanDollar1 = ((FieldTypes.Dollar)object1).CleanDollar;
+				string cleanDollar2 = ((FieldTypes.Dollar)object2).CleanDollar;
 				// An empty cleaned amount cannot be converted to decimal, so it is compared as
 				// text and sorts before any non-empty amount.
-				if(dsh1.Length == 0 || dsh2.Length == 0)
+				if(cleanDollar1.Length == 0 || cleanDollar2.Length == 0)
 				{
-					return dsh1.CompareTo(dsh2);
+					return cleanDollar1.CompareTo(cleanDollar2);
 				}
-				decimal d1 = Convert.ToDecimal(dsh1);
-				decimal d2 = Convert.ToDecimal(dsh2);
+				decimal d1 = Convert.ToDecimal(cleanDollar1);
+				decimal d2 = Convert.ToDecimal(cleanDollar2);
 				
 				return d1.CompareTo(d2);
 			}
 			if(object1 is FieldTypes.NumericOnly && object2 is FieldTypes.NumericOnly)
 			{
-				FieldTypes.NumericOnly nsh1 = ((FieldTypes.NumericOnly)object1);
-				FieldTypes.NumericOnly nsh2 = ((FieldTypes.NumericOnly)object2);
-				string numb1 = nsh1.CleanNumber;
-				string numb2 = nsh2.CleanNumber;
+				FieldTypes.NumericOnly numeric1 = ((FieldTypes.NumericOnly)object1);
+				FieldTypes.NumericOnly numeric2 = ((FieldTypes.NumericOnly)object2);
+				string numb1 = numeric1.CleanNumber;
+				string numb2 = numeric2.CleanNumber;
 				
 				// CleanNumber values are compared as text, not as numbers.
 				return numb1.CompareTo(numb2);
@@ -308,13 +308,13 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub
 									// Walks adjacent entries and inserts where the row equals the
 									// next entry or falls between a smaller and a larger one.
 									int lastCompareResult = CompareRows(row, (WorkbookRow)destList[0], SortColumns, Ascending);
-									for(int iColorCnt = 0; iColorCnt < destList.Count - 1; iColorCnt++)
+									for(int destIndex = 0; destIndex < destList.Count - 1; destIndex++)
 									{
-										compResult = CompareRows(row, (WorkbookRow)destList[iColorCnt+1], SortColumns, Ascending);
+										compResult = CompareRows(row, (WorkbookRow)destList[destIndex+1], SortColumns, Ascending);
 										if(compResult == 0 || 
 											lastCompareResult == 1 && compResult == -1)
 										{
-											destList.Insert(iColorCnt+1,row);
+											destList.Insert(destIndex+1,row);
 											break;
 										}
 										lastCompareResult = compResult;

@@ -145,17 +145,17 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
 			dataGrid1.Column(3).Visible = false;
 			dataGrid1.Column(4).Visible = false;
 
-			dataGrid1.Column(1).Width = (Int16)80;
-			dataGrid1.Column(4).Width = (Int16)1;
+			dataGrid1.Column(1).Width = 80;
+			dataGrid1.Column(4).Width = 1;
 		}
 
 		private void dataGrid1_ButtonClick(object Sender, FlexCell.Grid.ButtonClickEventArgs e){
 			string rowId = dataGrid1.Cell(e.Row,0).Text;
 			string tiers = dataGrid1.Cell(e.Row,4).Text;
 
-			TierEditor w2 = new TierEditor(rowId, tiers);
-			w2.Closed += new System.EventHandler(this.TierEditor_Closed);
-			Globals.MainWindow.AddSubWindow(w2,this);
+			TierEditor tierEditor = new TierEditor(rowId, tiers);
+			tierEditor.Closed += new System.EventHandler(this.TierEditor_Closed);
+			Globals.MainWindow.AddSubWindow(tierEditor,this);
 		}
 
 		private void setRows(){
@@ -215,14 +215,13 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
 
 				// Start dates are month-day-year text split on '-': index 0 is the month, 1 the
 				// day, 2 the year.
-				String[] strTemp0 = dataGrid1.Cell(i,1).Text.Split('-');
-				DateTime x = new DateTime(Convert.ToInt16(strTemp0[2]),Convert.ToInt16(strTemp0[0]),Convert.ToInt16(strTemp0[1]));
-				String[] strTemp1 = dataGrid1.Cell(i+1,1).Text.Split('-');
-				DateTime y = new DateTime(Convert.ToInt16(strTemp1[2]),Convert.ToInt16(strTemp1[0]),Convert.ToInt16(strTemp1[1]));
-				TimeSpan difference = y - x;
+				String[] startParts = dataGrid1.Cell(i,1).Text.Split('-');
+				DateTime start = new DateTime(Convert.ToInt16(startParts[2]),Convert.ToInt16(startParts[0]),Convert.ToInt16(startParts[1]));
+				String[] nextStartParts = dataGrid1.Cell(i+1,1).Text.Split('-');
+				DateTime nextStart = new DateTime(Convert.ToInt16(nextStartParts[2]),Convert.ToInt16(nextStartParts[0]),Convert.ToInt16(nextStartParts[1]));
+				TimeSpan difference = nextStart - start;
 
 				String unit = dataGrid1.Cell(i,3).Text;
-				string r = dataGrid1.Cell(i,0).Text;
 				
 				// Each check uses the earlier row's unit and frequency. A frequency of 0 makes the
 				// % throw, and non-numeric text makes the Convert call throw.
@@ -243,13 +242,13 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
 				}else if(unit == "MONTH"){
 					// Days after the 28th are rejected because not every month has them, so later
 					// period boundaries could not keep the same day.
-					if(Convert.ToInt16(strTemp0[1]) > 28){
+					if(Convert.ToInt16(startParts[1]) > 28){
 						MessageBox.Show("A Monthly Frequency can not start on a day of the month after the 28th");
 						dataGrid1.Cell(i + 1,1).SetFocus();
 						return false;
 					}
-					int exp = (Convert.ToInt16(strTemp1[2]) - Convert.ToInt16(strTemp0[2])) * 12;
-					if((((Convert.ToInt16(strTemp1[0]) + exp) - Convert.ToInt16(strTemp0[0])) % Convert.ToInt32(dataGrid1.Cell(i,2).Text)) != 0 || strTemp0[1] != strTemp1[1]){
+					int yearsAsMonths = (Convert.ToInt16(nextStartParts[2]) - Convert.ToInt16(startParts[2])) * 12;
+					if((((Convert.ToInt16(nextStartParts[0]) + yearsAsMonths) - Convert.ToInt16(startParts[0])) % Convert.ToInt32(dataGrid1.Cell(i,2).Text)) != 0 || startParts[1] != nextStartParts[1]){
 						MessageBox.Show("Entered Date Does not fall on the end of a commission period");
 						dataGrid1.Cell(i + 1,1).SetFocus();
 						return false;
@@ -257,12 +256,12 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
 				}else if(unit == "YEAR"){
 					// This compares the unpadded month and day text, so it matches only a date
 					// written exactly as 2-29-year.
-					if(strTemp0[0] == "2" && strTemp0[1] == "29"){
+					if(startParts[0] == "2" && startParts[1] == "29"){
 						MessageBox.Show("Febuary 29th is not a Valid start date if Unit is set to YEAR");
 						dataGrid1.Cell(i + 1,1).SetFocus();
 						return false;
 					}
-					else if((Convert.ToInt16(strTemp1[2]) - Convert.ToInt16(strTemp0[2])) % Convert.ToInt32(dataGrid1.Cell(i,2).Text) != 0 || strTemp0[1] != strTemp1[1] || strTemp0[0] != strTemp1[0]){
+					else if((Convert.ToInt16(nextStartParts[2]) - Convert.ToInt16(startParts[2])) % Convert.ToInt32(dataGrid1.Cell(i,2).Text) != 0 || startParts[1] != nextStartParts[1] || startParts[0] != nextStartParts[0]){
 						MessageBox.Show("Entered Date Does not fall on the end of a commission period");
 						dataGrid1.Cell(i + 1,1).SetFocus();
 						return false;
@@ -276,7 +275,6 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
 			
 			// The last filled row has no next date, so only its unit is checked here. An empty
 			// unit is allowed.
-			string q = dataGrid1.Cell(i,0).Text;
 			if(unitTypes.IndexOf(dataGrid1.Cell(i,3).Text) == -1 && dataGrid1.Cell(i,3).Text != ""){
 				MessageBox.Show("You have an invalid Unit, Please Select from the box");
 				dataGrid1.Cell(i,3).SetFocus();
@@ -301,7 +299,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
 		private bool SaveToServer(){
 
 			NameValueCollection nvcData = new NameValueCollection();
-			String strTemp = "";
+			String reply = "";
 
 			nvcData.Add("set_periods","true");
 			// Rows - 1 is the blank entry row and is not sent. The end date is the next row's
@@ -317,11 +315,11 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
 				nvcData.Add ( "commission_period[" + (i - 1) +  "][tier_string]", dataGrid1.Cell(i,4).Text  ) ;
 
 			}
-			strTemp = Globals.uploadData(false,"stats/commission_periods.php",nvcData, this);
+			reply = Globals.uploadData(false,"stats/commission_periods.php",nvcData, this);
 
 			// Any non-empty reply is shown as an error, and returning false keeps the form open.
-			if ( strTemp.Length > 0 ) {
-				MessageBox.Show(strTemp);
+			if ( reply.Length > 0 ) {
+				MessageBox.Show(reply);
 				return false;
 			}
 			else {

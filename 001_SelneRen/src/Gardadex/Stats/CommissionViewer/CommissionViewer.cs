@@ -232,7 +232,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
             this.modifyTiers.Size = new System.Drawing.Size(128, 30);
             this.modifyTiers.TabIndex = 104;
             this.modifyTiers.Text = "Tier Settings";
-            this.modifyTiers.Click += new System.EventHandler(this.aquaButton1_Click);
+            this.modifyTiers.Click += new System.EventHandler(this.modifyTiers_Click);
             // 
             // headerStyleLabel2
             // 
@@ -484,11 +484,11 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
         /// amount, the non-guaranteed amount, their sum in column 7 and optional text in column 8.
         /// It then advances Row.
         /// </summary>
-        private void PrepRow2(String Text, decimal guaranteed, decimal nonGuaranteed, System.Drawing.Color BackColor, System.Drawing.Color ForeColor)
+        private void WriteSummaryRow(String Text, decimal guaranteed, decimal nonGuaranteed, System.Drawing.Color BackColor, System.Drawing.Color ForeColor)
         {
-            PrepRow2(Text, guaranteed, nonGuaranteed, BackColor, ForeColor, "");
+            WriteSummaryRow(Text, guaranteed, nonGuaranteed, BackColor, ForeColor, "");
         }
-        private void PrepRow2(String Text,  decimal guaranteed, decimal nonGuaranteed,  System.Drawing.Color BackColor, System.Drawing.Color ForeColor, String SubText)
+        private void WriteSummaryRow(String Text,  decimal guaranteed, decimal nonGuaranteed,  System.Drawing.Color BackColor, System.Drawing.Color ForeColor, String SubText)
         {
             grid1.Cell(Row, 1).Text = Text;
             grid1.Cell(Row, 1).Alignment = FlexCell.Grid.AlignmentEnum.RightCenter;
@@ -557,7 +557,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
             grid1.Rows = 100;
             // This local shadows the permission field of the same name. Here it becomes true only
             // if some employee in the reply is not yet finalized.
-            bool allowFinalize = false;
+            bool anyEmployeeUnfinalized = false;
             xmlReader.MoveToFirstAttribute();
 
             Hashtable allCommissions = new Hashtable();
@@ -619,7 +619,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
                         }
                         else
                         {
-                            allowFinalize = true;
+                            anyEmployeeUnfinalized = true;
                         }
 
                         EmployeeInfos.Add(employee_name, tempEmployeeInfo);
@@ -663,7 +663,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
                         {
                             if (!NonGuaranteedCommissions.ContainsKey( xmlReader.GetAttribute("plan_commission_id") ) )
                             {
-                                NonGuaranteedCommissions.Add( xmlReader.GetAttribute("plan_commission_id"), new NonGuaranteedCommission( Convert.ToDecimal(tempCommissionInfo.NonGuaranteedCommission), tempCommissionInfo.Date, tempCommissionInfo.Description ) );
+                                NonGuaranteedCommissions.Add( xmlReader.GetAttribute("plan_commission_id"), new NonGuaranteedCommission( tempCommissionInfo.NonGuaranteedCommission, tempCommissionInfo.Date, tempCommissionInfo.Description ) );
                             }
                             else //update times
                             {
@@ -908,7 +908,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
                             }
                             if(!SummaryOnly)
                             {
-                                PrepRow2("Transaction Total", transactionTotalG , transactionTotalNG, Color.Yellow, Color.Black );
+                                WriteSummaryRow("Transaction Total", transactionTotalG , transactionTotalNG, Color.Yellow, Color.Black );
                             }
                             emp_guaranteed_commission+=transactionTotalG;
                             emp_nongteed_commission+=transactionTotalNG;
@@ -933,14 +933,14 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
 
                         if(!SummaryOnly)
                         {
-                            PrepRow2("Total Total", emp_guaranteed_commission , emp_nongteed_commission, Color.Gray, Color.Black );
+                            WriteSummaryRow("Total Total", emp_guaranteed_commission , emp_nongteed_commission, Color.Gray, Color.Black );
                         }
 
                         decimal dtotal_total= (emp_guaranteed_commission + emp_nongteed_commission);
                         finalizer_data.TotalTotal = dtotal_total;
                         decimal TheCommissionRate = 0;
                         {
-                            CommissionTier matching_tier1 = null;
+                            CommissionTier matchingTier = null;
                             decimal tier_min;
                             decimal tier_max;
                             if(cur_emp_info.Finalized)
@@ -984,22 +984,22 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
                                         }
                                     }
 
-                                    matching_tier1 = tier;
+                                    matchingTier = tier;
                                     break;
                                 }
 
                                 // No matching tier aborts the whole drawing loop. The catch below
                                 // reports it, and the employees drawn so far remain.
-                                if (matching_tier1 == null)
+                                if (matchingTier == null)
                                     throw new Exception("Unable to find correct tier for " + dtotal_total.ToString() + ", rep " + employee_name);
 
-                                TheCommissionRate = matching_tier1.Percent;
+                                TheCommissionRate = matchingTier.Percent;
                             }
 
                             finalizer_data.CommissionPercent = TheCommissionRate;
                             if(!SummaryOnly)
                             {
-                                PrepRow2("Commission " + TheCommissionRate.ToString() + "%", Math.Round(TheCommissionRate * emp_guaranteed_commission / 100.0m, 2) , Math.Round(TheCommissionRate * emp_nongteed_commission / 100.0m, 2), Color.DarkGray, Color.Black);
+                                WriteSummaryRow("Commission " + TheCommissionRate.ToString() + "%", Math.Round(TheCommissionRate * emp_guaranteed_commission / 100.0m, 2) , Math.Round(TheCommissionRate * emp_nongteed_commission / 100.0m, 2), Color.DarkGray, Color.Black);
                             }
 
                             // Losses are reduced by the commission rate, leaving the share not
@@ -1013,14 +1013,14 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
 
                             if(!SummaryOnly)
                             {
-                                PrepRow2("Losses", NegativeTotal, 0.0m, Color.LightGray, Color.Red); 
+                                WriteSummaryRow("Losses", NegativeTotal, 0.0m, Color.LightGray, Color.Red); 
                             }
 
                             // Guaranteed pay is the rate applied to guaranteed commissions plus
                             // the negative losses, rounded to cents. Example: 10% of 1000 plus -45
                             // gives 55.
-                            decimal guaranteed_subtotal = Math.Round((decimal)TheCommissionRate * emp_guaranteed_commission / 100.0m+NegativeTotal,2) ;
-                            decimal nongteed_subtotal = Math.Round((decimal)TheCommissionRate * emp_nongteed_commission / 100.0m, 2);
+                            decimal guaranteed_subtotal = Math.Round(TheCommissionRate * emp_guaranteed_commission / 100.0m+NegativeTotal,2) ;
+                            decimal nongteed_subtotal = Math.Round(TheCommissionRate * emp_nongteed_commission / 100.0m, 2);
                             decimal overtimeBonus = 0;
                             if(Adjustments.ContainsKey(employee_name))
                             {
@@ -1030,7 +1030,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
                                 {
                                     if(!SummaryOnly)
                                     {
-                                        PrepRow2(a.Description, a.Amount , 0, Color.LightGray, Color.Blue);
+                                        WriteSummaryRow(a.Description, a.Amount , 0, Color.LightGray, Color.Blue);
                                     }
                                     // Adjustments are added to the guaranteed part only.
                                     guaranteed_subtotal+=a.Amount;
@@ -1057,7 +1057,7 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
 
                             if(!SummaryOnly)
                             {
-                                PrepRow2("Overtime Bonus", overtimeBonus, 0, Color.Gray, Color.Black); 
+                                WriteSummaryRow("Overtime Bonus", overtimeBonus, 0, Color.Gray, Color.Black); 
                             }
 
                             finalizer_data.OvertimeBonus = overtimeBonus;
@@ -1071,37 +1071,37 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
                                 this.grid1.Rows = 2 + employee_names.Count;
                                 if(cur_emp_info.Finalized)
                                 {
-                                    PrepRow2(cur_emp_info.EmployeeName + " Final Pay", guaranteed_subtotal, nongteed_subtotal ,Color.White, Color.Black);
+                                    WriteSummaryRow(cur_emp_info.EmployeeName + " Final Pay", guaranteed_subtotal, nongteed_subtotal ,Color.White, Color.Black);
                                 }
                                 else
                                 {
-                                    PrepRow2(cur_emp_info.EmployeeName + " Final Pay", guaranteed_subtotal, nongteed_subtotal ,Color.White, Color.Red);
+                                    WriteSummaryRow(cur_emp_info.EmployeeName + " Final Pay", guaranteed_subtotal, nongteed_subtotal ,Color.White, Color.Red);
                                 }
                             }
                             else
                             {
-                                PrepRow2(cur_emp_info.EmployeeName + " Final Pay", guaranteed_subtotal, nongteed_subtotal ,Color.Black, Color.White);
+                                WriteSummaryRow(cur_emp_info.EmployeeName + " Final Pay", guaranteed_subtotal, nongteed_subtotal ,Color.Black, Color.White);
                             }
                             if (!SummaryOnly)
                             {
-                                PrepRow2("Employee Base Percentage", 0, (decimal)Math.Round(cur_emp_info.TierPercentage, 1), Color.LightPink, Color.Black ,"*Additional Information on "+cur_emp_info.EmployeeName);
+                                WriteSummaryRow("Employee Base Percentage", 0, Math.Round(cur_emp_info.TierPercentage, 1), Color.LightPink, Color.Black ,"*Additional Information on "+cur_emp_info.EmployeeName);
                             }
                             if (!SummaryOnly)
                             {
-                                PrepRow2("Total Hours worked",0,(decimal)Math.Round(cur_emp_info.HoursWorked, 1), Color.LightPink, Color.Black, "*Additional Information on "+cur_emp_info.EmployeeName);
+                                WriteSummaryRow("Total Hours worked",0,(decimal)Math.Round(cur_emp_info.HoursWorked, 1), Color.LightPink, Color.Black, "*Additional Information on "+cur_emp_info.EmployeeName);
 
                             }
                             if (!SummaryOnly)
                             {
-                                PrepRow2("Total Overtime Hours worked", 0, (decimal)Math.Round(cur_emp_info.OvertimeHoursWorked, 1), Color.LightPink, Color.Black,"*Additional Information on "+cur_emp_info.EmployeeName);
+                                WriteSummaryRow("Total Overtime Hours worked", 0, (decimal)Math.Round(cur_emp_info.OvertimeHoursWorked, 1), Color.LightPink, Color.Black,"*Additional Information on "+cur_emp_info.EmployeeName);
                             }
                             if (!SummaryOnly)
                             {
-                                PrepRow2("Currently Assigned Store",0,0,Color.LightPink, Color.Black, cur_emp_info.AssignedStore);
+                                WriteSummaryRow("Currently Assigned Store",0,0,Color.LightPink, Color.Black, cur_emp_info.AssignedStore);
                             }
                             if (!SummaryOnly)
                             {
-                                PrepRow2("Termination Date",0,0,Color.LightPink, Color.Black, cur_emp_info.TermDate);
+                                WriteSummaryRow("Termination Date",0,0,Color.LightPink, Color.Black, cur_emp_info.TermDate);
                             }
                         }    
 
@@ -1143,13 +1143,13 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
             tabControl1.Enabled=true;
             // Finalize is enabled only for a Retail-tab report (mode 1) with an unfinalized employee,
             // the full report shown and no line pending. Changing the employee or period disables it again.
-            if(allowFinalize && !SummaryOnly && !anyTransactionsAreInPending && (string)commissionModeId == "1")
+            if(anyEmployeeUnfinalized && !SummaryOnly && !anyTransactionsAreInPending && (string)commissionModeId == "1")
             {
                 finalizeButton.Enabled=true;
             }
         }
 
-        private void aquaButton1_Click(object sender, EventArgs e)
+        private void modifyTiers_Click(object sender, EventArgs e)
         {
             CommissionPeriods comPeriods = new CommissionPeriods();
             Globals.MainWindow.AddSubWindow(comPeriods, this);
@@ -1539,11 +1539,11 @@ namespace SelneRen.Gardadex.Stats.CommissionViewer
                     // The adjustment is dated at the midpoint of its chosen period, so it falls
                     // inside that period. Example: a period from the 1st to the 15th gives the
                     // 8th.
-                    TimeSpan between_periods = ae.commissionPeriod.EndDate - ae.commissionPeriod.StartDate;
+                    TimeSpan periodLength = ae.commissionPeriod.EndDate - ae.commissionPeriod.StartDate;
 
-                    DateTime startdate= ae.commissionPeriod.StartDate + new TimeSpan(between_periods.Ticks / 2);
+                    DateTime effectiveDate= ae.commissionPeriod.StartDate + new TimeSpan(periodLength.Ticks / 2);
 
-                    uploadData.Add("effective_date",startdate.ToString("u").TrimEnd(new char[]{'Z'}) );
+                    uploadData.Add("effective_date",effectiveDate.ToString("u").TrimEnd(new char[]{'Z'}) );
 
                     // This call is synchronous, unlike the report loads. The first "error" element
                     // is shown and ends processing. The report is not reloaded here.

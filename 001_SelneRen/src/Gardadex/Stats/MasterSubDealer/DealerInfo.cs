@@ -51,9 +51,9 @@ namespace SelneRen.Gardadex.Stats.MasterSubDealer
             subdealerRelationships.Add(subdealerRelationship);
         }
         /// <summary>
-        /// Despite the name, this removes every sub-dealer relationship, not carriers.
+        /// Removes every sub-dealer relationship.
         /// </summary>
-        public void ClearCarriers()
+        public void ClearSubdealerRelationships()
         {
             subdealerRelationships.Clear();
         }

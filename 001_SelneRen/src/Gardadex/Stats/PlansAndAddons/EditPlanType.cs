@@ -9,17 +9,6 @@ using System.Windows.Forms;
 
 using SelneRen.Gardadex.UI;
 
-using UIThread = System.Threading.Thread;
-using IDictDictStr = System.Collections.Generic.IDictionary<string,System.Collections.Generic.IDictionary<string,int>>;
-using DictDictStr = System.Collections.Generic.Dictionary<string,System.Collections.Generic.IDictionary<string,int>>;
-using IDictInt = System.Collections.Generic.IDictionary<int, System.Collections.Generic.IDictionary<string,int>>;
-using DictInt = System.Collections.Generic.Dictionary<int, System.Collections.Generic.IDictionary<string,int>>;
-using DictStr = System.Collections.Generic.Dictionary<string,int>;
-
-using IDS = System.Collections.Generic.ICollection<string>;
-using IDI = System.Collections.Generic.ICollection<int>;
-using HSS = System.Collections.Generic.ICollection<string>;
-
 #endregion
 
 namespace SelneRen.Gardadex.Stats.PlansAndAddons {

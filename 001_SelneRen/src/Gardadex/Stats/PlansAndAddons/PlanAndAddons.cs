@@ -750,10 +750,10 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 				if (type == "Plans")
 				{
 					Invoke(new Globals.NoArgumentDelegate(DisablePlanTree));
-					int retries;
+					int lineCount;
 					XmlTextReader textReader =
-						Globals.uploadDataGetXml(false, false, "stats/PlansAndAddons/load_plans.php", uploadData, out retries);
-					Invoke(new Globals.SingleIntArgument(InitializeProgressBar), new object[] { retries });
+						Globals.uploadDataGetXml(false, false, "stats/PlansAndAddons/load_plans.php", uploadData, out lineCount);
+					Invoke(new Globals.SingleIntArgument(InitializeProgressBar), new object[] { lineCount });
 					textReader.MoveToFirstAttribute();
 					while (!textReader.EOF)
 					{
@@ -806,9 +806,9 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 				if (type == "Addons")
 				{
 					Invoke(new Globals.NoArgumentDelegate(DisablePlanTree));
-					int retries;
-					XmlTextReader textReader = Globals.uploadDataGetXml(false, false, "stats/PlansAndAddons/load_addons.php", uploadData, out retries);
-					Invoke(new Globals.SingleIntArgument(InitializeProgressBar), new object[] { retries });
+					int lineCount;
+					XmlTextReader textReader = Globals.uploadDataGetXml(false, false, "stats/PlansAndAddons/load_addons.php", uploadData, out lineCount);
+					Invoke(new Globals.SingleIntArgument(InitializeProgressBar), new object[] { lineCount });
 					textReader.MoveToFirstAttribute();
 					while (!textReader.EOF)
 					{
@@ -1126,7 +1126,7 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 		{
 			if (e.Button == MouseButtons.Right)
 			{
-				TreeView tree = (TreeView)planTree;
+				TreeView tree = planTree;
 				lastNodeClicked = tree.GetNodeAt(e.X, e.Y);
 
 				if (lastNodeClicked != null)

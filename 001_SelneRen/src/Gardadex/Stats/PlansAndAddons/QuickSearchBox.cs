@@ -13,7 +13,7 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 	{
 		#region Data Members
 		private Font noTextFont = null, searchTextFont = null;
-		private string searchText = "Search Text Here";
+		private string placeholderText = "Search Text Here";
 
 		public ItemChosenEventHandler ItemChosen = null;
 		#endregion
@@ -33,7 +33,7 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
                 noTextFont = searchTextFont;
 			}
 
-		    this.Text = searchText;
+		    this.Text = placeholderText;
 			this.Font = noTextFont;
 		}
 		#endregion
@@ -231,7 +231,7 @@ namespace SelneRen.Gardadex.Stats.PlansAndAddons
 			if (this.Text.Length == 0)
 			{
 				ContainsSearchText = false;
-				this.Text = searchText;
+				this.Text = placeholderText;
 				this.Font = noTextFont;
 			}
 			else
