@@ -20,7 +20,7 @@ namespace SelneRen
 		#region Constants
 		public const String MutexName = @"Global\SelneRen.MagStripeReader";
 		bool open_status = false;
-        System.Threading.Thread t;
+        System.Threading.Thread readThread;
 		#endregion
 
 		#region Interanl Variables
@@ -45,7 +45,7 @@ namespace SelneRen
 		{
             // Created here, but only started in CaptureReader, which starts, resumes or replaces
             // it depending on its state.
-            t = new Thread(MyUSB_READThreadMethod);
+            readThread = new Thread(MyUSB_READThreadMethod);
 		}
 		#endregion
 
@@ -62,7 +62,7 @@ namespace SelneRen
 			int result=-1;
 			int member_index = 0;
 			int RequiredSize = 0;
-			int MemberIndex = 0;
+			int detailDataSize = 0;
 
 			// Probes interface indices 0 to 126. Each pass closes the handle opened by the
 			// previous pass. The first device with vendor 0x0801 and product 0x0002 is kept open
@@ -75,11 +75,11 @@ namespace SelneRen
 					open_status = false;
 				}
 				result = myUSB.CT_SetupDiEnumDeviceInterfaces(i);
-				myUSB.CT_SetupDiGetDeviceInterfaceDetail(ref RequiredSize, MemberIndex);
+				myUSB.CT_SetupDiGetDeviceInterfaceDetail(ref RequiredSize, detailDataSize);
 				// Two-call pattern: the first detail call reports the buffer size needed, and the
 				// second call uses that size to fill in DevicePathName.
-				MemberIndex=RequiredSize;
-				myUSB.CT_SetupDiGetDeviceInterfaceDetailx(ref RequiredSize, MemberIndex);
+				detailDataSize=RequiredSize;
+				myUSB.CT_SetupDiGetDeviceInterfaceDetailx(ref RequiredSize, detailDataSize);
 
 				if ((myUSB.DevicePathName != "")&(result==1))
 				{
@@ -95,28 +95,28 @@ namespace SelneRen
 							// because a thread that has finished cannot be started again.
 							// The read loop runs only while releaseReader is false, so it is
 							// cleared before the thread starts.
-							if (t.ThreadState.ToString() == "Unstarted")
+							if (readThread.ThreadState.ToString() == "Unstarted")
 							{
 								releaseReader = false;
-								t.Start();
+								readThread.Start();
 								Thread.Sleep(0);
 							}
-							else if (t.ThreadState.ToString() == "Suspended")
+							else if (readThread.ThreadState.ToString() == "Suspended")
 							{
 								releaseReader = false;
-								t.Resume();
+								readThread.Resume();
 								Thread.Sleep(0);
 							}
 							else
 							{
-								if (t.IsAlive)
+								if (readThread.IsAlive)
 								{
 									releaseReader = true;
-									t.Join();
+									readThread.Join();
 								}
 								releaseReader = false;
-								t = new Thread(MyUSB_READThreadMethod);
-								t.Start();
+								readThread = new Thread(MyUSB_READThreadMethod);
+								readThread.Start();
 								Thread.Sleep(0);
 							}
 							return MagtekStatus.Success;
@@ -343,14 +343,14 @@ namespace SelneRen
 				validData.State = rows[0].Substring(0, 2);
 
 				// City name, up to 13 characters
-				int cityStart = 2;
-				validData.City = GetVariableField(rows[0], cityStart, 13, '^');
+				int fieldStart = 2;
+				validData.City = GetVariableField(rows[0], fieldStart, 13, '^');
 				// Moves past the city and its '^', capped at 13. For example, "AUSTIN" moves the
 				// cursor from 2 to 9.
-				cityStart += Math.Min(13, validData.City.Length + 1);
+				fieldStart += Math.Min(13, validData.City.Length + 1);
 
-                String NameField = GetVariableField(rows[0], cityStart, 35, '^');
-                cityStart += Math.Min(35, NameField.Length + 1);
+                String NameField = GetVariableField(rows[0], fieldStart, 35, '^');
+                fieldStart += Math.Min(35, NameField.Length + 1);
                 string[] Names = NameField.Split(new char[] { '$' });
                 if (Names.Length >= 1)   // LastName
                     validData.LastName = Names[0];
@@ -362,7 +362,7 @@ namespace SelneRen
                 
                 // The address field can be the rest of the row
 
-                string AddressField = GetVariableField(rows[0], cityStart, 77 - cityStart, '^');
+                string AddressField = GetVariableField(rows[0], fieldStart, 77 - fieldStart, '^');
                 AddressField = AddressField.Trim();  // cut off from the end where spaces pad the address
                 // Address parts are separated by '$'. Blank parts are removed, and i-- re-checks
                 // the element that shifted into slot i.
@@ -379,74 +379,74 @@ namespace SelneRen
                 validData.AddressLines = (string[])AddressLines.ToArray(typeof(string));
 
 				// TRACK TWO
-				cityStart = 6;
+				fieldStart = 6;
                 
 				string issueId = rows[1].Substring(0, 6);
 				
                 // The licence number follows the 6-character issuer ID, is up to 13 characters and
                 // ends at '='. The advance of at most 14 includes the '='. For example, 9 digits
                 // move the cursor from 6 to 16.
-                validData.DLNumber = GetVariableField(rows[1], cityStart, 13, '=');
-				cityStart += Math.Min(14, validData.DLNumber.Length+1);
+                validData.DLNumber = GetVariableField(rows[1], fieldStart, 13, '=');
+				fieldStart += Math.Min(14, validData.DLNumber.Length+1);
 
                 // The rest of track 2 uses the ISO/IEC (ABA) standard format for its data.
-                validData.DLExpirationYear = Convert.ToInt16(rows[1].Substring(cityStart,2)); cityStart += 2;
+                validData.DLExpirationYear = Convert.ToInt16(rows[1].Substring(fieldStart,2)); fieldStart += 2;
                 // Two-digit year, so "27" gives 2027.
                 validData.DLExpirationYear += 2000;  // two digit year
-                validData.DLExpirationMonth = Convert.ToInt16(rows[1].Substring(cityStart,2)); cityStart += 2;
-                Int16 xyear = Convert.ToInt16(rows[1].Substring(cityStart, 4)); cityStart += 4;
-                Int16 xmonth = Convert.ToInt16(rows[1].Substring(cityStart, 2)); cityStart += 2;
-                Int16 xday = Convert.ToInt16(rows[1].Substring(cityStart, 2)); cityStart += 2;
+                validData.DLExpirationMonth = Convert.ToInt16(rows[1].Substring(fieldStart,2)); fieldStart += 2;
+                Int16 birthYear = Convert.ToInt16(rows[1].Substring(fieldStart, 4)); fieldStart += 4;
+                Int16 birthMonth = Convert.ToInt16(rows[1].Substring(fieldStart, 2)); fieldStart += 2;
+                Int16 birthDay = Convert.ToInt16(rows[1].Substring(fieldStart, 2)); fieldStart += 2;
                 // Birth date is YYYYMMDD. An impossible date throws and gives false.
-                validData.BirthDate = new DateTime(xyear, xmonth, xday);
+                validData.BirthDate = new DateTime(birthYear, birthMonth, birthDay);
 
                 // Up to 5 characters before the next '=' are appended to the licence number.
-                String restricCode = GetVariableField(rows[1], cityStart, 5, '=');
-                if (restricCode.Length > 0)
-                    validData.DLNumber += restricCode;
+                String dlNumberOverflow = GetVariableField(rows[1], fieldStart, 5, '=');
+                if (dlNumberOverflow.Length > 0)
+                    validData.DLNumber += dlNumberOverflow;
 
                 // Track 3 see www.aamva.org/d20/d20s2.pdf - Track 3 overview
-                cityStart = 0;
+                fieldStart = 0;
  
                 // Track 3 is fixed-width: 1+1+11+2+10+4+1+3+3+3+3 = 42 characters. A shorter track
                 // throws and gives false.
-                validData.VersionNumber = Convert.ToInt16(rows[2].Substring(cityStart, 1));
-                cityStart++;
-                validData.SecurityVersionNumber = Convert.ToInt16(rows[2].Substring(cityStart, 1));
-                cityStart++;
-                validData.PostalCode = rows[2].Substring(cityStart, 11).Trim(); // appears space padded: can get silly so trim()
-                cityStart += 11;
+                validData.VersionNumber = Convert.ToInt16(rows[2].Substring(fieldStart, 1));
+                fieldStart++;
+                validData.SecurityVersionNumber = Convert.ToInt16(rows[2].Substring(fieldStart, 1));
+                fieldStart++;
+                validData.PostalCode = rows[2].Substring(fieldStart, 11).Trim(); // appears space padded: can get silly so trim()
+                fieldStart += 11;
 
-                validData.Class = rows[2].Substring(cityStart, 2).Trim();
-                cityStart += 2;
+                validData.Class = rows[2].Substring(fieldStart, 2).Trim();
+                fieldStart += 2;
 
                 // ~~> DCE 10 Physical description - restrictions
-                validData.Restrictions = rows[2].Substring(cityStart, 10).Trim();
-                cityStart += 10;
+                validData.Restrictions = rows[2].Substring(fieldStart, 10).Trim();
+                fieldStart += 10;
 
                 // ~~> DCF 4 Physical description - endorsements
-                validData.Endorsements = rows[2].Substring(cityStart, 4).Trim();
-                cityStart += 4;
+                validData.Endorsements = rows[2].Substring(fieldStart, 4).Trim();
+                fieldStart += 4;
 
                 // ~~> DBC 1 Physical description - sex
-                validData.Sex = rows[2].Substring(cityStart, 1).Trim();
-                cityStart++;
+                validData.Sex = rows[2].Substring(fieldStart, 1).Trim();
+                fieldStart++;
 
                 // ~~> DAU 3 Physical description - height
-                validData.Height = rows[2].Substring(cityStart, 3).Trim();
-                cityStart += 3;
+                validData.Height = rows[2].Substring(fieldStart, 3).Trim();
+                fieldStart += 3;
 
                 // ~~> DAW 3 Physical description - weight
-                validData.Weight = rows[2].Substring(cityStart, 3).Trim();
-                cityStart += 3;
+                validData.Weight = rows[2].Substring(fieldStart, 3).Trim();
+                fieldStart += 3;
 
                 // ~~> DAZ 3 Physical description - hair color
-                validData.HairColor = rows[2].Substring(cityStart, 3).Trim();
-                cityStart += 3;
+                validData.HairColor = rows[2].Substring(fieldStart, 3).Trim();
+                fieldStart += 3;
 
                 // ~~> DAY 3 Physical description - eye color
-                validData.EyeColor = rows[2].Substring(cityStart, 3).Trim();
-                cityStart += 3; 
+                validData.EyeColor = rows[2].Substring(fieldStart, 3).Trim();
+                fieldStart += 3; 
 
                 return true; // successfully decoded
 			}
@@ -504,8 +504,8 @@ namespace SelneRen
 
                 if (validData.CreditCardNumber.Length == 16)
                 {
-                    Int16 TwelveOrFourteen = Convert.ToInt16(validData.CreditCardNumber.Substring(0, 2));
-                    if (TwelveOrFourteen >= 51 && TwelveOrFourteen <= 55)
+                    Int16 firstTwoDigits = Convert.ToInt16(validData.CreditCardNumber.Substring(0, 2));
+                    if (firstTwoDigits >= 51 && firstTwoDigits <= 55)
                     {
                         // the first 2 are 51-55 for MasterCards
                         validData.CreditCardType = CreditCardData.CreditCardTypes.Mastercard;
@@ -603,8 +603,7 @@ namespace SelneRen
                 int evenSummed = 0;
                 for (int e = cardNumLength - 1; e >= 0; e = e - 2)
                     evenSummed = evenSummed + int.Parse(cardNumber[e].ToString());
-                bool isValid = ((evenSummed + prodTot) % 10 == 0);
-                return isValid;
+                return ((evenSummed + prodTot) % 10 == 0);
             }
             catch (Exception ex)
             {

@@ -1,6 +1,6 @@
 // Stand-in endpoints of the store server for the Retail part: the retail tab's settings, product
 // lookup, plans, add-ons, customers, returnable items, direct fulfillment and external products.
-// Replies take the shapes the client's readers need (notes/retail.md section 7): Base64 of ASCII
+// Replies take the shapes the client's readers need: Base64 of ASCII
 // for names where the reader decodes them, prices in cents for products, self-closing elements
 // where the reader reads attributes only.
 using System;

@@ -138,7 +138,7 @@ namespace SelneRen.Gardadex.ESignatures
 				{
 					Dosadi.EZTwain.EZTwain.CONTAINER_CurrentValue(container);
 					double def = Dosadi.EZTwain.EZTwain.CONTAINER_DefaultValue(container);
-					double MaxMin = double.MinValue;
+					double chosenResolution = double.MinValue;
 					// Walks the offered values in order and tracks the largest seen. It stops at
 					// the first exact match or the first larger whole multiple of the preference.
 					// With a preference of 300, the values 75,150,600 give 600, and 75,150,400
@@ -146,27 +146,27 @@ namespace SelneRen.Gardadex.ESignatures
 					for (int i = 0; i < Dosadi.EZTwain.EZTwain.CONTAINER_ItemCount(container); ++i)
 					{
 						double current = Dosadi.EZTwain.EZTwain.CONTAINER_FloatValue(container, i);
-						MaxMin = Math.Max(MaxMin, current);
+						chosenResolution = Math.Max(chosenResolution, current);
 						if (current == PreferredXResolution)
 						{
-							MaxMin = current;
+							chosenResolution = current;
 							break;
 						}
 						else if ((current > PreferredXResolution) && ((current % PreferredXResolution) == 0))
 						{
-							MaxMin = current;
+							chosenResolution = current;
 							break;
 						}
 					}
 
 					// The value stays negative only when the container has no items, and then the
 					// device default is used.
-					if (MaxMin < 0) MaxMin = def;
+					if (chosenResolution < 0) chosenResolution = def;
 
-					Dosadi.EZTwain.EZTwain.SetXResolution(MaxMin);
+					Dosadi.EZTwain.EZTwain.SetXResolution(chosenResolution);
 					// Recorded for ImageResolution and truncated to int. If the container is 0,
 					// the earlier width is kept.
-					imgResolution.Width = (int)MaxMin;
+					imgResolution.Width = (int)chosenResolution;
 					Dosadi.EZTwain.EZTwain.CONTAINER_Free(container);
 				}
 				// Determine Acceptable Y Resolution
@@ -177,26 +177,26 @@ namespace SelneRen.Gardadex.ESignatures
 					double def = Dosadi.EZTwain.EZTwain.CONTAINER_DefaultValue(container);
 					// float.MinValue is still negative, so the empty-container check below works
 					// the same way.
-					double MaxMin = float.MinValue;
+					double chosenResolution = float.MinValue;
 					for (int i = 0; i < Dosadi.EZTwain.EZTwain.CONTAINER_ItemCount(container); ++i)
 					{
 						double current = Dosadi.EZTwain.EZTwain.CONTAINER_FloatValue(container, i);
-						MaxMin = Math.Max(MaxMin, current);
+						chosenResolution = Math.Max(chosenResolution, current);
 						if (current == PreferredYResolution)
 						{
-							MaxMin = PreferredYResolution;
+							chosenResolution = PreferredYResolution;
 							break;
 						}
 
 					else if (current > PreferredYResolution && ((current % PreferredYResolution) == 0))
 						{
-							MaxMin = current;
+							chosenResolution = current;
 							break;
 						}
 					}
-					if (MaxMin < 0) MaxMin = def;
-					Dosadi.EZTwain.EZTwain.SetYResolution(MaxMin);
-					imgResolution.Height = (int)MaxMin;
+					if (chosenResolution < 0) chosenResolution = def;
+					Dosadi.EZTwain.EZTwain.SetYResolution(chosenResolution);
+					imgResolution.Height = (int)chosenResolution;
 					Dosadi.EZTwain.EZTwain.CONTAINER_Free(container);
 				}
 				// Set counter to acquire only one image in source tray

@@ -51,22 +51,21 @@ namespace SelneRen.Gardadex.ESignatures
         public static char GetCharAt(string inString, int position)
         {
             int iCurrentPos = position*2;
-            int i1 = (int) inString[iCurrentPos] - 48;
+            int i1 = inString[iCurrentPos] - 48;
             if (i1 > 9)
                 i1 -= 7;
-            int i2 = (int) inString[iCurrentPos + 1] - 48;
+            int i2 = inString[iCurrentPos + 1] - 48;
             if (i2 > 9)
                 i2 -= 7;
             // Example: "4A" gives 4*16 + 10 = 74.
-            int ch = i1*16 + i2;
-            return (char) ch;
+            return (char)(i1*16 + i2);
         }
 
         /// <summary>
         /// Turns a string of hex pairs into one character per pair, so the result is half the input
         /// length.
         /// </summary>
-        public static string Bin2Hex(string Input)
+        public static string HexToText(string Input)
         {
             if (Input.Length == 0) return "";
             int len = Input.Length;
@@ -151,7 +150,7 @@ namespace SelneRen.Gardadex.ESignatures
         private void OKButton_Click(object sender, System.EventArgs e)
         {
             // SigData is set only on OK, so after Cancel it keeps its previous value.
-            SigData = Bin2Hex(sigPlusNET1.GetSigString());
+            SigData = HexToText(sigPlusNET1.GetSigString());
             DialogResult = DialogResult.OK;
             Close();
         }

@@ -288,8 +288,8 @@ namespace SelneRen.Gardadex.ESignatures
 				float horizLength = (float)this.Width - halfWidth;
 				float vertLength = (float)this.Height - offsetY;
 				
-				float horizRatio = ((float)horizLength) / r.Width;
-				float vertRatio = ((float)vertLength) / r.Height;
+				float horizRatio = horizLength / r.Width;
+				float vertRatio = vertLength / r.Height;
 					
 				float scale = Math.Min(horizRatio, vertRatio);
 

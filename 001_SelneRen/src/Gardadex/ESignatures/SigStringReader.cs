@@ -72,12 +72,12 @@ namespace SelneRen.Gardadex.ESignatures
 			// 10-15; only uppercase digits are decoded correctly.
 			int charOffset = 2 * position;
 			int firstHexChar = 0;
-		  firstHexChar = (char)inString[charOffset] - '0';
+		  firstHexChar = inString[charOffset] - '0';
 			if(firstHexChar > 9)
 				firstHexChar = firstHexChar - 7;
 
 			int secondHexChar = 0;
-		    secondHexChar = (char)inString[charOffset + 1] - '0';
+		    secondHexChar = inString[charOffset + 1] - '0';
 			if (secondHexChar > 9)
 				secondHexChar = secondHexChar - 7;
 
@@ -228,7 +228,7 @@ namespace SelneRen.Gardadex.ESignatures
 
 					// The header holds the point count and then the stroke count; each point is an
 					// X Y pair on its own line after the two header lines.
-					int width = ReadInteger();
+					int totalPoints = ReadInteger();
 					int numStrokes = ReadInteger();
 
 					// Read additional points
@@ -236,11 +236,11 @@ namespace SelneRen.Gardadex.ESignatures
 
 					// Parsing is incremental: points already read are kept, and reading resumes at
 					// the line of the first new point (header lines plus one).
-					if (pointsCount < width)
+					if (pointsCount < totalPoints)
 					{
 						SkipToLine(pointsCount + 2 + 1);
 
-						for (int i = pointsCount; i < width; i++)
+						for (int i = pointsCount; i < totalPoints; i++)
 						{
 							Point currentPoint = new Point(ReadInteger(), ReadInteger());
 
@@ -273,16 +273,16 @@ namespace SelneRen.Gardadex.ESignatures
 							ArrayList currentStroke = (ArrayList)strokes[i];
 							pointCounter += currentStroke.Count;
 
-							int nextStroke = width - strokeIndices[i];
+							int strokeLength = totalPoints - strokeIndices[i];
 
 							if (i + 1 < numStrokes)
 							{
-								nextStroke = strokeIndices[i + 1] - strokeIndices[i];
+								strokeLength = strokeIndices[i + 1] - strokeIndices[i];
 							}
 
-							if (nextStroke != currentStroke.Count)
+							if (strokeLength != currentStroke.Count)
 							{
-								for (int j = currentStroke.Count; j < nextStroke; j++)
+								for (int j = currentStroke.Count; j < strokeLength; j++)
 								{
 									// abort loading the signature
 									if (Debug.Assert((points.Count - 1 < pointCounter), "pointcounter exceeds number of points which would result in an indexoutofrange exception"))

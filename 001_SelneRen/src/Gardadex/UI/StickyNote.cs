@@ -88,11 +88,11 @@ namespace SelneRen.Gardadex.UI
 			// The Region set just above clips the control to the rounded shape, so the corners
 			// show the parent and take no clicks.
 			int margin = 10;
-			PointF topright = new PointF(margin, margin);
+			PointF topLeft = new PointF(margin, margin);
 			// The heading wraps within Width minus a 10-pixel margin on each side; the subtext
 			// starts right under it.
 			SizeF size = e.Graphics.MeasureString(HeadingText,HeadingFont, Width-margin-margin);
-			RectangleF heading = new RectangleF(topright, size);
+			RectangleF heading = new RectangleF(topLeft, size);
 			e.Graphics.DrawString(HeadingText, HeadingFont, new SolidBrush(HeadingColor), heading);
 
 			// draw the subtext

@@ -70,7 +70,7 @@ namespace SelneRen.UI.DynamicAutocomplete
 
 			// The typed text goes along as the callback's object and comes back to
 			// UpdateSuggestions, which uses it to tell whether the reply is still current.
-			Globals.uploadDataAsync(false, AutocompleteUrl, nvp, new Globals.XmlCallBack(updateSuggestions), true, DropdownTextbox.Text);
+			Globals.uploadDataAsync(false, AutocompleteUrl, nvp, new Globals.XmlCallBack(ParseSuggestionsReply), true, DropdownTextbox.Text);
 
 			ShowAutocompletePopup();
 		}
@@ -135,7 +135,7 @@ namespace SelneRen.UI.DynamicAutocomplete
 			}
 		}
 
-		public void updateSuggestions(System.Xml.XmlTextReader xmlReader, object objectToSendBack)
+		public void ParseSuggestionsReply(System.Xml.XmlTextReader xmlReader, object objectToSendBack)
 		{
 			ObservableCollection<KeyValuePair> Suggestions = new ObservableCollection<KeyValuePair>();
 
@@ -214,7 +214,7 @@ namespace SelneRen.UI.DynamicAutocomplete
 
 						NameValueCollection nvp = new NameValueCollection();
 
-						Globals.uploadDataAsync(false, DropdownUrl, nvp, new Globals.XmlCallBack(updateDropdown), true, null);
+						Globals.uploadDataAsync(false, DropdownUrl, nvp, new Globals.XmlCallBack(ParseDropdownReply), true, null);
 					}
 					ShowDropdownPopup();
 				}
@@ -367,7 +367,7 @@ namespace SelneRen.UI.DynamicAutocomplete
 			DateContextMenu.IsOpen = false;
 		}
 
-		public void updateDropdown(System.Xml.XmlTextReader xmlReader, object objectToSendBack)
+		public void ParseDropdownReply(System.Xml.XmlTextReader xmlReader, object objectToSendBack)
 		{
 			ObservableCollection<KeyValuePair> DropdownOptions = new ObservableCollection<KeyValuePair>();
 
@@ -384,7 +384,7 @@ namespace SelneRen.UI.DynamicAutocomplete
 				xmlReader.Read();
 			}
 			// The finished collection is handed to the dispatcher for the same reason as in
-			// updateSuggestions. There is no keyword check here, because the options do not depend
+			// ParseSuggestionsReply. There is no keyword check here, because the options do not depend
 			// on the text.
 			Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new UpdateDropdownDelegate(UpdateDropdown), DropdownOptions);
 		}

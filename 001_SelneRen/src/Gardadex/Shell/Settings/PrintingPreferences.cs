@@ -175,7 +175,7 @@ namespace SelneRen.Gardadex.Shell.Settings
 
 		private void PrintingPreferences_Load(object sender, EventArgs e)
 		{
-			ParentForm.AcceptButton = (IButtonControl) OKButton;
+			ParentForm.AcceptButton = OKButton;
 			int printing_subsystem = System.Convert.ToInt32(Globals.GetSetting("printing_subsystem", 0, "0"));
 			SubSystem.SelectedIndex = printing_subsystem;
 			const float scalar = 100f;

@@ -142,7 +142,7 @@ namespace SelneRen.Gardadex.UI.TableControl
 					multiplier = 100.0 / total;		// If there is no remaining room, this multiplies the height of all rows
 				}
 				// Only read for Automatic rows, so its value when emptyrows is zero is never used.
-				double remaining = (((double)100.0 - total) / (double)emptyrows);
+				double remaining = ((100.0 - total) / (double)emptyrows);
 				int count = 0;
 				int currentposition = 0;
 				// Pixel rows are taken off first; percentages and automatic shares divide what is
@@ -157,7 +157,7 @@ namespace SelneRen.Gardadex.UI.TableControl
 						{
 							// E.g. height 300, one 100px row, two Automatic rows, Space 5: useable
 							// 200, share 50%, height 100 - 10 = 90.
-							row.Height = (int)((double)remaining / 100.0 * (double)useablelength) -((rowcount - 1) * Space);
+							row.Height = (int)(remaining / 100.0 * (double)useablelength) -((rowcount - 1) * Space);
 						}
 						else
 						{
@@ -167,7 +167,7 @@ namespace SelneRen.Gardadex.UI.TableControl
 							}
 							else
 							{
-								row.Height = (int)((double)row.HeightPercent / 100.0 * (double)multiplier * (double)useablelength) - ((rowcount - 1) * Space);
+								row.Height = (int)((double)row.HeightPercent / 100.0 * multiplier * (double)useablelength) - ((rowcount - 1) * Space);
 							}
 						}
 						row.Location = new Point(0, currentposition);

@@ -301,15 +301,15 @@ namespace SelneRen.UI.DynamicAutocomplete.DatePicker
                     DateTime proposedStartDate = this.currSelection.StartDate.AddDays(-this.currSelection.StartDate.Day + 1);
 
                     //find DayOfWeek offset for ProposedStartDate
-                    int dixWeekOffset = getDayOfWeekOffset(proposedStartDate.DayOfWeek);
+                    int firstDayColumn = getDayOfWeekOffset(proposedStartDate.DayOfWeek);
 
                     // Steps back to the Sunday that opens the first row; if the 1st is a Sunday
                     // the offset is 0 and no earlier days are shown.
-                    proposedStartDate = proposedStartDate.AddDays(-dixWeekOffset);
+                    proposedStartDate = proposedStartDate.AddDays(-firstDayColumn);
 
                     // Fills only the leading cells of row 1 with the previous month's trailing
                     // days, in grey.
-                    for (int currCol = 0; currCol < dixWeekOffset; currCol++)
+                    for (int currCol = 0; currCol < firstDayColumn; currCol++)
                     {
                         Label currDateIndicator = this.labels[1][currCol];
                         currDateIndicator.Content = proposedStartDate.Day;
@@ -329,7 +329,7 @@ namespace SelneRen.UI.DynamicAutocomplete.DatePicker
                     }
 
 
-                    int startCol = dixWeekOffset;
+                    int startCol = firstDayColumn;
                     // By now proposedStartDate is the 1st of the selected month again, so this
                     // gives that month's length.
                     int monthTotalDayCount = System.DateTime.DaysInMonth(proposedStartDate.Year, proposedStartDate.Month);
@@ -353,11 +353,11 @@ namespace SelneRen.UI.DynamicAutocomplete.DatePicker
                             }
                             else if (startCol == 0 || startCol == 6)
                             {
-                                currDateIndicator.Style = (Style)Weekend;
+                                currDateIndicator.Style = Weekend;
                             }
                             else
                             {
-                                currDateIndicator.Style = (Style)Weekday;
+                                currDateIndicator.Style = Weekday;
                             }
 
                             proposedStartDate = proposedStartDate.AddDays(1);
@@ -386,11 +386,11 @@ namespace SelneRen.UI.DynamicAutocomplete.DatePicker
 
                             if (startCol == 0 || startCol == 6)
                             {
-                                currDateIndicator.Style = (Style)Weekend;
+                                currDateIndicator.Style = Weekend;
                             }
                             else
                             {
-                                currDateIndicator.Style = (Style)Weekday;
+                                currDateIndicator.Style = Weekday;
                             }
 
                             currDateIndicator.FontWeight = FontWeights.Normal;
@@ -522,13 +522,13 @@ namespace SelneRen.UI.DynamicAutocomplete.DatePicker
                     DateTime proposedStartDate2 = this.currSelection.StartDate.AddDays(-this.currSelection.StartDate.Day + 1);
 
                     //find DayOfWeek offset for ProposedStartDate
-                    int dixWeekOffset2 = getDayOfWeekOffset(proposedStartDate2.DayOfWeek);
+                    int firstDayColumn2 = getDayOfWeekOffset(proposedStartDate2.DayOfWeek);
 
-                    proposedStartDate2 = proposedStartDate2.AddDays(-dixWeekOffset2);
+                    proposedStartDate2 = proposedStartDate2.AddDays(-firstDayColumn2);
 
                     //while writing the numbers in the calendar, write the whole date-range information into the dictionary row as well, to make identifying the prospective show range easier
 
-                    DateTime PrevMonthDateSpan = proposedStartDate2;
+                    DateTime rowWeekStart = proposedStartDate2;
                     TimeSpan OneWeekTimeSpan = new TimeSpan(7, 0, 0, 0);
 
                     //whether or not the current set of labels defines the currently-selected date-span
@@ -541,11 +541,11 @@ namespace SelneRen.UI.DynamicAutocomplete.DatePicker
 
                     // Leading cells of row 1 share the week that starts on the Sunday before the
                     // 1st.
-                    for (int currCol = 0; currCol < dixWeekOffset2; currCol++)
+                    for (int currCol = 0; currCol < firstDayColumn2; currCol++)
                     {
                         Label currDateIndicator = this.labels[1][currCol];
                         currDateIndicator.Content = proposedStartDate2.Day;
-                        this.DateSpanLookup.Add(currDateIndicator, new DateSpan( PrevMonthDateSpan, OneWeekTimeSpan));
+                        this.DateSpanLookup.Add(currDateIndicator, new DateSpan( rowWeekStart, OneWeekTimeSpan));
                         currDateIndicator.FontWeight = FontWeights.Normal;
                         if (currCol == 0 || currCol == 6)
                         {
@@ -561,7 +561,7 @@ namespace SelneRen.UI.DynamicAutocomplete.DatePicker
                     }
 
 
-                    int startCol2 = dixWeekOffset2;
+                    int startCol2 = firstDayColumn2;
                     int monthTotalDayCount2 = System.DateTime.DaysInMonth(proposedStartDate2.Year, proposedStartDate2.Month);
                     int fillRow2 = 1;
 
@@ -582,14 +582,14 @@ namespace SelneRen.UI.DynamicAutocomplete.DatePicker
                         //if we're writing a new row, hold onto the new current date for the DateSpan
                         if (startCol2 == 0)
                         {
-                            PrevMonthDateSpan = proposedStartDate2;
+                            rowWeekStart = proposedStartDate2;
                         }
 
                         for (; startCol2 < colCount2 && currDayCount <= monthTotalDayCount2; startCol2++)
                         {
                             Label currDateIndicator = this.labels[fillRow2][startCol2];
                             currDateIndicator.Foreground = currMonthBrush2;
-                            this.DateSpanLookup.Add(currDateIndicator, new DateSpan(PrevMonthDateSpan, OneWeekTimeSpan));
+                            this.DateSpanLookup.Add(currDateIndicator, new DateSpan(rowWeekStart, OneWeekTimeSpan));
                             currDateIndicator.Content = proposedStartDate2.Day;
 
                             if (IsSelection)
@@ -598,11 +598,11 @@ namespace SelneRen.UI.DynamicAutocomplete.DatePicker
                             }
                             else if (startCol2 == 0 || startCol2 == 6)
                             {
-                                currDateIndicator.Style = (Style)Weekend1;
+                                currDateIndicator.Style = Weekend1;
                             }
                             else
                             {
-                                currDateIndicator.Style = (Style)Weekday1;
+                                currDateIndicator.Style = Weekday1;
                             }
 
                             proposedStartDate2 = proposedStartDate2.AddDays(1);
@@ -627,7 +627,7 @@ namespace SelneRen.UI.DynamicAutocomplete.DatePicker
                         if (startCol2 == 0)
                         {
                             //the "start date" for this item in this next row shall henceforth occur on the first column
-                            PrevMonthDateSpan = proposedStartDate2;
+                            rowWeekStart = proposedStartDate2;
 
                             //if this row defines the current date span of week
                             if (this.currSelection.StartDate == proposedStartDate2)
@@ -644,7 +644,7 @@ namespace SelneRen.UI.DynamicAutocomplete.DatePicker
                         {
                             Label currDateIndicator = this.labels[fillRow2][startCol2];
                             currDateIndicator.Content = proposedStartDate2.Day;
-                            this.DateSpanLookup.Add(currDateIndicator, new DateSpan(PrevMonthDateSpan, OneWeekTimeSpan));
+                            this.DateSpanLookup.Add(currDateIndicator, new DateSpan(rowWeekStart, OneWeekTimeSpan));
 
                             if (IsSelection)
                             {
@@ -652,11 +652,11 @@ namespace SelneRen.UI.DynamicAutocomplete.DatePicker
                             }
                             else if (startCol2 == 0 || startCol2 == 6)
                             {
-                                currDateIndicator.Style = (Style)Weekend1;
+                                currDateIndicator.Style = Weekend1;
                             }
                             else
                             {
-                                currDateIndicator.Style = (Style)Weekday1;
+                                currDateIndicator.Style = Weekday1;
                             }
 
                             currDateIndicator.FontWeight = FontWeights.Normal;
