@@ -655,12 +655,11 @@ namespace SelneRen
 
         /// <summary>
         /// Completion callback for BeginRead. The bytes are taken from the buffer passed as the
-        /// result's state, or from myRead when no buffer was passed.
+        /// result's state, since the reader thread may already have put a new buffer in myRead.
         /// </summary>
         public void DoneReading(System.IAsyncResult ar)
         {
-            byte[] data = ar.AsyncState as byte[];
-            ProcessRawBytes(data ?? myRead);
+            ProcessRawBytes((byte[])ar.AsyncState);
         }
 
         /// <summary>

@@ -648,7 +648,6 @@ namespace SelneRen.Gardadex.Retail
             StreetNameTypeStart = 0;
             int TotalLength = StreetNameWithType.Length;
             string StreetNameNoWhiteSpace = StreetNameWithType.Trim();
-            int NoWhiteSpaceLength = StreetNameNoWhiteSpace.Length;
             int LeadingWhiteSpace = TotalLength - StreetNameWithType.TrimStart().Length;
 
             StreetNameNoWhiteSpace = StreetNameNoWhiteSpace.ToLower();
@@ -740,7 +739,6 @@ namespace SelneRen.Gardadex.Retail
 
             int TotalLength = StreetName.Length;
             string StreetNameNoWhiteSpace = StreetName.Trim();
-            int NoWhiteSpaceLength = StreetNameNoWhiteSpace.Length;
             int LeadingWhiteSpace = TotalLength - StreetName.TrimStart().Length;
 
             StreetNameNoWhiteSpace = StreetNameNoWhiteSpace.ToLower();

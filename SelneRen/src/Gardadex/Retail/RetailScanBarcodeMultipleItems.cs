@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
-using System.Threading;
 using System.Windows.Forms;
 using SelneRen.Gardadex.UI;
 
@@ -21,7 +20,6 @@ namespace SelneRen.Gardadex.Retail
 		/// </summary>
 		public SelneRen.Gardadex.Retail.SaleItem saleItem;
 		private ArrayList saleItems;
-		private Thread thread;
 
 		private System.Windows.Forms.Label label2;
 		private SelneRen.Gardadex.UI.AquaButton CancelChoice;
