@@ -342,6 +342,12 @@ namespace GARDADEX.Tests
 			Assert.Equal("N", variables["customer_street_direction"]);
 			Assert.Equal("BL", variables["customer_street_type"]);
 			Assert.Equal("Lake", variables["customer_street_name_without_type"]);
+			// A spelled-out compound direction, and a name with no street type kept whole.
+			customer.StreetAddress = "9 Southwest Broadway";
+			variables = retail.AutocompleteVariables;
+			Assert.Equal("SW", variables["customer_street_direction"]);
+			Assert.Equal("Broadway", variables["customer_street_name_without_type"]);
+			Assert.Equal("Broadway", variables["customer_street_name_without_type_cingular"]);
 			retail.ParentForm.Close();
 		}
 	}

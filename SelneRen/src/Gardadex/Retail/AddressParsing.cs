@@ -35,9 +35,9 @@ namespace SelneRen.Gardadex.Retail
 
             }
 
-            // With no match, the start points at the last character and the code is "". An empty
-            // name gives -1. An unloaded table always ends up here.
-            StreetTypeStart = StreetNameWithType.Length - 1;
+            // With no match, the start is the length, so the name without type is the whole name,
+            // and the code is "". An unloaded table always ends up here.
+            StreetTypeStart = StreetNameWithType.Length;
             return "";
 
         }
@@ -53,9 +53,8 @@ namespace SelneRen.Gardadex.Retail
 
             }
 
-            // With no match, the start is the last index and the code is "". An empty name gives
-            // -1.
-            StreetTypeStart = StreetNameWithType.Length - 1;
+            // With no match, the start is the length and the code is "".
+            StreetTypeStart = StreetNameWithType.Length;
             return "";
 
         }
@@ -728,8 +727,9 @@ namespace SelneRen.Gardadex.Retail
 
 
         /// <summary>
-        /// Tests the abbreviation first and the full word only inside that branch. A full word is
-        /// therefore tried only when the name also begins with its abbreviation.
+        /// Tests the abbreviation first and the full word only when the abbreviation is not
+        /// followed by whitespace. A compound word such as "northeast" does not begin with "ne",
+        /// so the branch is also entered when the name begins with the full word.
         /// </summary>
         private bool CheckStreetDirection(string StreetName, ref int StreetNameOnlyStart, string Direction)
         {
@@ -744,7 +744,7 @@ namespace SelneRen.Gardadex.Retail
             StreetNameNoWhiteSpace = StreetNameNoWhiteSpace.ToLower();
             string DirectionLower = Direction.ToLower();
             string DirectionAbbreviation = GetStreetDirectionAbbreviation(Direction);
-            if (StreetNameNoWhiteSpace.StartsWith(DirectionAbbreviation.ToLower()))
+            if (StreetNameNoWhiteSpace.StartsWith(DirectionAbbreviation.ToLower()) || StreetNameNoWhiteSpace.StartsWith(DirectionLower))
             {
                 // The name must continue past the abbreviation, both to avoid indexing past the
                 // end and so that "N" alone is not taken as a direction.
@@ -761,7 +761,7 @@ namespace SelneRen.Gardadex.Retail
                     else
                     {
                         // The full word needs its own length and whitespace checks, since the
-                        // abbreviation test above passed on only its first letter or letters.
+                        // test above may have passed on only the abbreviation's letters.
                         if ((StreetNameNoWhiteSpace.StartsWith(DirectionLower)) && (StreetNameNoWhiteSpace.Length > DirectionLower.Length) && (char.IsWhiteSpace(StreetNameNoWhiteSpace[DirectionLower.Length])))
                         {
                             // Skips the word and one whitespace character. "North Main" gives 0 +

@@ -1242,12 +1242,13 @@ namespace SelneRen.Gardadex.Retail
 			string direction_abbreviation = GetStreetDirectionAbbreviation(Direction);
 
 
-			// The abbreviation is tried first; the full word is tried only when the abbreviation
-			// matches at the start but is followed by a non-space. For example, "north main" fails
-			// on "n" (next char "o") and then matches "north". For "N Main St", the text lowers to
-			// "n main st" and "n" is followed by a space, so StreetNameOnlyStart is 0 + 2 and the
-			// remainder is "Main St".
-			if (StreetName.StartsWith(direction_abbreviation.ToLower()) && StreetName.Length > direction_abbreviation.Length)
+			// The abbreviation is tried first; the full word is tried only when the name begins
+			// with the abbreviation or the word and the abbreviation is followed by a non-space.
+			// For example, "north main" fails on "n" (next char "o") and then matches "north", and
+			// "northeast main" does not begin with "ne" but matches "northeast". For "N Main St",
+			// the text lowers to "n main st" and "n" is followed by a space, so
+			// StreetNameOnlyStart is 0 + 2 and the remainder is "Main St".
+			if ((StreetName.StartsWith(direction_abbreviation.ToLower()) || StreetName.StartsWith(LC_Direction)) && StreetName.Length > direction_abbreviation.Length)
 			{
 				if (Char.IsWhiteSpace(StreetName[direction_abbreviation.Length]))
 				{
@@ -1840,9 +1841,9 @@ namespace SelneRen.Gardadex.Retail
 					return GetStreetTypeAbbreviation(StreetType);
 				}
 			}
-			// When no type matches, StreetTypeStart is Length - 1, which is -1 for an empty name.
-			// AutocompleteVariables relies on its Length > 0 test to skip that case.
-			StreetTypeStart = StreetNameWithType.Length - 1;
+			// When no type matches, StreetTypeStart is Length, so the name without type is the
+			// whole name. AutocompleteVariables' Length > 0 test skips an empty name.
+			StreetTypeStart = StreetNameWithType.Length;
 			return "";
 		}
 		private string GetStreetTypeCingular(string StreetNameWithType, ref int StreetTypeStart)
@@ -1854,7 +1855,7 @@ namespace SelneRen.Gardadex.Retail
 					return GetCingularStreetTypeAbbreviation(StreetType);
 				}
 			}
-			StreetTypeStart = StreetNameWithType.Length - 1;
+			StreetTypeStart = StreetNameWithType.Length;
 			return "";
 		}
 
@@ -1908,9 +1909,8 @@ public Hashtable AutocompleteVariables
 				
 				variables.Add("customer_street_type", streetTypeCode);
 
-				// The Length > 0 test keeps Substring(0, StreetTypeStart) from running with -1
-				// when the name is empty.
-				if (StreetTypeStart < trimmed_street_name_without_direction.Length && trimmed_street_name_without_direction.Length > 0)
+				// The Length > 0 test leaves the key out when the name is empty.
+				if (StreetTypeStart <= trimmed_street_name_without_direction.Length && trimmed_street_name_without_direction.Length > 0)
 				{
 					variables.Add("customer_street_name_without_type", trimmed_street_name_without_direction.Substring(0, StreetTypeStart));
 				}
@@ -1921,7 +1921,7 @@ public Hashtable AutocompleteVariables
 
 				variables.Add("customer_street_type_cingular", cingularStreetTypeCode);
 
-				if (StreetTypeStartCingular < trimmed_street_name_without_direction.Length && trimmed_street_name_without_direction.Length > 0)
+				if (StreetTypeStartCingular <= trimmed_street_name_without_direction.Length && trimmed_street_name_without_direction.Length > 0)
 				{
 					variables.Add("customer_street_name_without_type_cingular", trimmed_street_name_without_direction.Substring(0, StreetTypeStartCingular));
 				}
