@@ -268,6 +268,7 @@ namespace GARDADEX.Tests
             Assert.Equal(0, WorkSheet.CompareValues(new NumericOnly("(555) 123-4567"), new NumericOnly("555.123.4567")));
             Assert.True(WorkSheet.CompareValues(new NameObject("Smith, John", NameObject.FullNameTypeEnum.LastCmFirst),
                 new NameObject("Adams, Zed", NameObject.FullNameTypeEnum.LastCmFirst)) > 0);
+            Assert.Equal("Cher", new NameObject("Cher", NameObject.FullNameTypeEnum.FirstSpLast).FirstName);
             Assert.True(WorkSheet.CompareValues("9", "10") < 0);
             Assert.True(WorkSheet.CompareValues("10", "abc") < 0);
             Assert.Equal(0, WorkSheet.CompareValues("Verizon", "VERIZON"));

@@ -92,10 +92,10 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub.FieldTypes
 			{
 				case FullNameTypeEnum.FirstSpLast :
 					// Doubled spaces give empty parts, and a name without the separator has no
-					// second part, so this index throws.
+					// second part, so its last name is empty.
 					splitName = FullNameIn.Split(' ');
 					firstName = splitName[0];
-					lastName = splitName[1];
+					lastName = splitName.Length > 1 ? splitName[1] : "";
 					break;
 				case FullNameTypeEnum.FirstSpMiddleSpLastSpSuffix :
 					splitName = FullNameIn.Split(' ');
