@@ -263,8 +263,8 @@ namespace SelneRen.Stats.AddInventory
         }
 
         /// <summary>
-        /// Either branch ends with the product selected. The early return only skips nothing
-        /// further.
+        /// Either branch ends with the product selected. A product the combo box does not hold yet,
+        /// as before the load has filled it, is added first.
         /// </summary>
         private void FinishProductChoice(ProductInformation productInfo)
         {
@@ -274,6 +274,7 @@ namespace SelneRen.Stats.AddInventory
                 return;
             }
 
+            productTypeComboBox.Items.Add(productInfo);
             productTypeComboBox.SelectedItem = productInfo;
         }
 
