@@ -269,6 +269,7 @@ namespace GARDADEX.Tests
             Assert.True(WorkSheet.CompareValues(new NameObject("Smith, John", NameObject.FullNameTypeEnum.LastCmFirst),
                 new NameObject("Adams, Zed", NameObject.FullNameTypeEnum.LastCmFirst)) > 0);
             Assert.Equal("Cher", new NameObject("Cher", NameObject.FullNameTypeEnum.FirstSpLast).FirstName);
+            Assert.Equal("Cher", new NameObject("Cher", NameObject.FullNameTypeEnum.LastCmFirst).LastName);
             Assert.True(WorkSheet.CompareValues("9", "10") < 0);
             Assert.True(WorkSheet.CompareValues("10", "abc") < 0);
             Assert.Equal(0, WorkSheet.CompareValues("Verizon", "VERIZON"));

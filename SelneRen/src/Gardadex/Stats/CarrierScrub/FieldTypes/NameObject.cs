@@ -114,13 +114,13 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub.FieldTypes
 				case FullNameTypeEnum.FirstCmLast :
 					splitName = FullNameIn.Split(',');
 					firstName = splitName[0];
-					lastName = splitName[1];
+					lastName = splitName.Length > 1 ? splitName[1] : "";
 					break;
 				case FullNameTypeEnum.FirstCmLastCmMiddle :
 					splitName = FullNameIn.Split(',');
 					// The second comma field is the last name; the middle field is ignored.
 					firstName  = splitName[0];
-					lastName = splitName[1];
+					lastName = splitName.Length > 1 ? splitName[1] : "";
 					break;
 				case FullNameTypeEnum.FirstCmMiddleCmLast :
 					splitName = FullNameIn.Split(',');
@@ -142,7 +142,7 @@ namespace SelneRen.Gardadex.Stats.CarrierScrub.FieldTypes
 					break;
 				case FullNameTypeEnum.LastCmFirst :
 					splitName = FullNameIn.Split(',');
-					firstName = splitName[1];
+					firstName = splitName.Length > 1 ? splitName[1] : "";
 					lastName = splitName[0];
 					break;
 				default :
